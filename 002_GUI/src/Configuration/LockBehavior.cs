@@ -6,6 +6,7 @@ namespace Configuration
     /// </summary>
     public enum LockBehavior : byte
     {
-        NoReaction = 0
+        KeepStateAndLock = 0,
+        NoReaction = KeepStateAndLock
     }
 }
