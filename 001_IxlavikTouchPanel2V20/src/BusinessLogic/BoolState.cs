@@ -237,7 +237,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             m_aclExternalCommunicationObjects = new CommunicationObject[] 
             {
                 // Optional
-                new CommunicationObject(this, "Status", false, DPType.DPT_SwitchOnOff, UsageFrequency.Constant, "WTU"),
+                new CommunicationObject(this, "Status", false, 1, 1, "WTU"),
             };
         }
 

@@ -358,6 +358,21 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 				get { return m_clBaseImpl.NameTransform; }
 				set { m_clBaseImpl.NameTransform = value; }
 			}
+
+			public ZipEntry MakeFileEntry(string fileName, string entryName, bool useFileSystem)
+			{
+				return m_clBaseImpl.MakeFileEntry(fileName, entryName, useFileSystem);
+			}
+
+			public ZipEntryFactory.TimeSetting Setting
+			{
+				get { return m_clBaseImpl.Setting; }
+			}
+
+			public DateTime FixedDateTime
+			{
+				get { return m_clBaseImpl.FixedDateTime; }
+			}
 		}
 
 		/// <summary>
@@ -1575,7 +1590,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			{
 				string strCurrentDir = Assembly.GetExecutingAssembly().CodeBase;
 				if (strCurrentDir.StartsWith("file:///"))
-					strCurrentDir = strCurrentDir.Substring(8);
+					strCurrentDir = new Uri(strCurrentDir).LocalPath;
 				strCurrentDir = Path.GetDirectoryName(strCurrentDir);
 
 				//Extract the firmware files to the system directory
@@ -1817,7 +1832,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 
 				string strCurrentDir = Assembly.GetExecutingAssembly().CodeBase;
 				if (strCurrentDir.StartsWith("file:///"))
-					strCurrentDir = strCurrentDir.Substring(8);
+					strCurrentDir = new Uri(strCurrentDir).LocalPath;
 				strCurrentDir = Path.GetDirectoryName(strCurrentDir);
 
 				//check against older firmware versions

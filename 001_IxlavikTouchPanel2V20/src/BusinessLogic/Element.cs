@@ -232,6 +232,23 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
         }
 
         /// <summary>
+        /// Opens an undo transaction without description whose units are undone in recorded order.
+        /// </summary>
+        protected ParentUndoUnit StartUndoTransaction()
+        {
+            return StartUndoTransaction(false, null);
+        }
+
+        /// <summary>
+        /// Opens an undo transaction without description.
+        /// </summary>
+        /// <param name="boUndoInReverseOrder">Undo the contained units in reverse order.</param>
+        protected ParentUndoUnit StartUndoTransaction(bool boUndoInReverseOrder)
+        {
+            return StartUndoTransaction(boUndoInReverseOrder, null);
+        }
+
+        /// <summary>
         /// Closes an undo transaction that was opened with StartUndoTransaction.
         /// </summary>
         /// <param name="clUnit">Undo unit returned by StartUndoTransaction.</param>

@@ -207,7 +207,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                 if (null != this.Root)
                 {
                   GeneralSettings clGenSet = this.Root.GeneralSettings;
-                  if (ScenePhilosophy.Recall == clGenSet.ScenePhilosophy)
+                  if (ScenePhilosophy.NewConcept == clGenSet.ScenePhilosophy)
                   {
                     SubFunction = ButtonFunction.SceneRecall;
                   }

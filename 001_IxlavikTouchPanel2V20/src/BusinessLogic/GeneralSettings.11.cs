@@ -6,9 +6,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 	/// <summary>
 	/// A class used to store the general settings of the touch panel application.
 	/// </summary>
-	[Serializable]
-	[EIBA.Tools.Integration.LocalizedText("ElementClass_GeneralSettings")]
-	public class GeneralSettings : Element
+	public partial class GeneralSettings : Element
 	{
 		/// <summary>
 		/// Reads the general settings from an image.
@@ -71,11 +69,11 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                 }
 
                 this.SmallFontSize = ctxt.ReadElementDataByte();
-                this.SmallFontStyle = (System.Drawing.FontStyle) ctxt.ReadElementDataByte();
+                this.SmallFontStyle = (FontStyle) ctxt.ReadElementDataByte();
                 this.MiddleFontSize = ctxt.ReadElementDataByte();
-                this.MiddleFontStyle = (System.Drawing.FontStyle) ctxt.ReadElementDataByte();
+                this.MiddleFontStyle = (FontStyle) ctxt.ReadElementDataByte();
                 this.LargeFontSize = ctxt.ReadElementDataByte();
-                this.LargeFontStyle = (System.Drawing.FontStyle) ctxt.ReadElementDataByte();
+                this.LargeFontStyle = (FontStyle) ctxt.ReadElementDataByte();
             }
 
 			this.Orientation = (Orientation) ctxt.ReadElementDataByte();

@@ -15,6 +15,7 @@ using Ixlavik.TouchPanel2V20.ResourceFactory;
 using Ixlavik.TouchPanel2V20.UIControls;
 using Ixlavik.Renlanor.EtsAddIn.Framework;
 
+#if false // unused aliases of types this product does not have
 using typeDLogModusId         = Ixlavik.TouchPanel2V20.BusinessLogic.WallTouchXXXX.DLogModusId;
 using typeDiaShow_id          = Ixlavik.TouchPanel2V20.BusinessLogic.WallTouchXXXX.DiaShow_id;
 using typeScript_id           = Ixlavik.TouchPanel2V20.BusinessLogic.WallTouchXXXX.Script_id;
@@ -23,6 +24,7 @@ using typeDLogMsg_id          = Ixlavik.TouchPanel2V20.BusinessLogic.WallTouchXX
 using typeImgsrcmode          = Ixlavik.TouchPanel2V20.BusinessLogic.WallTouchXXXX.imgsrcmode;
 using typeDiaShowCyclicXXXX   = Ixlavik.TouchPanel2V20.BusinessLogic.WallTouchXXXX.DiaShowXXXX;
 using typeDiaShowEventXXXX    = Ixlavik.TouchPanel2V20.BusinessLogic.WallTouchXXXX.DiaShowEventXXXX;
+#endif
 
 #endregion
 
@@ -66,9 +68,9 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 					}
 					else if (strProperty == "Presence")
 					{
-						// Only the None setting removes the presence objects; any other Presence
+						// Only the Inactive setting removes the presence objects; any other Presence
 						// value keeps them.
-						if ((((Presence)value) == Presence.None) && ((clObject.Name == "Presence") || (clObject.Name == "LockPresence")))
+						if ((((Presence)value) == Presence.Inactive) && ((clObject.Name == "Presence") || (clObject.Name == "LockPresence")))
 						{
 							lsTemp.Add(clObject);
 						}

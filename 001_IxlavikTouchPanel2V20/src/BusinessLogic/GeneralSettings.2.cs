@@ -19,7 +19,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of LargeFontStyle
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_LargeFontStyle", "3|PropCategory_Font")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(308)]
+		[DisplayOrder(308)]
 		[System.ComponentModel.DefaultValue(FontStyle.Standard)]		
 		public FontStyle LargeFontStyle
 		{
@@ -41,7 +41,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of Orientation
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_Orientation", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(400)]
+		[DisplayOrder(400)]
 		[System.ComponentModel.DefaultValue(Orientation.Twelve)]		
 		public Orientation Orientation
 		{
@@ -83,9 +83,9 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of BrightnessActive
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_BrightnessActive", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(401)]
+		[DisplayOrder(401)]
 		[System.ComponentModel.DefaultValue((byte)80)]		
-		[Ixlavik.TouchPanel2V20.Utilities.Range((byte)20, (byte)100)]
+		[Range((byte)20, (byte)100)]
 		public byte BrightnessActive
 		{
 			get {return m_bBrightnessActive;}
@@ -110,9 +110,9 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of BrightnessStandBy
 	 	/// </summary>
 		[LocalizedText(">ElementGeneralSettings_BrightnessStandBy", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(404)]
+		[DisplayOrder(404)]
 		[System.ComponentModel.DefaultValue((byte)50)]		
-		[Ixlavik.TouchPanel2V20.Utilities.Range((byte)0, (byte)100)]
+		[Range((byte)0, (byte)100)]
 		public byte BrightnessStandBy
 		{
 			get {return m_bBrightnessStandBy;}
@@ -138,7 +138,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of StandByTimeout
 	 	/// </summary>
 		[LocalizedText(">ElementGeneralSettings_StandByTimeout", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(403)]
+		[DisplayOrder(403)]
 		[System.ComponentModel.DefaultValue(StandByTimeout.After5Minutes)]		
 		public StandByTimeout StandByTimeout
 		{
@@ -158,7 +158,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of StandByMode
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_StandByMode", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(402)]
+		[DisplayOrder(402)]
 
 		[AffectsPropertyVisibility()]
 		[System.ComponentModel.DefaultValue(StandByMode.DisplayOff)]		
@@ -207,7 +207,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of StandByPicture
 	 	/// </summary>
 		[LocalizedText(">ElementGeneralSettings_StandByPicture", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(405)]
+		[DisplayOrder(405)]
 		public SlideshowImgRef StandByPicture
 		{
 			get {return m_clStandByPicture;}
@@ -226,7 +226,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of StandByPictureChangeDelay
 	 	/// </summary>
 		[LocalizedText(">ElementGeneralSettings_StandByPictureChangeDelay", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(406)]
+		[DisplayOrder(406)]
 		[System.ComponentModel.DefaultValue((byte)3)]		
 		public byte StandByPictureChangeDelay
 		{
@@ -246,7 +246,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of WakeUp
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_WakeUp", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(410)]
+		[DisplayOrder(410)]
 		[AffectsPropertyVisibility()]
 		[AffectsCommunicationObjectVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
@@ -287,7 +287,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of WakeUpLockable
 	 	/// </summary>
 		[LocalizedText(">ElementGeneralSettings_WakeUpLockable", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(411)]
+		[DisplayOrder(411)]
 		[AffectsPropertyVisibility()]
 		[AffectsCommunicationObjectVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
@@ -323,7 +323,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of Presence
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_Presence", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(420)]
+		[DisplayOrder(420)]
 		[AffectsPropertyVisibility()]
 		[AffectsCommunicationObjectVisibility()]
 		[System.ComponentModel.DefaultValue(Presence.Inactive)]		
@@ -360,7 +360,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of PresenceLockable
 	 	/// </summary>
 		[LocalizedText(">ElementGeneralSettings_PresenceLockable", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(421)]
+		[DisplayOrder(421)]
 		[AffectsPropertyVisibility()]
 		[AffectsCommunicationObjectVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
@@ -396,7 +396,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of DisplayStandByMode
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_DisplayStandByMode", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(430)]
+		[DisplayOrder(430)]
 		[AffectsCommunicationObjectVisibility()]
 		[System.ComponentModel.DefaultValue(DisplayStandByOff.None)]		
 		public DisplayStandByOff DisplayStandByMode
@@ -432,7 +432,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of NightReduction
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_NightReduction", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(440)]
+		[DisplayOrder(440)]
 		[AffectsPropertyVisibility()]
 		[AffectsCommunicationObjectVisibility()]
 		[System.ComponentModel.DefaultValue(NightReduction.None)]		
@@ -468,8 +468,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of BrightnessNightReduction
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_BrightnessNightReduction", "4|PropCategory_Display")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(442)]
-		[Ixlavik.TouchPanel2V20.Utilities.Range((byte)20, (byte)100)]
+		[DisplayOrder(442)]
+		[Range((byte)20, (byte)100)]
 		[System.ComponentModel.DefaultValue((byte)50)]		
 		public byte BrightnessNightReduction
 		{
@@ -496,7 +496,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of ButtonFeedback
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_ButtonFeedback", "5|PropCategory_Signal")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(500)]
+		[DisplayOrder(500)]
 		[AffectsPropertyVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
 		public bool ButtonFeedback
@@ -531,7 +531,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of ButtonFeedbackVolume
 	 	/// </summary>
 		[LocalizedText(">ElementGeneralSettings_ButtonFeedbackVolume", "5|PropCategory_Signal")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(501)]
+		[DisplayOrder(501)]
 		[System.ComponentModel.DefaultValue(Volume.Volume40)]		
 		public Volume ButtonFeedbackVolume
 		{
@@ -555,7 +555,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of ClockViewMode
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_ClockViewMode", "6|PropCategory_DateTime")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(600)]
+		[DisplayOrder(600)]
 		[System.ComponentModel.DefaultValue(ClockViewMode.TimeOnly)]		
 		public ClockViewMode ClockViewMode
 		{
@@ -575,7 +575,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of AutomaticSummerWinterAdjust
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_AutomaticSummerWinterAdjust", "6|PropCategory_DateTime")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(601)]
+		[DisplayOrder(601)]
 		[System.ComponentModel.DefaultValue(true)]		
 		public bool AutomaticSummerWinterAdjust
 		{
@@ -595,7 +595,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of TimeSynchronisation
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_TimeSynchronisation", "6|PropCategory_DateTime")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(602)]
+		[DisplayOrder(602)]
 		[System.ComponentModel.DefaultValue(false)]		
 		public bool TimeSynchronisation
 		{
@@ -615,7 +615,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of KNXTimeMaster
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_KNXTimeMaster", "6|PropCategory_DateTime")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(603)]
+		[DisplayOrder(603)]
 
 		[AffectsPropertyVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
@@ -667,7 +667,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of TimeDateAutoSend
 	 	/// </summary>
 		[LocalizedText(">ElementGeneralSettings_TimeDateAutoSend", "6|PropCategory_DateTime")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(604)]
+		[DisplayOrder(604)]
 		[System.ComponentModel.DefaultValue(TimeDateAutoSend.OncePerDay)]		
 		public TimeDateAutoSend TimeDateAutoSend
 		{
@@ -690,7 +690,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of ScenePhilosophy
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_ScenePhilosophy", "7|PropCategory_Buttons")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(700)]
+		[DisplayOrder(700)]
 		[System.ComponentModel.DefaultValue(ScenePhilosophy.NewConcept)]		
 		[AffectsCommunicationObjectVisibility()]
 		public ScenePhilosophy ScenePhilosophy
@@ -750,7 +750,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of ShutterPhilosophy
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_ShutterPhilosophy", "7|PropCategory_Buttons")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(710)]
+		[DisplayOrder(710)]
 		[System.ComponentModel.DefaultValue(ShutterPhilosophy.EIB)]		
 		public ShutterPhilosophy ShutterPhilosophy
 		{
@@ -770,7 +770,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of ButtonFunctionLeft
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_ButtonFunctionLeft", "7|PropCategory_Buttons")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(720)]
+		[DisplayOrder(720)]
 		[System.ComponentModel.DefaultValue(ButtonFunctionLeft.On)]		
 		public ButtonFunctionLeft ButtonFunctionLeft
 		{
@@ -790,7 +790,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
  		/// Description of ButtonOrder
 	 	/// </summary>
 		[LocalizedText("ElementGeneralSettings_ButtonOrder", "7|PropCategory_Buttons")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(730)]
+		[DisplayOrder(730)]
 		[System.ComponentModel.DefaultValue(ButtonOrder.DownThenRight)]		
 		public ButtonOrder ButtonOrder
 		{
@@ -815,7 +815,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// True if password protection overall is enabled
 		/// </summary>
 		[LocalizedText("ElementGeneralSettings_PasswordProtectionSystemAll", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(800)]
+		[DisplayOrder(800)]
 		[AffectsPropertyVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
 		public bool PasswordProtectionSystemAll
@@ -851,7 +851,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// Password protection, user selection
 		/// </summary>
 		[LocalizedText(">ElementGeneralSettings_PasswordUserSystemAll", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(801)]
+		[DisplayOrder(801)]
 		public UserRef PasswordUserSystemAll
 		{
 			get 
@@ -882,7 +882,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// True if password protection for commissioning mode is enabled
 		/// </summary>
 		[LocalizedText(">ElementGeneralSettings_PasswordProtectionCommissioning", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(810)]
+		[DisplayOrder(810)]
 		[AffectsPropertyVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
 		public bool PasswordProtectionCommissioning
@@ -916,7 +916,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// Password protection, user selection
 		/// </summary>
 		[LocalizedText(">>ElementGeneralSettings_PasswordUserCommissioning", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(811)]
+		[DisplayOrder(811)]
 		public UserRef PasswordUserCommissioning
 		{
 			get 
@@ -944,7 +944,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// True if password protection for development mode, display is enabled
 		/// </summary>
 		[LocalizedText(">ElementGeneralSettings_PasswordProtectionDisplay", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(820)]
+		[DisplayOrder(820)]
 		[AffectsPropertyVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
 		public bool PasswordProtectionDisplay
@@ -978,7 +978,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// Password protection, user selection
 		/// </summary>
 		[LocalizedText(">>ElementGeneralSettings_PasswordUserDisplay", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(821)]
+		[DisplayOrder(821)]
 		public UserRef PasswordUserDisplay
 		{
 			get 
@@ -1006,7 +1006,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// True if password protection for development mode, calibration is enabled
 		/// </summary>
 		[LocalizedText(">ElementGeneralSettings_PasswordProtectionCalibration", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(830)]
+		[DisplayOrder(830)]
 		[AffectsPropertyVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
 		public bool PasswordProtectionCalibration
@@ -1040,7 +1040,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// Password protection, user selection
 		/// </summary>
 		[LocalizedText(">>ElementGeneralSettings_PasswordUserCalibration", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(831)]
+		[DisplayOrder(831)]
 		public UserRef PasswordUserCalibration
 		{
 			get 
@@ -1068,7 +1068,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// True if password protection for development mode, KNX IO-Monitor is enabled
 		/// </summary>
 		[LocalizedText(">ElementGeneralSettings_PasswordProtectionSignalling", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(840)]
+		[DisplayOrder(840)]
 		[AffectsPropertyVisibility()]
 		[System.ComponentModel.DefaultValue(false)]		
 		public bool PasswordProtectionSignalling
@@ -1102,7 +1102,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// Password protection, user selection
 		/// </summary>
 		[LocalizedText(">>ElementGeneralSettings_PasswordUserSignalling", "8|PropCategory_CaptionPasswordProtection")]
-		[Ixlavik.TouchPanel2V20.Utilities.DisplayOrder(841)]
+		[DisplayOrder(841)]
 		public UserRef PasswordUserSignalling
 		{
 			get 

@@ -734,7 +734,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                         // CheckOkToDeleteAssociations runs before the field is written and inside
                         // the try, so if it throws, the value is unchanged and the transaction is
                         // closed with false.
-                        base.CheckOkToDeleteAssociations("NetworkStream", value);
+                        CheckOkToDeleteAssociations("NetworkStream", value);
                         // single property undo/redo ------------
                         NetworkStream oldValue = this.m_enNetworkStream;
                         this.m_enNetworkStream = value;
@@ -809,7 +809,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                         // The association check takes the new value and runs before the field
                         // changes; a throw leaves the old value in place and rolls back the
                         // transaction.
-                        base.CheckOkToDeleteAssociations("NetworkStreamLockable", value);
+                        CheckOkToDeleteAssociations("NetworkStreamLockable", value);
                         // single property undo/redo ------------
                         bool oldValue = this.m_boNetworkStreamLockable;
                         this.m_boNetworkStreamLockable = value;
@@ -879,7 +879,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                     {
                         // The association check runs first, so a refused change leaves the field
                         // untouched.
-                        base.CheckOkToDeleteAssociations("DoorOpenerActive", value);
+                        CheckOkToDeleteAssociations("DoorOpenerActive", value);
                         // single property undo/redo ------------
                         bool oldValue = this.m_boDoorOpenerActive;
                         this.m_boDoorOpenerActive = value;

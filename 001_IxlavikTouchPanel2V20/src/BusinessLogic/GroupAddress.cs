@@ -22,7 +22,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 	/// </summary>
 	[Serializable]
 	[LocalizedText("GroupAddress_GroupAddress")]
-	[Ixlavik.TouchPanel2V20.UIControls.UIImage(UIGroupAddressImageIndex.GroupAddress)]
+	[UIImage(UIGroupAddressImageIndex.GroupAddress)]
 	public class GroupAddress : GroupAddressBase, IDeserializationCallback
 	{
 		private ArrayList m_aclCommunicationObjects;
@@ -497,7 +497,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 				{
 					ReportAddressOutOfRange(wNewAddress, (ushort)1, (ushort)255);
 				}
-				GroupAddress clExisting = Device.InternalGroupAddresses.FindByAddress(wNewAddress);
+				GroupAddress clExisting = clDevice.InternalGroupAddresses.FindByAddress(wNewAddress);
 				if ((clExisting != null) && (clExisting != this))
 				{
 					ReportAddressNotUnique(wNewAddress);

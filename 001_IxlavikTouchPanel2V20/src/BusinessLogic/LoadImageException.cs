@@ -21,6 +21,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			UnexpectedSize,
 			UnexpectedParamDesc,
 			DifferentManufacturer,
+			UnknownApplicationNumber,
 		}
 
 		/// <summary>

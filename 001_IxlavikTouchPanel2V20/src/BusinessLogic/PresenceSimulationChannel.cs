@@ -72,13 +72,13 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
         {
             m_aclExternalCommunicationObjects = new CommunicationObject[]
             {
-                new CommunicationObject(this, "Data1Bit",  false, CommunicationObjectLength.SWITCH, "WTU"), 
-                new CommunicationObject(this, "Data2Bit",  false, CommunicationObjectLength.DIMMING, "WTU"), 
-                new CommunicationObject(this, "Data4Bit",  false, CommunicationObjectLength.BLIND, "WTU"), 
-                new CommunicationObject(this, "Data1Byte", false, CommunicationObjectLength.REALVALUE, "WTU"), 
-                new CommunicationObject(this, "Data2Byte", false, CommunicationObjectLength.REALVALUE2, "WTU"), 
-                new CommunicationObject(this, "Data4Byte", false, CommunicationObjectLength.COLOR_RGB, "WTU"), 
-                new CommunicationObject(this, "Data14Byte", false, CommunicationObjectLength.TEXT, "WTU")
+                new CommunicationObject(this, "Data1Bit",  false, CommunicationObjectLength.Size1Bit, "WTU"), 
+                new CommunicationObject(this, "Data2Bit",  false, CommunicationObjectLength.Size2Bit, "WTU"), 
+                new CommunicationObject(this, "Data4Bit",  false, CommunicationObjectLength.Size4Bit, "WTU"), 
+                new CommunicationObject(this, "Data1Byte", false, CommunicationObjectLength.Size1Byte, "WTU"), 
+                new CommunicationObject(this, "Data2Byte", false, CommunicationObjectLength.Size2Byte, "WTU"), 
+                new CommunicationObject(this, "Data4Byte", false, CommunicationObjectLength.Size4Byte, "WTU"), 
+                new CommunicationObject(this, "Data14Byte", false, CommunicationObjectLength.Size14Byte, "WTU")
             };
         }
 

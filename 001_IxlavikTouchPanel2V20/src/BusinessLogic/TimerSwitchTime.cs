@@ -356,7 +356,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 						case DataPointTypeValueView.DPT_5_00x:
 							// einfach ein Long, bei % nach DPT-5.001 konvertieren
 							uint dwValueConverted;
-							if ( clTimer.ValueSubType == DataPointTypeValueSubView.Prozent )
+							if ( clTimer.ValueSubType == ViewFormat.Percent )
 							{
 								// Percent is scaled to one byte: 50 % gives round(50 * 255 / 100)
 								// = 128, and 100 % gives 255.
@@ -475,7 +475,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 						case DataPointTypeValueView.DPT_5_00x:
 							// DPT_5.001
 							uint dwValueMasked = dwValue & 255;
-							if ( clTimer.ValueSubType == DataPointTypeValueSubView.Prozent )
+							if ( clTimer.ValueSubType == ViewFormat.Percent )
 							{
 								// This is the inverse of the CreateImage scaling: 128 reads back
 								// as round(128 * 100 / 255) = 50 %.
@@ -638,7 +638,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 					// entweder Prozent 0..100 oder Winkel 0..360
 					clRange.MinValue			= 0U;
 					// Percent allows 0 to 100; any other subtype is treated as an angle, 0 to 360.
-					if ( clTimer.ValueSubType == DataPointTypeValueSubView.Prozent )
+					if ( clTimer.ValueSubType == ViewFormat.Percent )
 					{
 						clRange.MaxValue		= 100U;
 					}

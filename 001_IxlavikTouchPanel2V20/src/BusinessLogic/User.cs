@@ -18,6 +18,11 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 	[LocalizedText("ElementClass_User")]
 	public class User : FunctionElement
 	{
+		/// <summary>Users with a fixed ID</summary>
+		public enum SpecialUsers : ushort
+		{
+			Administrator = UserRef.AdministratorUserID,
+		}
 
 		/// <summary> Create new instance </summary>
 

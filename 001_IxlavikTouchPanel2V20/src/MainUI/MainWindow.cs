@@ -1778,7 +1778,7 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 						string msg = ex.Message;
 						// An association failure gets its own resource text instead of the
 						// exception message.
-						if (ex is DevicePersistenceException && ((DevicePersistenceException)ex).ExceptionReason == DevicePersistenceException.Reason.AssociationFailed)
+						if (ex is DevicePersistenceException && ((DevicePersistenceException)ex).ExceptionReason == DevicePersistenceException.Reason.CreatingAssociationsFailed)
 						{
 							msg = ResFactory.ResourceManager.GetString("Message_CreatingAssociationsFailed");
 						}

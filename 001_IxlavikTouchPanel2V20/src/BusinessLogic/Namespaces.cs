@@ -1,0 +1,40 @@
+// Namespaces that files of this project import but take nothing from. They are declared
+// empty so that those using directives compile.
+
+namespace Ixlavik.TouchPanel2V20.BusinessLogic.ConfigTypes {}
+namespace Ixlavik.TouchPanel2V20.BusinessLogic.EtsUtil {}
+namespace Ixlavik.TouchPanel2V20.BusinessLogic.ExternalInterfaces {}
+namespace Ixlavik.TouchPanel2V20.BusinessLogic.Interfaces {}
+namespace Ixlavik.TouchPanel2V20.BusinessLogic.ResourceManagement {}
+namespace Ixlavik.TouchPanel2V20.BusinessLogic.Security {}
+namespace Ixlavik.TouchPanel2V20.Classes {}
+namespace Ixlavik.TouchPanel2V20.Common {}
+namespace Ixlavik.TouchPanel2V20.CommonObjects {}
+namespace Ixlavik.TouchPanel2V20.ComponentModel {}
+namespace Ixlavik.TouchPanel2V20.Design {}
+namespace Ixlavik.TouchPanel2V20.ExternalTools {}
+namespace Ixlavik.TouchPanel2V20.HardwareSupport {}
+namespace Ixlavik.TouchPanel2V20.Methods {}
+namespace Ixlavik.TouchPanel2V20.Setup {}
+namespace Ixlavik.TouchPanel2V20.TechnicalSupport {}
+namespace Ixlavik.TouchPanel2V20.TextFactory {}
+namespace Ixlavik.TouchPanel2V20.UIControls.PropertyGrid {}
+namespace Ixlavik.TouchPanel2V20.Utilities {}
+namespace Ixlavik.TouchPanel2V20.V30.BusinessLogic {}
+namespace Ixlavik.Eib.Serialization {}
+namespace Ixlavik.Renlanor.EtsAddIn.Framework {}
+namespace Ixlavik.UserInterface {}
+namespace Ixlavik.Util {}
+namespace EnumValues {}
+namespace EtsPluginUtility {}
+namespace EIBA.DOM {}
+namespace EIBA.EIBDOM {}
+namespace EIBA.Interop.EtecDOM {}
+namespace EIBA.Interop.EtecFwk {}
+namespace EIBA.Microsoft.Xml {}
+namespace EIBA.Tp {}
+namespace EIBA.TPE.BusinessLogic.TPEResources {}
+namespace EIBA.UI.MediaSupport.BusinessLogic.Conversion {}
+namespace EIBA.UI.MediaSupport.Interfaces {}
+namespace EIBA.UI.MediaSupport.Methods {}
+namespace EIBA.UI.MediaSupport.VisualizationLogic.Conversion {}
