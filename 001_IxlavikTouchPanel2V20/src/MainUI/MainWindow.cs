@@ -2091,15 +2091,15 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 
 		/// <summary>
 		/// This reads and replaces Print_Background under HKCU\Software\Microsoft\Internet
-		/// Explorer\Main and returns the previous value. A null setting deletes the value. If the
-		/// Internet Explorer or Main key is missing, nothing changes and null is returned.
+		/// Explorer\Main and returns the previous value. A null setting deletes the value. If any
+		/// key on that path is missing, nothing changes and null is returned.
 		/// </summary>
 		private static object SetIEPrintBackground(object clSetting)
 		{
 			object clResult = null;
 			RegistryKey clKey1 = Registry.CurrentUser.OpenSubKey("Software", true);
-			RegistryKey clKey2 = clKey1.OpenSubKey("Microsoft", true);
-			RegistryKey clKey3 = clKey2.OpenSubKey("Internet Explorer", true);
+			RegistryKey clKey2 = (clKey1 != null) ? clKey1.OpenSubKey("Microsoft", true) : null;
+			RegistryKey clKey3 = (clKey2 != null) ? clKey2.OpenSubKey("Internet Explorer", true) : null;
 			if (clKey3 != null)
 			{
 				RegistryKey clKey4 = clKey3.OpenSubKey("Main", true);

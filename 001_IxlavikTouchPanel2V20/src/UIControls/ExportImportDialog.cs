@@ -13,13 +13,13 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 		private Label m_clCaptionLabel;
-		private PictureBox m_clImageBox;
+		private System.Windows.Forms.PictureBox m_clImageBox;
 		private Label m_clElementLabel;
 		private Label m_clTypeLabel;
 		private Label m_clLanguagesLabel;
 		private CheckedListBox m_clLanguages;
-		private Button m_clOK;
-		private Button m_clCancel;
+		private System.Windows.Forms.Button m_clOK;
+		private System.Windows.Forms.Button m_clCancel;
 		private bool m_boImport;
 		private Element m_clElement;
 		private Device m_clDevice;

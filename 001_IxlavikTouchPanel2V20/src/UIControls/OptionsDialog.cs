@@ -87,7 +87,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(OptionsDialog));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OptionsDialog));
 			this.m_clCancel = new System.Windows.Forms.Button();
 			this.m_clOK = new System.Windows.Forms.Button();
 			this.label1 = new System.Windows.Forms.Label();

@@ -392,7 +392,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 			if (m_boPrintAndExitImmediately)
 			{
 				// In print-and-exit mode the window stays minimized while it prints.
-				WindowState = FormWindowState.Minimized;
+				WindowState = System.Windows.Forms.FormWindowState.Minimized;
 			}
 		}
 

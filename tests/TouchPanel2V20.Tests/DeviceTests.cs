@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using Ixlavik.TouchPanel2V20.BusinessLogic;
+using Xunit;
+
+namespace TouchPanel2V20.Tests
+{
+    /// <summary>
+    /// A device built with the configurator's own calls, as its element tree and commands build it.
+    /// </summary>
+    public class DeviceTests : IDisposable
+    {
+        private readonly string m_strDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+        public void Dispose()
+        {
+            if (Directory.Exists(m_strDir))
+                Directory.Delete(m_strDir, true);
+        }
+
+        /// <summary>
+        /// Touch panel 0x1E/0x4790 with a function page (switch button, value view, value set,
+        /// thermostat control), a navigation button to it, a timer channel, a scene module, an alarm
+        /// message and a second user.
+        /// </summary>
+        internal static Device BuildDevice()
+        {
+            Device clDevice = new Device((IDevicePersistence)null);
+            clDevice.ManufacturerID = 0x1E;
+            clDevice.ApplicationProgramNumber = 0x4790;
+            clDevice.TextResourceManager.AddLanguage("en", "English");
+            Root clRoot = clDevice.Root;
+
+            FunctionPage clPage = new FunctionPage();
+            clRoot.AddChild(clPage);
+            clPage.Caption = clDevice.TextResourceManager.FindOrAddTextResource("Living room");
+            FunctionButton clButton = new FunctionButton();
+            clPage.AddChild(clButton);
+            clButton.Caption = clDevice.TextResourceManager.FindOrAddTextResource("Ceiling light");
+            clPage.AddChild(new ValueView());
+            clPage.AddChild(new ValueSet());
+            clPage.AddChild(new ThermostatControl());
+
+            NonVisualFunctionsPage clFunctions = (NonVisualFunctionsPage)clRoot.Children[typeof(NonVisualFunctionsPage)];
+            Timer clTimer = new Timer();
+            clRoot.AddChild(clTimer);
+            TimerChannel clChannel = new TimerChannel();
+            clTimer.AddChild(clChannel);
+            clChannel.AddChild(new TimerSwitchTime());
+            clRoot.GeneralSettings.ScenePhilosophy = ScenePhilosophy.OldConcept;
+            SceneModule clScenes = new SceneModule();
+            clFunctions.AddChild(clScenes);
+            clScenes.AddChild(new SceneChannel());
+            clScenes.AddChild(new Scene());
+            AlarmModule clAlarms = new AlarmModule();
+            clRoot.AddChild(clAlarms);
+            clAlarms.AddChild(new AlarmMessage());
+            clFunctions.AddChild(new User(new UserRef((ushort)1)));
+            return clDevice;
+        }
+
+        private static NavigationButton NavigationButtonOf(Device clDevice)
+        {
+            NavigationPage clNavigation = (NavigationPage)clDevice.Root.Children[typeof(NavigationPage)];
+            return (NavigationButton)clNavigation.Children[typeof(NavigationButton)];
+        }
+
+        [Fact]
+        public void CheckReportsAMissingNavigationTargetAndIsCleanOnceMended()
+        {
+            Device clDevice = BuildDevice();
+            NavigationButton clButton = NavigationButtonOf(clDevice);
+            PageRef clTarget = clButton.PageID;
+            clButton.PageID = new PageRef();
+
+            Device.CheckResultsCountOnly clFaulty = new Device.CheckResultsCountOnly();
+            clDevice.Check(clFaulty, Device.CheckOptions.Default);
+            Assert.True(clFaulty.Errors > 0);
+
+            clButton.PageID = clTarget;
+            Device.CheckResultsCountOnly clClean = new Device.CheckResultsCountOnly();
+            clDevice.Check(clClean, Device.CheckOptions.Default);
+            Assert.Equal(0u, clClean.Errors);
+        }
+
+        [Fact]
+        public void ImageFolderIsWrittenAndLoadsBackTheSameElementsAndTexts()
+        {
+            Device clDevice = BuildDevice();
+            clDevice.CreateImage(m_strDir, false, false);
+
+            foreach (string strFile in new[] { "config.hex", "tables_e.hex", "tables_i.hex", "hashtable.xml", "txt/0.txt" })
+                Assert.True(File.Exists(Path.Combine(m_strDir, strFile)), strFile);
+            Assert.True(Directory.Exists(Path.Combine(m_strDir, "system")));
+
+            Device.ImportInfo stInfo = Device.LoadImage(m_strDir, clDevice);
+            Root clLoaded = (Root)stInfo.ImportedRoot;
+            FunctionPage clPage = (FunctionPage)clLoaded.Children[typeof(FunctionPage)];
+            Assert.Equal("Living room", stInfo.TextResourceManager.GetText(clPage.Caption, 0));
+            FunctionButton clButton = (FunctionButton)clPage.Children[typeof(FunctionButton)];
+            Assert.Equal("Ceiling light", stInfo.TextResourceManager.GetText(clButton.Caption, 0));
+            Assert.NotNull(clPage.Children[typeof(ValueView)]);
+            Assert.NotNull(clPage.Children[typeof(ValueSet)]);
+            Assert.NotNull(clPage.Children[typeof(ThermostatControl)]);
+            Timer clTimer = (Timer)clLoaded.Children[typeof(Timer)];
+            Assert.Equal(1, clTimer.Children[typeof(TimerChannel)].Children.GetCountOfType(typeof(TimerSwitchTime)));
+            Assert.Equal(1, clLoaded.Children[typeof(AlarmModule)].Children.GetCountOfType(typeof(AlarmMessage)));
+        }
+
+        [Fact]
+        public void AnImageOfAnotherManufacturerIsRefused()
+        {
+            Device clDevice = BuildDevice();
+            clDevice.CreateImage(m_strDir, false, false);
+            Device clOther = BuildDevice();
+            clOther.ManufacturerID = 0x20;
+            LoadImageException clEx = Assert.Throws<LoadImageException>(() => Device.LoadImage(m_strDir, clOther));
+            Assert.Equal(LoadImageException.Reason.DifferentManufacturer, clEx.FailReason);
+        }
+
+        [Fact]
+        public void ExportedPageImportsWithItsButtonsAndTexts()
+        {
+            Device clDevice = BuildDevice();
+            FunctionPage clPage = (FunctionPage)clDevice.Root.Children[typeof(FunctionPage)];
+            MemoryStream clStream = new MemoryStream();
+            clDevice.Export(clPage, clStream, new Device.ExportOptions());
+
+            Device clTarget = BuildDevice();
+            clStream.Position = 0;
+            Device.ImportInfo stInfo = Device.Analyze(clStream, new Device.ImportOptions());
+            Device.ImportResult stResult = clTarget.Import(clTarget.Root, stInfo, new Device.ImportOptions());
+
+            Assert.Empty(stResult.Errors ?? new Exception[0]);
+            FunctionPage clImported = (FunctionPage)stResult.ImportedElement;
+            Assert.Equal("Living room", clTarget.TextResourceManager.GetText(clImported.Caption, 0));
+            Assert.Equal(2, clTarget.Root.Children.GetCountOfType(typeof(FunctionPage)));
+            Assert.NotNull(clImported.Children[typeof(FunctionButton)]);
+        }
+
+        [Fact]
+        public void UndoAndRedoRestoreAPropertyChange()
+        {
+            Device clDevice = BuildDevice();
+            FunctionPage clPage = (FunctionPage)clDevice.Root.Children[typeof(FunctionPage)];
+            ValueView clView = (ValueView)clPage.Children[typeof(ValueView)];
+            float flOld = clView.Factor;
+            clDevice.UndoManager.Enabled = true;
+
+            clView.Factor = flOld + 2.5f;
+            Assert.True(clDevice.UndoManager.CanUndo);
+            clDevice.UndoManager.Undo();
+            Assert.Equal(flOld, clView.Factor);
+            clDevice.UndoManager.Redo();
+            Assert.Equal(flOld + 2.5f, clView.Factor);
+        }
+    }
+}
