@@ -21,7 +21,6 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			UnexpectedSize,
 			UnexpectedParamDesc,
 			DifferentManufacturer,
-			UnknownApplicationNumber,
 		}
 
 		/// <summary>

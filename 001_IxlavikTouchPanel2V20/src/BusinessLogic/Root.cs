@@ -601,7 +601,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             else if (Device.ManufacturerID != swManufacturerID || Device.ApplicationProgramNumber != swApplicationID)
             {
                Trace.WriteLine(String.Format("W#LoadFromImage: Unexpected ManufacturerID/ApplicationID {0}/{1:X4} instead of {2}/{3:X4}", swManufacturerID, swApplicationID, Device.ManufacturerID, Device.ApplicationProgramNumber));
-               throw new LoadImageException(ctxt.CurrentParamDesc, LoadImageException.Reason.UnknownApplicationNumber, new byte[] { (byte)swManufacturerID, Device.ManufacturerID });
+               throw new LoadImageException(ctxt.CurrentParamDesc, LoadImageException.Reason.DifferentManufacturer, new byte[] { (byte)swManufacturerID, Device.ManufacturerID });
             }
 
 
