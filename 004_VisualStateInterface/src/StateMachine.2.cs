@@ -43,6 +43,16 @@ namespace VisualStateInterface
 		/// ''' State machine event
 		/// </summary>
 		public Definitions.InteractionUnit.Events enEvent;
+
+		public StateMachineEventInteractionUnit()
+		{
+		}
+
+		public StateMachineEventInteractionUnit(byte bInstance, Definitions.InteractionUnit.Events enEvent)
+		{
+			this.bInstance = bInstance;
+			this.enEvent = enEvent;
+		}
 	}
 
 	/// <summary>
@@ -54,5 +64,15 @@ namespace VisualStateInterface
 		/// ''' State machine event
 		/// </summary>
 		public Thermostat.Events enEvent;
+
+		public StateMachineEventThermostat()
+		{
+		}
+
+		public StateMachineEventThermostat(byte bInstance, Thermostat.Events enEvent)
+		{
+			this.bInstance = bInstance;
+			this.enEvent = enEvent;
+		}
 	}
 }

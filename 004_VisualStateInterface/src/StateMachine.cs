@@ -764,9 +764,9 @@ namespace VisualStateInterface
 						StateMachineButton clButtonLeft = new StateMachineButton(clTButton);
 						StateMachineButton clButtonRight = new StateMachineButton(clTButton);
 						clButtonRight.wStateMachineInstance++;
-						// Only the left button reacts to locking and resends on unlock, so a pair
-						// sends once.
-						clButtonRight.enLockBehavior = Configuration.LockBehavior.NoReaction;
+						// The right button keeps its state when locked and never resends on
+						// unlock, so a pair sends once.
+						clButtonRight.enLockBehavior = Configuration.LockBehavior.KeepStateAndLock;
 						clButtonRight.boSendOnUnlock = false;
 
 						switch (clTButton.enFunction)
@@ -944,6 +944,9 @@ namespace VisualStateInterface
 							case Configuration.ButtonFunction.ThermostatSetpoint:
 							case Configuration.ButtonFunction.ThermostatMode:
 							case Configuration.ButtonFunction.NoFunction:
+							case Configuration.ButtonFunction.Navigation:
+							case Configuration.ButtonFunction.Browser:
+							case Configuration.ButtonFunction.NetworkStream:
 								boRegister = false;
 								break;
 

@@ -6,5 +6,10 @@ namespace Configuration
     public class AlarmModule : InteractionUnit
     {
         public Volume enVolume;
+        public ushort wMaxEntryCount;
+        /// <summary>
+        /// Full path of the custom alarm sound (alarm\ in the image folder); "" for the standard sound.
+        /// </summary>
+        public string strSoundFile;
     }
 }

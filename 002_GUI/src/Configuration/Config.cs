@@ -76,6 +76,11 @@ namespace Configuration
         private GeneralSettings m_clGeneralSettings;
         private AlarmModule m_clAlarmModule;
         private SceneConfiguration m_clSceneConfiguration;
+        /// <summary>
+        /// Scene philosophy of the general settings: scenes are scene numbers sent on the bus
+        /// (new concept) instead of the panel's scenes.
+        /// </summary>
+        private bool m_boSceneNumbers;
         #endregion
 
         #region Constructors
@@ -271,13 +276,30 @@ namespace Configuration
                         clInteractionUnit = clReadGeneralSettings();
                         break;
                     case ParamDesc.AlarmGeneral:
-                        // Maximum number of entries, sound and sound file, then the volume; the
-                        // alarm messages follow.
+                        // Maximum number of entries, sound, sound file (none for the standard
+                        // sound), then the volume; the alarm messages follow.
                         m_clAlarmModule = new AlarmModule();
-                        m_sdwPosition += 5;
+                        m_clAlarmModule.wMaxEntryCount = wReadWord();
+                        m_sdwPosition++;
+                        string strSoundFile = strReadText();
+                        m_clAlarmModule.strSoundFile = (strSoundFile.Length > 0) ? Path.Combine(Path.Combine(m_strEtsPlugInDirectory, "alarm"), strSoundFile) : "";
                         m_clAlarmModule.enVolume = (Volume)bReadByte();
                         SetChangedField(m_clAlarmModule, "enVolume");
                         clInteractionUnit = m_clAlarmModule;
+                        ReadInteractionUnits(clInteractionUnit.clInteractionUnits, sdwElementEnd);
+                        break;
+                    case ParamDesc.AlarmMessage:
+                    case ParamDesc.TimerGeneral:
+                    case ParamDesc.TimerChannel:
+                    case ParamDesc.TimerSwitchTime:
+                    case ParamDesc.PresenceSimulationGeneral:
+                    case ParamDesc.PresenceSimulationChannel:
+                    case ParamDesc.LogicGate:
+                    case ParamDesc.LogicInput:
+                    case ParamDesc.LogicOutput:
+                    case ParamDesc.Locking:
+                    case ParamDesc.Thermostat:
+                        clInteractionUnit = clReadModule(enParamDesc, sdwElementEnd);
                         break;
                     case ParamDesc.SceneConfiguration:
                         clInteractionUnit = clReadSceneConfiguration(sdwElementEnd);
@@ -415,6 +437,198 @@ namespace Configuration
         }
 
         /// <summary>
+        /// Function modules and their parts, in the order of the configurator's CreateImage
+        /// methods: their settings, first external and first internal object, then the parts
+        /// they hold (timer channels and their switch times, presence simulation channels, logic
+        /// inputs and output). Settings the panel does not use are skipped.
+        /// </summary>
+        private InteractionUnit clReadModule(ParamDesc enParamDesc, int sdwEnd)
+        {
+            InteractionUnit clModule;
+            switch (enParamDesc)
+            {
+                case ParamDesc.AlarmMessage:
+                    // Pop-up, a word not used, alert type (text = 1) and trigger, buzzer,
+                    // confirmation, external confirmation, page, history.
+                    TAlarmMessage clMessage = new TAlarmMessage();
+                    clMessage.boGeneratePopUp = boReadBool();
+                    m_sdwPosition += 2;
+                    clMessage.boTextAlert = boReadBool();
+                    clMessage.boAlertTrigger = boReadBool();
+                    clMessage.boBuzzer = boReadBool();
+                    clMessage.enBuzzerTimeout = (BuzzerTimeout)bReadByte();
+                    clMessage.boSendOnConfirmation = boReadBool();
+                    clMessage.boConfirmationValue = boReadBool();
+                    clMessage.strConfirmationText = strReadText();
+                    clMessage.boExternalConfirmation = boReadBool();
+                    clMessage.boExternalConfirmationTrigger = boReadBool();
+                    clMessage.wPageID = wReadWord();
+                    clMessage.boHistoryEntry = boReadBool();
+                    clMessage.wMaxEntryCount = wReadWord();
+                    clMessage.boAppearEntry = boReadBool();
+                    clMessage.boDisAppearEntry = boReadBool();
+                    clMessage.boConfirmationEntry = boReadBool();
+                    clModule = clMessage;
+                    break;
+                case ParamDesc.TimerGeneral:
+                    // User edit, lockable, a word not used.
+                    TimerGeneral clTimer = new TimerGeneral();
+                    clTimer.boEnableUserEdit = boReadBool();
+                    clTimer.boLockable = boReadBool();
+                    m_sdwPosition += 2;
+                    clModule = clTimer;
+                    break;
+                case ParamDesc.TimerChannel:
+                    // Function, scene function, value type and sub-type (the switch times hold
+                    // the converted value), thermostat mode object (KNX = 1), lock settings with
+                    // a word not used.
+                    TimerChannel clChannel = new TimerChannel();
+                    clChannel.enFunction = (TimeChannelFunc)bReadByte();
+                    clChannel.enSceneFunction = (ButtonFunction)bReadByte();
+                    clChannel.enValueType = (DataPointTypeValueView)bReadByte();
+                    m_sdwPosition++;
+                    clChannel.boThermostatModeObject = boReadBool();
+                    clChannel.boLockable = boReadBool();
+                    m_sdwPosition += 2;
+                    clChannel.enLockBehavior = (LockBehavior)bReadByte();
+                    clChannel.boSendOnUnlock = boReadBool();
+                    clChannel.boSceneNumbers = m_boSceneNumbers;
+                    clModule = clChannel;
+                    break;
+                case ParamDesc.TimerSwitchTime:
+                    // Value, time (hours, minutes, seconds), weekdays; no objects.
+                    TimerSwitchTime clSwitchTime = new TimerSwitchTime();
+                    clSwitchTime.dwValue = (uint)wReadWord() << 16 | wReadWord();
+                    clSwitchTime.stSwitchTime = new TimeSpan(bReadByte(), bReadByte(), bReadByte());
+                    clSwitchTime.bWeekDays = bReadByte();
+                    return clSwitchTime;
+                case ParamDesc.PresenceSimulationGeneral:
+                    PresenceSimulationGeneral clPresenceSimulation = new PresenceSimulationGeneral();
+                    clPresenceSimulation.enRecordingSpan = (RecordingSpan)bReadByte();
+                    clPresenceSimulation.enRecordingMode = (Timing.RecordingMode)bReadByte();
+                    clPresenceSimulation.enStartDelay = (StartDelay)bReadByte();
+                    clModule = clPresenceSimulation;
+                    break;
+                case ParamDesc.PresenceSimulationChannel:
+                    // Data type.
+                    m_sdwPosition++;
+                    clModule = new PresenceSimulationChannel();
+                    break;
+                case ParamDesc.LogicGate:
+                    // Gate type, output trigger (always = 1), delay, filter (only off = 1), lock
+                    // settings with a word not used.
+                    LogicGate clGate = new LogicGate();
+                    clGate.enGateType = (GateType)bReadByte();
+                    clGate.boOutputAlways = boReadBool();
+                    clGate.boDelayEnable = boReadBool();
+                    clGate.wOutputDelay = wReadWord();
+                    clGate.boFilterEnable = boReadBool();
+                    clGate.boFilterOnlyOff = boReadBool();
+                    clGate.boLockable = boReadBool();
+                    m_sdwPosition += 2;
+                    clGate.enLockBehavior = (LockBehavior)bReadByte();
+                    clGate.boSendOnUnlock = boReadBool();
+                    clModule = clGate;
+                    break;
+                case ParamDesc.LogicInput:
+                    // Inverted, state after reset, object type (the object reference that is
+                    // set tells).
+                    LogicInput clInput = new LogicInput();
+                    clInput.boInverted = boReadBool();
+                    clInput.boStateAfterReset = boReadBool();
+                    m_sdwPosition++;
+                    clModule = clInput;
+                    break;
+                case ParamDesc.LogicOutput:
+                    LogicOutput clOutput = new LogicOutput();
+                    clOutput.boInverted = boReadBool();
+                    m_sdwPosition++;
+                    clModule = clOutput;
+                    break;
+                case ParamDesc.Locking:
+                    // A word not used, lock trigger.
+                    m_sdwPosition += 2;
+                    LockModule clLockModule = new LockModule();
+                    clLockModule.enLockTrigger = (LockTrigger)bReadByte();
+                    clModule = clLockModule;
+                    break;
+                default:
+                    clModule = clReadThermostat();
+                    break;
+            }
+            clModule.wObjectReferenceExternal = wReadWord();
+            clModule.wObjectReferenceInternal = wReadWord();
+            ReadInteractionUnits(clModule.clInteractionUnits, sdwEnd);
+            return clModule;
+        }
+
+        /// <summary>
+        /// Thermostat, in the order of the configurator's Thermostat.CreateImage: channel 1 is
+        /// its base channel, channel 2 the second level or cooling.
+        /// </summary>
+        private Thermostat clReadThermostat()
+        {
+            Thermostat clThermostat = new Thermostat();
+            // Room temperature and heat/cool mode display.
+            m_sdwPosition += 2;
+            clThermostat.enHeatCool = (HeatCool)bReadByte();
+            clThermostat.enModeCh1 = (HeatCoolMode)bReadByte();
+            clThermostat.enModeCh2 = (HeatCoolMode)bReadByte();
+            clThermostat.bProportionalCh1 = bReadByte();
+            clThermostat.bIntegralCh1 = bReadByte();
+            clThermostat.bHysteresisCh1 = bReadByte();
+            clThermostat.bProportionalCh2 = bReadByte();
+            clThermostat.bIntegralCh2 = bReadByte();
+            clThermostat.bHysteresisCh2 = bReadByte();
+            clThermostat.bNominalBase = bReadByte();
+            clThermostat.bNominalStandByHeat = bReadByte();
+            clThermostat.bNominalStandByCool = bReadByte();
+            clThermostat.bNominalNightHeat = bReadByte();
+            clThermostat.bNominalNightCool = bReadByte();
+            clThermostat.bFrostProtectionLevel = bReadByte();
+            clThermostat.bHeatProtectionLevel = bReadByte();
+            clThermostat.bDeadZoneHeatCool = bReadByte();
+            clThermostat.bLevelGap = bReadByte();
+            // KNX mode object, common mapping, switch object: 1 each.
+            clThermostat.boModeObject = boReadBool();
+            clThermostat.boHeatCoolMappingCommon = boReadBool();
+            clThermostat.boSwitchHeatCoolObject = boReadBool();
+            // Comfort extension.
+            m_sdwPosition++;
+            clThermostat.bStartUpMode = bReadByte();
+            // Valve protection and on time.
+            m_sdwPosition += 2;
+            clThermostat.boExternalTempSensor = boReadBool();
+            // Automatic sending of the temperature.
+            m_sdwPosition++;
+            clThermostat.boTempOffsetDecrease = boReadBool();
+            clThermostat.bTempOffset = bReadByte();
+            // Temperature cycle time.
+            m_sdwPosition++;
+            clThermostat.boOutputInvertedCh1 = boReadBool();
+            clThermostat.boOutputInvertedCh2 = boReadBool();
+            // Automatic and cyclic sending of the control values.
+            m_sdwPosition += 2;
+            clThermostat.bOutputCycleTime = bReadByte();
+            // Output filter.
+            m_sdwPosition++;
+            clThermostat.bOutputMinCh1 = bReadByte();
+            clThermostat.bOutputMaxCh1 = bReadByte();
+            clThermostat.bOutputMinCh2 = bReadByte();
+            clThermostat.bOutputMaxCh2 = bReadByte();
+            clThermostat.boNominalBaseReceive = boReadBool();
+            // Set point adjustment, its four limits and the step size.
+            m_sdwPosition += 6;
+            clThermostat.boFanActive = boReadBool();
+            // Fan automatic heat and cool, outputs, levels, hysteresis, after-ventilation.
+            m_sdwPosition += 8;
+            clThermostat.boWarmStartByWaterTemperature = boReadBool();
+            // Warm start temperature and delay, cyclic fan on, off and on time.
+            m_sdwPosition += 5;
+            return clThermostat;
+        }
+
+        /// <summary>
         /// Scene module: mode, delay, reaction to remote calls, then a SceneDatatypeValue element
         /// (caption, one value type per channel, first object of the channels, object count) and
         /// one SceneValue element per scene (caption, number, one value per channel). Each
@@ -516,8 +730,8 @@ namespace Configuration
             clSettings.boTimeSynchronisation = boReadBool();
             clSettings.boKNXTimeMaster = boReadBool();
             clSettings.enTimeDateAutoSend = (TimeDateAutoSend)bReadByte();
-            // Scene philosophy.
-            m_sdwPosition++;
+            // Scene philosophy: new concept = 1.
+            m_boSceneNumbers = boReadBool();
             clSettings.enShutterPhilosophy = (ShutterPhilosophy)bReadByte();
             clSettings.enButtonFunctionLeft = (ButtonFunctionLeft)bReadByte();
             // Button order.

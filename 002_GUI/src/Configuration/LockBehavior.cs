@@ -1,12 +1,13 @@
 namespace Configuration
 {
     /// <summary>
-    /// Reaction of a button to its lock object (configurator: KeepStateAndLock = 0,
-    /// OnAndLock = 1, OffAndLock = 2).
+    /// Reaction of a button or module to its lock object, as the configurator numbers it.
     /// </summary>
     public enum LockBehavior : byte
     {
         KeepStateAndLock = 0,
-        NoReaction = KeepStateAndLock
+        NoReaction = KeepStateAndLock,
+        OnAndLock = 1,
+        OffAndLock = 2
     }
 }
