@@ -41,6 +41,7 @@ namespace Touch2.Tests
             clPage.Caption = clDevice.TextResourceManager.FindOrAddTextResource("Living room");
             BL.FunctionButton clButton = new BL.FunctionButton();
             clPage.AddChild(clButton);
+            clButton.ControlPhilosophy = BL.ButtonControlPhilosophy.OneButton;
             clButton.SubFunction = BL.ButtonFunction.SwitchToggle;
             clButton.Caption = clDevice.TextResourceManager.FindOrAddTextResource("Ceiling light");
             clPage.AddChild(new BL.ValueView());

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Configuration;
+using FileHandling.Logging;
+using VisualStateInterface;
+using Xunit;
+using Ev = VisualStateInterface.Definitions.InteractionUnit.Events;
+
+namespace Touch2.Tests
+{
+    /// <summary>
+    /// A button of a configurator-made image, pressed through the StateMachine as the runtime
+    /// wires it (Config, BcuInterface, TableManager).
+    /// </summary>
+    public class StateMachineTests : IDisposable
+    {
+        private readonly string m_strBase = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(m_strBase, true);
+        }
+
+        private static string WaitForBusLog(string strLog, int sdwLines)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                if (File.Exists(strLog) && File.ReadAllLines(strLog).Length >= sdwLines)
+                    break;
+                Thread.Sleep(50);
+            }
+            return File.Exists(strLog) ? File.ReadAllText(strLog) : "";
+        }
+
+        [Fact]
+        public void ToggleButtonSendsOnThenOffToTheBus()
+        {
+            string strImage = Directory.CreateDirectory(Path.Combine(m_strBase, "image")).FullName;
+            ConfigTests.WriteImage(strImage, 0x1E);
+            Config clConfig = new Config(strImage, Path.Combine(m_strBase, "current"), LogLevel.Error);
+            clConfig.Read();
+            TButton clButton = clConfig.clPages.SelectMany(p => p.clInteractionUnits).OfType<TButton>().Single(b => b.strCaption == "Ceiling light");
+
+            string strBcu = Directory.CreateDirectory(Path.Combine(m_strBase, "bcu")).FullName;
+            BcuInterfacing.BcuInterface clBcu = new BcuInterfacing.BcuInterface("COM3", 115200, strBcu, LogLevel.Error);
+            clBcu.Open();
+            TableManagement.TableManager clTables = new TableManagement.TableManager(Path.Combine(strImage, "tables_i.hex"), Directory.CreateDirectory(Path.Combine(m_strBase, "tm")).FullName, LogLevel.Error);
+            StateMachine clStateMachine = new StateMachine(clConfig, clBcu, clTables, Directory.CreateDirectory(Path.Combine(m_strBase, "sm")).FullName, LogLevel.Error);
+            clStateMachine.Init();
+
+            byte bInstance = (byte)clButton.wStateMachineInstance;
+            foreach (Ev enEvent in new[] { Ev.Pushed, Ev.Released, Ev.Pushed, Ev.Released })
+            {
+                clStateMachine.AddEvent(new StateMachineEventInteractionUnit(bInstance, enEvent));
+                Thread.Sleep(150);
+            }
+
+            string[] astrWrites = WaitForBusLog(Path.Combine(strBcu, "BusLog.txt"), 2).Split('\n').Where(l => l.Contains(" write ")).ToArray();
+            Assert.Equal(2, astrWrites.Length);
+            Assert.EndsWith("write " + clButton.wObjectReferenceExternal + " 01", astrWrites[0].Trim());
+            Assert.EndsWith("write " + clButton.wObjectReferenceExternal + " 00", astrWrites[1].Trim());
+        }
+    }
+}
