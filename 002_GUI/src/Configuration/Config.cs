@@ -304,6 +304,12 @@ namespace Configuration
                     case ParamDesc.SceneConfiguration:
                         clInteractionUnit = clReadSceneConfiguration(sdwElementEnd);
                         break;
+                    case ParamDesc.PasswordUser:
+                        PasswordUser clUser = new PasswordUser();
+                        clUser.wUserID = wReadWord();
+                        clUser.dwUserPassword = (uint)(wReadWord() << 16 | wReadWord());
+                        clInteractionUnit = clUser;
+                        break;
                     case ParamDesc.Container:
                     case ParamDesc.Button:
                     case ParamDesc.BoolState:
@@ -687,8 +693,10 @@ namespace Configuration
         {
             GeneralSettings clSettings = new GeneralSettings();
             m_clGeneralSettings = clSettings;
-            // Navigation home page, standard page, colour scheme.
-            m_sdwPosition += 6;
+            clSettings.wNavigationHomePageID = wReadWord();
+            clSettings.wStandardPageID = wReadWord();
+            // Colour scheme.
+            m_sdwPosition += 2;
             clSettings.wLanguageID = wReadWord();
             SetChangedField(clSettings, "wLanguageID");
             m_wLanguageID = clSettings.wLanguageID;

@@ -7,6 +7,17 @@ namespace Configuration
     /// </summary>
     public class GeneralSettings : InteractionUnit
     {
+        #region Pages
+        /// <summary>
+        /// The page of the main bar's navigation home button.
+        /// </summary>
+        public ushort wNavigationHomePageID;
+        /// <summary>
+        /// The start page.
+        /// </summary>
+        public ushort wStandardPageID;
+        #endregion
+
         #region Language
         public ushort wLanguageID;
         public bool boLanguageRuntimeChangeable;

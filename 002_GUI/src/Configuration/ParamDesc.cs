@@ -33,6 +33,7 @@ namespace Configuration
         SceneDatatypeValue = 27,
         SceneValue = 28,
         Locking = 29,
+        PasswordUser = 30,
         TCommissioning = 31,
         TPhysicalAddressView = 32,
         TProgramButton = 33,

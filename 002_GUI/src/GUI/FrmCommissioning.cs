@@ -251,9 +251,9 @@ namespace GUI
         clValueView.boVisible = true;
         clValueView.strCaption = GUI.clGeneralSettings.strCaptionPhysicalAddress;
 
-        // Grid positions depend on orientation. In portrait the items sit in column 0, rows 0 to
-        // 3. In landscape they sit in row 4 or 5.
-        if (GUI.enDisplayOrientation == DisplayOrientation.Portrait)
+        // Grid positions depend on orientation. In landscape the items sit in column 0, rows 0 to
+        // 3. In portrait they sit in row 4 or 5.
+        if (GUI.enDisplayOrientation == DisplayOrientation.Landscape)
           m_clPhysicalAddress = (GUIValueView)CreateInteractionUnit(0, 0, clValueView, false);
         else
           m_clPhysicalAddress = (GUIValueView)CreateInteractionUnit(0, 4, clValueView, false); // 1st Horizontal Label Position
@@ -272,7 +272,7 @@ namespace GUI
         clBoolState.wOnSymbolFileRef  = 1;
         clBoolState.strCaption = GUI.clGeneralSettings.strCaptionProgramButton;
 
-        if (GUI.enDisplayOrientation == DisplayOrientation.Portrait)
+        if (GUI.enDisplayOrientation == DisplayOrientation.Landscape)
           m_clLearnMode = (GUIBoolState)CreateInteractionUnit(0, 1, clBoolState, true);
         else
           m_clLearnMode = (GUIBoolState)CreateInteractionUnit(1, 4, clBoolState, true); // 2nd Horizontal Label Position
@@ -286,7 +286,7 @@ namespace GUI
         clProgramButton.wSymbolButtonOnFileRef = 0;
 
         GUIButton clGUIProgramButton;
-        if (GUI.enDisplayOrientation == DisplayOrientation.Portrait)
+        if (GUI.enDisplayOrientation == DisplayOrientation.Landscape)
           clGUIProgramButton = (GUIButton)CreateInteractionUnit(0, 2, clProgramButton, false);
         else
           clGUIProgramButton = (GUIButton)CreateInteractionUnit(1, 5, clProgramButton, false);   
@@ -301,7 +301,7 @@ namespace GUI
         clButtonReadConfigurationButton.wSymbolButtonOnFileRef = 1;
         clButtonReadConfigurationButton.strCaption = GUI.clGeneralSettings.strCaptionReadCommissioningButton;
 
-        if (GUI.enDisplayOrientation == DisplayOrientation.Portrait)
+        if (GUI.enDisplayOrientation == DisplayOrientation.Landscape)
           m_clButtonReadConfiguration = (GUIButton)CreateInteractionUnit(0, 3, clButtonReadConfigurationButton, false);
         else
           m_clButtonReadConfiguration = (GUIButton)CreateInteractionUnit(0, 5, clButtonReadConfigurationButton, false);
@@ -309,7 +309,7 @@ namespace GUI
 
       // The tree view spans the same cells in both orientations, 2 by 4 units. Only its starting
       // row differs.
-      if (GUI.enDisplayOrientation == DisplayOrientation.Portrait)
+      if (GUI.enDisplayOrientation == DisplayOrientation.Landscape)
       {
         m_clTreeView = new GUIControls.GUITreeView
             (this,

@@ -1,0 +1,24 @@
+using System.Windows.Forms;
+
+namespace GUIControls
+{
+    /// <summary>
+    /// A list to choose from. It covers sdwColumns x sdwRows cells of the page's grid from the cell in
+    /// sdwRow, sdwColumn, under a title strip with strCaption unless boSuppressTitle is set.
+    /// </summary>
+    public class GUIComboBox : ComboBox
+    {
+        public GUIComboBox(Form clForm, string strCaption, int sdwRow, int sdwColumn, int sdwColumns, int sdwRows, bool boSuppressTitle)
+        {
+            Bounds = GUI.GUI.clGetCellRectangle(sdwColumn, sdwRow, sdwColumns, sdwRows);
+            DropDownStyle = ComboBoxStyle.DropDownList;
+            Font = GUI.GUI.CreateFont(GUI.FontSizeAndStyle.Small);
+            if (!boSuppressTitle)
+            {
+                GUIGroupLabel clTitle = new GUIGroupLabel(Left, Top, Width);
+                clTitle.strCaption = strCaption;
+                clForm.Controls.Add(clTitle);
+            }
+        }
+    }
+}
