@@ -89,7 +89,7 @@ namespace TouchPanel2V20.Tests
             Device clDevice = BuildDevice();
             clDevice.CreateImage(m_strDir, false, false);
 
-            foreach (string strFile in new[] { "config.hex", "tables_e.hex", "tables_i.hex", "hashtable.xml", "txt/0.txt" })
+            foreach (string strFile in new[] { "config.hex", "tables_e.hex", "tables_i.hex", "hashtable.xml", "txt/L0.txt" })
                 Assert.True(File.Exists(Path.Combine(m_strDir, strFile)), strFile);
             Assert.True(Directory.Exists(Path.Combine(m_strDir, "system")));
 

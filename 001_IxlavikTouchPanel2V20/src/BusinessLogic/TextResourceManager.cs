@@ -1,5 +1,6 @@
 // Image folder format (txt/; read by the panel runtime):
-//   one file per language, named "<language index>.txt" (0.txt = primary language, 1.txt, ...),
+//   one file per language, named "L<language index>.txt" (L0.txt = primary language, L1.txt, ...;
+//   a name that hashtable.xml can use as an element name),
 //   UTF-8 without byte order mark, lines ending with "\n".
 //   Line 1: "<language code>\t<language name>", e.g. "de\tDeutsch".
 //   Then one line per text, ascending by TextRef: "<TextRef as decimal>\t<text>", e.g. "12\tLicht".
@@ -632,7 +633,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 					}
 					clNotify.SetProgress(sdwLanguage, LanguageCount);
 				}
-				File.WriteAllText(Path.Combine(strDirectory, sdwLanguage + ".txt"), GetLanguageFile(sdwLanguage));
+				File.WriteAllText(Path.Combine(strDirectory, "L" + sdwLanguage + ".txt"), GetLanguageFile(sdwLanguage));
 			}
 		}
 
@@ -641,9 +642,9 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// </summary>
 		public void LoadImageFiles(string strDirectory)
 		{
-			for (int sdwLanguage = 0; File.Exists(Path.Combine(strDirectory, sdwLanguage + ".txt")); sdwLanguage++)
+			for (int sdwLanguage = 0; File.Exists(Path.Combine(strDirectory, "L" + sdwLanguage + ".txt")); sdwLanguage++)
 			{
-				string[] astrLines = File.ReadAllLines(Path.Combine(strDirectory, sdwLanguage + ".txt"), Encoding.UTF8);
+				string[] astrLines = File.ReadAllLines(Path.Combine(strDirectory, "L" + sdwLanguage + ".txt"), Encoding.UTF8);
 				string[] astrHeader = astrLines[0].Split('\t');
 				if (sdwLanguage == 0)
 				{

@@ -1026,7 +1026,7 @@ namespace Configuration
         }
 
         /// <summary>
-        /// Reads the language files "0.txt", "1.txt", ...: the first line holds code and name of
+        /// Reads the language files "L0.txt", "L1.txt", ...: the first line holds code and name of
         /// the language, each further line a text reference and its text.
         /// </summary>
         private void ReadTexts(string strDirectory)
@@ -1034,7 +1034,7 @@ namespace Configuration
             m_aclTexts = new List<Dictionary<ushort, string>>();
             m_astrLanguageNames = new List<string>();
             string strFile;
-            while (File.Exists(strFile = Path.Combine(strDirectory, m_aclTexts.Count + ".txt")))
+            while (File.Exists(strFile = Path.Combine(strDirectory, "L" + m_aclTexts.Count + ".txt")))
             {
                 List<KeyValuePair<string, string>> clLines = aclReadLines(strFile);
                 Dictionary<ushort, string> clTexts = new Dictionary<ushort, string>();
