@@ -265,5 +265,30 @@ namespace Touch2.Tests
             Assert.Equal(File.ReadAllBytes(Path.Combine(strImage, "config.hex")), File.ReadAllBytes(Path.Combine(strPanel, "config.hex")));
             Assert.True(clCommissioner.boCheckUpdateTablesIsRequired());
         }
+
+        [Fact]
+        public void AnAlarmTelegramRaisesAnIndicationAndEntersTheHistory()
+        {
+            Config clConfig = Read(d =>
+            {
+                BL.AlarmModule clAlarms = new BL.AlarmModule();
+                d.Root.AddChild(clAlarms);
+                clAlarms.MaxEntryCount = 10;
+                BL.AlarmMessage clMessage = new BL.AlarmMessage();
+                clAlarms.AddChild(clMessage);
+                clMessage.HistoryEntry = true;
+                clMessage.AppearEntry = true;
+            });
+            AlarmHandling.AlarmHandler clHandler = new AlarmHandling.AlarmHandler(clConfig, m_clBcu, Dir("alarm"), LogLevel.Error);
+            BlockingCollection<AlarmHandling.AlarmMessage> clIndications = new BlockingCollection<AlarmHandling.AlarmMessage>();
+            clHandler.OnAlarmMessageIndication += clIndications.Add;
+            clHandler.Init();
+
+            Receive(Unit<AlarmModule>(clConfig).clInteractionUnits[0].wObjectReferenceExternal, "01");
+            AlarmHandling.AlarmMessage clIndication;
+            Assert.True(clIndications.TryTake(out clIndication, 5000));
+            Assert.Equal(AlarmHandling.AlarmMessage.Status.Appear, clIndication.enStatus);
+            Assert.Contains(clHandler.clGetAlarmHistoryMain().clEntries, e => e.enStatus == AlarmHandling.AlarmMessage.Status.Appear);
+        }
     }
 }
