@@ -28,6 +28,7 @@ namespace BusinessLogic
             Configuration.InteractionUnit clInteractionUnit = (Configuration.InteractionUnit)m_clGUISwitchControlButton.Tag;
             byte bState = (clMouseEventArgs.X < m_clGUISwitchControlButton.Width / 2) ? m_cbForcedOn : m_cbForcedOff;
             m_bState = (bState == m_bState) ? m_cbAutomatic : bState;
+            m_clGUISwitchControlButton.SetKeyOn((m_bState == m_cbForcedOn) ? 0 : ((m_bState == m_cbForcedOff) ? 1 : -1));
             GUI.GUI.Beep();
             if (clInteractionUnit.wObjectReferenceExternal != 0xFFFF)
             {

@@ -310,6 +310,39 @@ namespace Configuration
                         clUser.dwUserPassword = (uint)(wReadWord() << 16 | wReadWord());
                         clInteractionUnit = clUser;
                         break;
+                    case ParamDesc.SwitchControl:
+                        // Visible, view modes, symbols and markings of the states on, off and
+                        // auto (not used), symbols and markings (not used) of the keys, view mode
+                        // of the keys, lock settings (not used), first external and internal object.
+                        SwitchControl clSwitchControl = new SwitchControl();
+                        clSwitchControl.boVisible = boReadBool();
+                        m_sdwPosition += 15;
+                        clSwitchControl.wSymbolButtonOnFileRef = wReadWord();
+                        clSwitchControl.wSymbolButtonOffFileRef = wReadWord();
+                        m_sdwPosition += 4;
+                        clSwitchControl.enViewMode = (ViewMode)bReadByte();
+                        m_sdwPosition += 4;
+                        clSwitchControl.wObjectReferenceExternal = wReadWord();
+                        clSwitchControl.wObjectReferenceInternal = wReadWord();
+                        clInteractionUnit = clSwitchControl;
+                        break;
+                    case ParamDesc.ThermostatControl:
+                        // Visible, output objects (KNX mode object = 1), active modes, symbols
+                        // and markings (not used) of the keys, view mode, lock settings (not
+                        // used), first external and internal object.
+                        ThermostatControl clThermostatControl = new ThermostatControl();
+                        clThermostatControl.boVisible = boReadBool();
+                        clThermostatControl.boModeObject = boReadBool();
+                        clThermostatControl.bActiveThermostatModes = bReadByte();
+                        clThermostatControl.wSymbolButtonOnFileRef = wReadWord();
+                        clThermostatControl.wSymbolButtonOffFileRef = wReadWord();
+                        m_sdwPosition += 4;
+                        clThermostatControl.enViewMode = (ViewMode)bReadByte();
+                        m_sdwPosition += 4;
+                        clThermostatControl.wObjectReferenceExternal = wReadWord();
+                        clThermostatControl.wObjectReferenceInternal = wReadWord();
+                        clInteractionUnit = clThermostatControl;
+                        break;
                     case ParamDesc.Container:
                     case ParamDesc.Button:
                     case ParamDesc.BoolState:

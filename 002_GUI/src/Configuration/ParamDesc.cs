@@ -17,6 +17,8 @@ namespace Configuration
         ValueState = 8,
         ValueView = 9,
         ValueSet = 10,
+        ThermostatControl = 11,
+        SwitchControl = 12,
         GeneralSettings = 14,
         Thermostat = 15,
         TimerGeneral = 16,

@@ -35,8 +35,9 @@ namespace GUI
         /// Creates the control of clInteractionUnit in the cell in sdwColumn, sdwRow and adds it
         /// to the page: a shortcut button for a navigation, browser, stream or exit button, a
         /// GUIButton for the other buttons, a value setter (with its value view in the middle)
-        /// for a value set, and a view for the views and states. A container puts its two units
-        /// side by side into the cell. Other units have no control; null is returned for them.
+        /// for a value set, a key pair for a switch or thermostat control, and a view for the
+        /// views and states. A container puts its two units side by side into the cell. Other
+        /// units have no control; null is returned for them.
         /// </summary>
         public GUIInteractionUnit CreateInteractionUnit(int sdwColumn, int sdwRow, InteractionUnit clInteractionUnit, bool boLargeControl)
         {
@@ -70,6 +71,14 @@ namespace GUI
                 clValueSetButton.Controls.Add(clValueView);
                 GenerateButtonBitmaps(clValueSetButton, boLargeControl);
                 return clValueSetButton;
+            }
+            if (clInteractionUnit is SwitchControl)
+            {
+                return new GUISwitchControlButton((SwitchControl)clInteractionUnit, boLargeControl, sdwX, sdwY);
+            }
+            if (clInteractionUnit is ThermostatControl)
+            {
+                return new GUIThermostatControlButton((ThermostatControl)clInteractionUnit, boLargeControl, sdwX, sdwY);
             }
             if (clInteractionUnit is ValueView)
             {

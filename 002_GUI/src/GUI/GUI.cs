@@ -361,7 +361,8 @@ namespace GUI
                     clShortcuts.Add(clInteractionUnit);
                 }
                 else if ((clInteractionUnit is TButton) || (clInteractionUnit is ValueView) || (clInteractionUnit is BoolState) ||
-                    (clInteractionUnit is ValueState) || (clInteractionUnit is TContainer))
+                    (clInteractionUnit is ValueState) || (clInteractionUnit is TContainer) ||
+                    (clInteractionUnit is SwitchControl) || (clInteractionUnit is ThermostatControl))
                 {
                     clUnits.Add(clInteractionUnit);
                 }
