@@ -48,7 +48,7 @@ namespace AlarmHandling
         private AlarmHistory m_clAlarmHistoryMain = new AlarmHistory();
         private Volume m_enVolume;
         private Timer m_clBuzzerTimer;
-        private System.Media.SoundPlayer m_clSoundPlayer;
+        private bool m_boSoundFilePlaying;
 
         public AlarmHandler(Config clConfiguration, BcuInterface clBcuInterface, string strDirectoryBase, LogLevel enLogLevel)
         {
@@ -318,20 +318,20 @@ namespace AlarmHandling
                     if (!boSound)
                     {
                         m_clBuzzerTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                        if (m_clSoundPlayer != null)
+                        if (m_boSoundFilePlaying)
                         {
-                            m_clSoundPlayer.Stop();
-                            m_clSoundPlayer = null;
+                            SoundPlaying.SoundPlayer.Stop();
+                            m_boSoundFilePlaying = false;
                         }
                     }
                     else if (!boSoundFile)
                     {
                         GUI.GUI.Beep(m_enVolume);
                     }
-                    else if (m_clSoundPlayer == null)
+                    else if (!m_boSoundFilePlaying)
                     {
-                        m_clSoundPlayer = new System.Media.SoundPlayer(m_clAlarmModule.strSoundFile);
-                        m_clSoundPlayer.PlayLooping();
+                        SoundPlaying.SoundPlayer.Play(m_clAlarmModule.strSoundFile, true);
+                        m_boSoundFilePlaying = true;
                     }
                 }
             }

@@ -546,8 +546,7 @@ namespace GUI
             {
                 clWriter.Write((byte)(128 + ((sdwSample % 4 < 2) ? 1 : -1) * 127 * (int)enVolume / 100));
             }
-            clWave.Position = 0;
-            new System.Media.SoundPlayer(clWave).Play();
+            SoundPlaying.SoundPlayer.Play(clWave.ToArray());
         }
         #endregion
 
