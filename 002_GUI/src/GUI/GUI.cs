@@ -341,6 +341,8 @@ namespace GUI
             {
                 throw new GUIException("The start page " + clGeneralSettings.wStandardPageID.ToString() + " does not exist!");
             }
+            // The handle must exist before the other threads pass calls to the page.
+            clStartPage.CreateHandle();
             return clStartPage;
         }
 

@@ -29,6 +29,8 @@ namespace GUI
             Controls.Add(m_clLabel);
             Controls.Add(m_clProgressBar);
             CommissioningInProgress(false);
+            // The handle must exist before the other threads pass calls to the page.
+            CreateHandle();
         }
 
         public void CommissioningInProgress(bool boInProgress)

@@ -666,7 +666,7 @@ namespace GUI
         private static bool RemoveUnusedFonts(GeneralSettings clGeneralSettings)
         {
             bool boFailure = false;
-            DirectoryInfo clDirectoryInfo = new DirectoryInfo(GUI.cstrAdditionalFontDirectory);
+            DirectoryInfo clDirectoryInfo = Directory.CreateDirectory(GUI.cstrAdditionalFontDirectory);
             FileInfo[] aclFileInfo = clDirectoryInfo.GetFiles();
             if (aclFileInfo != null)
             {

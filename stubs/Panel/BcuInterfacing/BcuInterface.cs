@@ -1,8 +1,8 @@
 // Stand-in for the panel's bus coupler (BCU) and the KNX bus behind it. It holds the object values,
 // answers a read with OnObjectUpdated, logs every telegram the panel sends to the bus log, delivers
-// telegrams appended to the bus input file as OnObjectUpdated, and indicates the coupler's reset once
-// it is opened. Bus log: TOUCH2_BUS_LOG, bus input: TOUCH2_BUS_INPUT; without them BusLog.txt and
-// BusInput.txt in the interface's directory. A line of either is "<object number> <value bytes in hex>".
+// telegrams appended to the bus input file as OnObjectUpdated, and indicates the coupler's reset half
+// a second after it is opened. Bus log: TOUCH2_BUS_LOG, bus input: TOUCH2_BUS_INPUT; without them
+// BusLog.txt and BusInput.txt in the interface's directory. A line of either is "<object number> <value bytes in hex>".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -113,11 +113,13 @@ namespace BcuInterfacing
         }
 
         /// <summary>
-        /// The coupler indicates its reset, then every complete line appended to the bus input is
-        /// taken as a telegram received: the object takes the value and OnObjectUpdated is raised.
+        /// The coupler indicates its reset once it has restarted, then every complete line appended
+        /// to the bus input is taken as a telegram received: the object takes the value and
+        /// OnObjectUpdated is raised.
         /// </summary>
         private void BusInput()
         {
+            Thread.Sleep(500);
             if (OnResetIndication != null)
             {
                 OnResetIndication();
