@@ -199,7 +199,7 @@ namespace GUI
 
         /// <summary>
         /// Sets the layout of enDisplayOrientation and loads the system bitmaps of the image in
-        /// strEtsPlugInDirectory.
+        /// strEtsPlugInDirectory (none of an image loaded before).
         /// </summary>
         public GUI(string strEtsPlugInDirectory)
         {
@@ -220,6 +220,8 @@ namespace GUI
             cwFunctionWindowWidth = (ushort)(cwScreenWidth - cwFunctionBorderLeft - 2 * cwMainBorderWidth);
 
             strSystemPath = Path.Combine(strEtsPlugInDirectory, "system");
+            m_clSystemBitmaps.Clear();
+            m_clSymbols.Clear();
             clBaseImage = clGetSystemBitmap("BaseImage");
             clMainBarImage = clGetSystemBitmap("MainBar\\MainBar");
             clInteractionUnitTitle = clGetSystemBitmap("Functions\\Title");
