@@ -168,16 +168,10 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 			this.m_clPageLanguage.Controls.Add(this.label2);
 			this.m_clPageLanguage.Controls.Add(this.label3);
 			this.m_clPageLanguage.Controls.Add(this.m_clDisplayLanguage);
-			this.errorProvider1.SetError(this.m_clPageLanguage, resources.GetString("m_clPageLanguage.Error"));
-			this.errorProvider1.SetIconAlignment(this.m_clPageLanguage, ((System.Windows.Forms.ErrorIconAlignment)(resources.GetObject("m_clPageLanguage.IconAlignment"))));
 			this.m_clPageLanguage.Name = "m_clPageLanguage";
-			this.errorProvider1.SetIconPadding(this.m_clPageLanguage, ((int)(resources.GetObject("m_clPageLanguage.IconPadding"))));
 			resources.ApplyResources(this.m_clPageFtp, "m_clPageFtp");
 			this.m_clPageFtp.Controls.Add(this.groupBox1);
-			this.errorProvider1.SetError(this.m_clPageFtp, resources.GetString("m_clPageFtp.Error"));
-			this.errorProvider1.SetIconAlignment(this.m_clPageFtp, ((System.Windows.Forms.ErrorIconAlignment)(resources.GetObject("m_clPageFtp.IconAlignment"))));
 			this.m_clPageFtp.Name = "m_clPageFtp";
-			this.errorProvider1.SetIconPadding(this.m_clPageFtp, ((int)(resources.GetObject("m_clPageFtp.IconPadding"))));
 			resources.ApplyResources(this.groupBox1, "groupBox1");
 			this.groupBox1.Controls.Add(this.m_clUseFtpProxyComboBox);
 			this.groupBox1.Controls.Add(this.label4);
