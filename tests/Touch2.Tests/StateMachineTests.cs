@@ -6,6 +6,7 @@ using Configuration;
 using FileHandling.Logging;
 using VisualStateInterface;
 using Xunit;
+using BL = Ixlavik.TouchPanel2V20.BusinessLogic;
 using Ev = VisualStateInterface.Definitions.InteractionUnit.Events;
 
 namespace Touch2.Tests
@@ -61,6 +62,62 @@ namespace Touch2.Tests
             Assert.Equal(2, astrWrites.Length);
             Assert.EndsWith("write " + clButton.wObjectReferenceExternal + " 01", astrWrites[0].Trim());
             Assert.EndsWith("write " + clButton.wObjectReferenceExternal + " 00", astrWrites[1].Trim());
+        }
+
+        [Fact]
+        public void ASceneStoredByAHeldButtonIsSentAgainOnRecall()
+        {
+            string strImage = Directory.CreateDirectory(Path.Combine(m_strBase, "image")).FullName;
+            BL.Device clDevice = new BL.Device((BL.IDevicePersistence)null);
+            clDevice.ManufacturerID = 0x1E;
+            clDevice.ApplicationProgramNumber = 0x4790;
+            clDevice.TextResourceManager.AddLanguage("en", "English");
+            clDevice.Root.GeneralSettings.ScenePhilosophy = BL.ScenePhilosophy.OldConcept;
+            BL.SceneModule clScenes = new BL.SceneModule();
+            ((BL.Element)clDevice.Root.Children[typeof(BL.NonVisualFunctionsPage)]).AddChild(clScenes);
+            clScenes.AddChild(new BL.SceneChannel());
+            BL.Scene clScene = new BL.Scene();
+            clScenes.AddChild(clScene);
+            // Off, not the default "don't care", so that storing takes the channel's value.
+            clScene.SetSceneValue(0, (byte)BL.SceneValue1Bit.Off);
+            BL.FunctionPage clPage = new BL.FunctionPage();
+            clDevice.Root.AddChild(clPage);
+            BL.FunctionButton clButton = new BL.FunctionButton();
+            clPage.AddChild(clButton);
+            clButton.ControlPhilosophy = BL.ButtonControlPhilosophy.OneButton;
+            clButton.MainFunction = BL.ButtonMainFunction.SceneOld;
+            clButton.Caption = clDevice.TextResourceManager.FindOrAddTextResource("Evening");
+            clDevice.CreateImage(strImage, false, false);
+
+            Config clConfig = new Config(strImage, Path.Combine(m_strBase, "current"), LogLevel.Error);
+            clConfig.Read();
+            TButton clSceneButton = clConfig.clPages.SelectMany(p => p.clInteractionUnits).OfType<TButton>().Single(b => b.strCaption == "Evening");
+            ushort wChannel = clConfig.clPages.SelectMany(p => p.clInteractionUnits).OfType<SceneConfiguration>().Single().aclSceneValueObjects[0].wObjectReferenceExternal;
+            string strBcu = Directory.CreateDirectory(Path.Combine(m_strBase, "bcu")).FullName;
+            BcuInterfacing.BcuInterface clBcu = new BcuInterfacing.BcuInterface("COM3", 115200, strBcu, LogLevel.Error);
+            clBcu.Open();
+            TableManagement.TableManager clTables = new TableManagement.TableManager(Path.Combine(strImage, "tables_i.hex"), Directory.CreateDirectory(Path.Combine(m_strBase, "tm")).FullName, LogLevel.Error);
+            StateMachine clStateMachine = new StateMachine(clConfig, clBcu, clTables, Directory.CreateDirectory(Path.Combine(m_strBase, "sm")).FullName, LogLevel.Error);
+            clStateMachine.Init();
+            byte bInstance = (byte)clSceneButton.wStateMachineInstance;
+            string strInput = Path.Combine(strBcu, "BusInput.txt");
+
+            // The channel is on when the scene is stored (a hold of over two seconds) ...
+            File.AppendAllText(strInput, wChannel + " 01\n");
+            Thread.Sleep(300);
+            clStateMachine.AddEvent(new StateMachineEventInteractionUnit(bInstance, Ev.Pushed));
+            Thread.Sleep(3000);
+            clStateMachine.AddEvent(new StateMachineEventInteractionUnit(bInstance, Ev.Released));
+            Thread.Sleep(300);
+            // ... and off when it is recalled by a short press.
+            File.AppendAllText(strInput, wChannel + " 00\n");
+            Thread.Sleep(300);
+            clStateMachine.AddEvent(new StateMachineEventInteractionUnit(bInstance, Ev.Pushed));
+            Thread.Sleep(150);
+            clStateMachine.AddEvent(new StateMachineEventInteractionUnit(bInstance, Ev.Released));
+
+            // The store reads the channel, the recall writes it.
+            Assert.Contains("write " + wChannel + " 01", WaitForBusLog(Path.Combine(strBcu, "BusLog.txt"), 2));
         }
     }
 }
