@@ -20,8 +20,8 @@ namespace TouchPanel2V20.Tests
 
         /// <summary>
         /// Touch panel 0x1E/0x4790 with a function page (switch button, value view, value set,
-        /// thermostat control), a navigation button to it, a timer channel, a scene module, an alarm
-        /// message and a second user.
+        /// thermostat control), a navigation button to it, a thermostat, a timer channel, a scene
+        /// module, an alarm message and a second user.
         /// </summary>
         internal static Device BuildDevice()
         {
@@ -42,6 +42,7 @@ namespace TouchPanel2V20.Tests
             clPage.AddChild(new ThermostatControl());
 
             NonVisualFunctionsPage clFunctions = (NonVisualFunctionsPage)clRoot.Children[typeof(NonVisualFunctionsPage)];
+            clRoot.AddChild(new Thermostat());
             Timer clTimer = new Timer();
             clRoot.AddChild(clTimer);
             TimerChannel clChannel = new TimerChannel();
@@ -105,6 +106,7 @@ namespace TouchPanel2V20.Tests
             Timer clTimer = (Timer)clLoaded.Children[typeof(Timer)];
             Assert.Equal(1, clTimer.Children[typeof(TimerChannel)].Children.GetCountOfType(typeof(TimerSwitchTime)));
             Assert.Equal(1, clLoaded.Children[typeof(AlarmModule)].Children.GetCountOfType(typeof(AlarmMessage)));
+            Assert.NotNull(clLoaded.Children[typeof(Thermostat)]);
         }
 
         [Fact]
