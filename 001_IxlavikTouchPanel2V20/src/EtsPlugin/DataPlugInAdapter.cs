@@ -46,7 +46,7 @@ namespace Ixlavik.TouchPanel2V20.EtsPlugin
 			}
 			catch (Exception Ex)
 			{
-				Trace.WriteLine("E#Exception in DataPlugInAdapter.TransferParameters\n" + Ex.ToString());
+				Trace.WriteLine("E#Exception in DataPlugInAdapter.OnAddDevice\n" + Ex.ToString());
 				// The error is logged with the E# prefix so the listener records it at error
 				// severity, then rethrown to the host.
 				throw;

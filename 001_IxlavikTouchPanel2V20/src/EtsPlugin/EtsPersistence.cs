@@ -120,7 +120,7 @@ public BusinessLogic.Device LoadDeviceData() {
                         clDevComObj.WriteEnabled = clComObj.WriteEnabled;
                         clDevComObj.TransmissionEnabled = clComObj.TransmissionEnabled;
                         clDevComObj.UpdateEnabled = clComObj.UpdateEnabled;
-                        clDevComObj.TransmissionPriority = clComObj.TransmissionPriority;
+                        clDevComObj.TransmissionPriority = (BusinessLogic.TransmissionPriority)clComObj.TransmissionPriority;
                         // Copy associations
                         IAssociations clAssociations = clComObj.Associations;
                         foreach(Association clAssoc in clAssociations) {
@@ -783,7 +783,7 @@ private void SaveCommunicationObjectData(BusinessLogic.Element clElement,
                 clEtsCommunicationObject.WriteEnabled = clCommunicationObject.WriteEnabled;
                 clEtsCommunicationObject.TransmissionEnabled = clCommunicationObject.TransmissionEnabled;
                 clEtsCommunicationObject.UpdateEnabled = clCommunicationObject.UpdateEnabled;
-                clEtsCommunicationObject.TransmissionPriority = clCommunicationObject.TransmissionPriority;
+                clEtsCommunicationObject.TransmissionPriority = (int)clCommunicationObject.TransmissionPriority;
                 // The ETS object name is limited to 50 bytes.
                 string strName = GetTextForEts(clCommunicationObject.DisplayNameAndFunction, 50);
                 clEtsCommunicationObject.Name = strName;

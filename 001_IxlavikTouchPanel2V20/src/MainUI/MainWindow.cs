@@ -205,7 +205,7 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 			m_strHelpFile = Assembly.GetExecutingAssembly().CodeBase;
 			if (m_strHelpFile.StartsWith("file:///"))
 			{
-				m_strHelpFile = m_strHelpFile.Substring(8);
+				m_strHelpFile = new Uri(m_strHelpFile).LocalPath;
 			}
 			m_strHelpFile = Path.GetDirectoryName(m_strHelpFile);
 			if (Directory.Exists(Path.Combine(m_strHelpFile, Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName)))
@@ -1389,7 +1389,7 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 					string strBaseDir = Assembly.GetExecutingAssembly().CodeBase;
 					if (strBaseDir.StartsWith("file:///"))
 					{
-						strBaseDir = strBaseDir.Substring(8);
+						strBaseDir = new Uri(strBaseDir).LocalPath;
 					}
 					strBaseDir = Path.GetDirectoryName(strBaseDir);
 					// Every two-character subfolder next to the executable, such as "en" or "de",
