@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -8,6 +11,7 @@ using Configuration;
 using DeviceSettings;
 using FileHandling.Logging;
 using Xunit;
+using BL = Ixlavik.TouchPanel2V20.BusinessLogic;
 
 namespace Touch2.Tests
 {
@@ -73,12 +77,12 @@ namespace Touch2.Tests
             Directory.Delete(m_boPanelCreated ? m_cstrPanel : m_cstrPanel + "/Eib", true);
         }
 
-        [Fact]
-        public void StartsOnAConfiguratorMadeImageAsFarAsTheStartPage()
+        /// <summary>
+        /// The panel has applied the image's device settings already: otherwise its first start
+        /// stores them and asks the watchdog for a reboot.
+        /// </summary>
+        private static GeneralSettings ApplySettings(string strImage)
         {
-            // The panel has applied the image's device settings already: otherwise its first start
-            // stores them and asks the watchdog for a reboot.
-            string strImage = WriteImage(0x1E);
             Config clConfig = new Config(strImage, m_cstrPanel + "/Eib/Configuration", LogLevel.Error);
             clConfig.Read();
             GeneralSettings clSettings = clConfig.clPages.SelectMany(p => p.clInteractionUnits).OfType<GeneralSettings>().Single();
@@ -87,6 +91,13 @@ namespace Touch2.Tests
             TimeService.boSetAutoChangeSummerWinter(clSettings.boAutomaticSummerWinterAdjust);
             TimeService.boSetTimeSynchronization(clSettings.boTimeSynchronisation);
             s_clProgram.Assembly.GetType("DeviceSettings.UserAccounts").GetMethod("SetFtpServerState").Invoke(null, new object[] { clSettings.boEnableFTPDownload });
+            return clSettings;
+        }
+
+        [Fact]
+        public void StartsOnAConfiguratorMadeImageAsFarAsTheStartPage()
+        {
+            GeneralSettings clSettings = ApplySettings(WriteImage(0x1E));
 
             Form clStartPage = Start();
 
@@ -102,6 +113,77 @@ namespace Touch2.Tests
             WriteImage(0x20);
             Assert.IsType<global::GUI.PageCommissioningStartup>(Start());
             Assert.False(global::GUI.GUI.boInitialized);
+        }
+
+        private class NoProgress : BL.IProgressNotify
+        {
+            public void SetProgress(int sdwCurrent, int sdwTotal) { }
+            public void SetText(string strText) { }
+            public bool HasUserCancelled { get { return false; } }
+        }
+
+        /// <summary>
+        /// The configurator's FtpAccess against the panel's FTP server (Debian's pyftpdlib on the
+        /// panel's drop folder) and its remote commissioning, which the test polls every 0.3 s
+        /// instead of every 5 s: an image written goes into place and comes back identical.
+        /// </summary>
+        [Fact]
+        public void FtpAccessWritesAnImageToThePanelAndReadsItBackIdentical()
+        {
+            ApplySettings(WriteImage(0x1E));
+            string strFtp = m_cstrPanel + "/Eib/FTP";
+            Directory.CreateDirectory(strFtp + "/Download");
+            Directory.CreateDirectory(strFtp + "/Upload");
+            TcpListener clListener = new TcpListener(IPAddress.Loopback, 0);
+            clListener.Start();
+            ushort wPort = (ushort)((IPEndPoint)clListener.LocalEndpoint).Port;
+            clListener.Stop();
+            ProcessStartInfo clInfo = new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + wPort + " -d \"" + strFtp + "\" -w -u panel -P secret");
+            clInfo.UseShellExecute = false;
+            clInfo.RedirectStandardError = true;
+            string strImage = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string strRead = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            ConfigTests.WriteImage(Directory.CreateDirectory(strImage).FullName, 0x0C);
+            Form clPage = Start();
+            MethodInvoker dlgPoll = (MethodInvoker)Delegate.CreateDelegate(typeof(MethodInvoker), s_clProgram.GetMethod("RemoteCommissioning", BindingFlags.Static | BindingFlags.NonPublic));
+            using (Process clServer = Process.Start(clInfo))
+            using (System.Threading.Timer clPoll = new System.Threading.Timer(o => clPage.BeginInvoke(dlgPoll), null, 300, 300))
+            using (BL.FtpAccess clFtpAccess = new BL.FtpAccess(new BL.FtpServer("127.0.0.1", wPort, "panel", "secret"), null))
+            {
+                try
+                {
+                    clServer.BeginErrorReadLine();
+                    for (int i = 0; i < 50 && !boListening(wPort); i++)
+                        Thread.Sleep(100);
+                    clFtpAccess.WriteConfiguration(strImage, new NoProgress());
+                    Assert.Equal(File.ReadAllBytes(strImage + "/config.hex"), File.ReadAllBytes(m_cstrPanel + "/Eib/EtsPlugIn/config.hex"));
+                    clFtpAccess.ReadConfiguration(strRead, new NoProgress());
+                    string[] astrFiles = Directory.GetFiles(strImage, "*", SearchOption.AllDirectories).Select(f => f.Substring(strImage.Length)).OrderBy(f => f).ToArray();
+                    Assert.Equal(astrFiles, Directory.GetFiles(strRead, "*", SearchOption.AllDirectories).Select(f => f.Substring(strRead.Length)).OrderBy(f => f));
+                    foreach (string strFile in astrFiles)
+                        Assert.Equal(File.ReadAllBytes(strImage + strFile), File.ReadAllBytes(strRead + strFile));
+                }
+                finally
+                {
+                    clServer.Kill();
+                    Directory.Delete(strImage, true);
+                    if (Directory.Exists(strRead))
+                        Directory.Delete(strRead, true);
+                }
+            }
+        }
+
+        private static bool boListening(ushort wPort)
+        {
+            try
+            {
+                new TcpClient("127.0.0.1", wPort).Close();
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
         }
     }
 }

@@ -221,11 +221,13 @@ namespace Commissioning
                 int sdwCount = Directory.GetFiles(m_strCommissioningDirectory, "*", SearchOption.AllDirectories).Length;
                 FastZipEvents clEvents = new FastZipEvents();
                 int sdwDone = 0;
+                // A file is reported before it is packed: 100 % only once Config.zip is complete.
                 clEvents.ProcessFile = delegate(object clSender, ICSharpCode.SharpZipLib.Core.ScanEventArgs clArgs)
                 {
-                    CommissioningDataProgressIndication((byte)(100 * ++sdwDone / Math.Max(1, sdwCount)));
+                    CommissioningDataProgressIndication((byte)(100 * sdwDone++ / Math.Max(1, sdwCount)));
                 };
                 new FastZip(clEvents).CreateZip(Path.Combine(strDestinationDirectory, m_cstrFileNameZip), m_strCommissioningDirectory, true, null);
+                CommissioningDataProgressIndication(100);
                 SystemInformationCompleted(clReadSystemInformation(m_strCommissioningDirectory));
             }, CommissioningDataCompleted);
         }

@@ -40,7 +40,7 @@ namespace DiaShow
         public DiaShowControl(string strDirectory, StandByMode enStandByMode, int sdwPictureChangeDelay, string strLogFile, LogLevel enLogLevel)
         {
             m_strDirectory = strDirectory;
-            m_boSlideShow = enStandByMode == StandByMode.DiaShowGuiOff;
+            m_boSlideShow = enStandByMode == StandByMode.SlideShow;
             m_clLogFile = new FileLoggerTxt(strLogFile, enLogLevel);
             BackColor = Color.Black;
             m_clTimer = new Timer();
@@ -80,11 +80,7 @@ namespace DiaShow
                 m_sdwPicture = (m_sdwPicture + 1) % m_clPictures.Count;
                 try
                 {
-                    Image clPicture;
-                    using (Bitmap clFile = new Bitmap(m_clPictures[m_sdwPicture]))
-                    {
-                        clPicture = new Bitmap(clFile);
-                    }
+                    Image clPicture = GUI.GUI.clGetBitmap(m_clPictures[m_sdwPicture]);
                     if (m_clPicture != null)
                     {
                         m_clPicture.Dispose();

@@ -65,6 +65,8 @@ namespace GUI
 
             this.Width = GUI.cwScreenWidth;
             this.Height = GUI.cwScreenHeight;
+            // Under Mono a form is placed at 0,0 only when asked to.
+            this.StartPosition = FormStartPosition.Manual;
 
             this.BackColor = Color.FromArgb(0, 0, 0);
 

@@ -330,7 +330,8 @@ namespace GUI
                 {
                     continue;
                 }
-                if ((clPage.clInteractionUnits.Count > 0) && (clPage.clInteractionUnits[0] is AlarmModule))
+                // The preview has no alarm handler.
+                if ((clPage.clInteractionUnits.Count > 0) && (clPage.clInteractionUnits[0] is AlarmModule) && (Program.clAlarmHandler != null))
                 {
                     Program.clAlarmHandlerProxy = new AlarmHandlerProxy(clPage);
                 }

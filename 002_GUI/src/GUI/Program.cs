@@ -222,6 +222,13 @@ namespace GUI
                 //Initialize variable
                 m_hWatchDogMessageReceiver = IntPtr.Zero;
 
+                // The configurator's preview (PreviewProxy) starts "-preview <image folder>".
+                if ((astrCommandLineArguments != null) && (astrCommandLineArguments.Length == 2) && (astrCommandLineArguments[0] == "-preview"))
+                {
+                    clLogFile = new FileLoggerTxt(Path.Combine(astrCommandLineArguments[1], "LogFile.txt"), LogLevelSettings.enGUI, 0, true);
+                    Preview(astrCommandLineArguments[1]);
+                    return;
+                }
                 clLogFile = new FileLoggerTxt("\\Application Data\\Eib\\Gui\\LogFile.txt", LogLevelSettings.enGUI, 0, true);
 
                 // Exactly one argument, the watchdog's window handle as a decimal integer, is
@@ -1338,6 +1345,69 @@ namespace GUI
             MessageWindow.PostMessage(ref message);
 
             Exit();
+        }
+        #endregion
+        #region Preview
+        /// <summary>
+        /// Shows the pages of the image in strPath without bus and modules, as the configurator's
+        /// preview: a line "&lt;page id&gt; &lt;element&gt;" on the standard input shows that page, and the
+        /// page the user moves to is written to the standard output the same way (element -1).
+        /// </summary>
+        private static void Preview(string strPath)
+        {
+            clConfiguration = new Config(strPath, strPath, LogLevelSettings.enConfiguration);
+            clConfiguration.Read();
+            foreach (Page clPage in clConfiguration.clPages)
+            {
+                foreach (InteractionUnit clInteractionUnit in clPage.clInteractionUnits)
+                {
+                    if (clInteractionUnit is GeneralSettings)
+                    {
+                        Configuration.Orientation enOrientation = ((GeneralSettings)clInteractionUnit).enOrientation;
+                        GUI.enDisplayOrientation = ((enOrientation == Configuration.Orientation.Landscape) || (enOrientation == Configuration.Orientation.LandscapeMirror)) ? DisplayOrientation.Landscape : DisplayOrientation.Portrait;
+                    }
+                }
+            }
+            m_clGUI = new GUI(strPath);
+            clStartPage = GUI.Build(clConfiguration);
+            GUISystemButton.PushedEvent += new GUISystemButton.PushedDelegate(PreviewPageChanged);
+            GUIShortcutButton.PushedEvent += new GUIShortcutButton.ShortcutButtonPushedDelegate(PreviewPageChanged);
+            Thread clInputThread = new Thread(new ThreadStart(PreviewInput));
+            clInputThread.IsBackground = true;
+            clInputThread.Start();
+            Application.Run(clStartPage);
+        }
+
+        private static void PreviewPageChanged(BaseForm clPage)
+        {
+            if (clPage != null)
+            {
+                Console.WriteLine(((Page)clPage.Tag).wPageID + " -1");
+            }
+        }
+
+        /// <summary>
+        /// The element is not marked on the panel's pages.
+        /// </summary>
+        private static void PreviewInput()
+        {
+            string strLine;
+            while ((strLine = Console.ReadLine()) != null)
+            {
+                BaseForm clPage;
+                if (GUI.clGUIPages.TryGetValue(Convert.ToUInt16(strLine.Split(' ')[0]), out clPage))
+                {
+                    clStartPage.BeginInvoke(new MethodInvoker(delegate
+                    {
+                        clPage.Show();
+                        clPage.BringToFront();
+                        foreach (BaseForm clOtherPage in GUI.clGUIPages.Values)
+                        {
+                            GUI.FreePageMemory(clPage, clOtherPage);
+                        }
+                    }));
+                }
+            }
         }
         #endregion
         #region Remote Commissioning

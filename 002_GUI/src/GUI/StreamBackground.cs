@@ -99,6 +99,8 @@ namespace GUI
         public StreamBackground()
         {
             InitializeComponent();
+            // Under Mono the location set below is kept only when asked to.
+            this.StartPosition = FormStartPosition.Manual;
 
             // start-code specific for Touch2 because of the .NET 2.0 base CF Framework
             if (GUI.enDisplayOrientation == DisplayOrientation.LANDSCAPE)

@@ -136,6 +136,9 @@ namespace GUI
             try
             {
                 InitializeComponent();
+                // The bus logic invokes on the form before it is shown; Mono creates the window
+                // only when asked.
+                CreateHandle();
 
                 #region Depending on the displaying orientation initialize the frame.
                 //The mainform will be the main Navigation, with/-out the Back-Button on the same position.
