@@ -375,8 +375,8 @@ namespace GUI
         // block.
         String strPath = m_clTreeView.SelectedNode.FullPath;
         // The tree shows the USB caption as its root label. Replacing it gives the path on disk.
-        // For example, "USB Stick\cfg" becomes "Hard Disk\cfg".
-        strPath = strPath.Replace(GUI.clGeneralSettings.strCaptionUSBStick, "Hard Disk");
+        // For example, "USB Stick\cfg" becomes "\Hard Disk\cfg".
+        strPath = strPath.Replace(GUI.clGeneralSettings.strCaptionUSBStick, GUI.cstrStorageCardBaseDirectory);
 
         if (m_clDirectoryBrowser.boContainsParameterization(strPath))
         {

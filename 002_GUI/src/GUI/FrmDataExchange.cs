@@ -617,13 +617,13 @@ namespace GUI
 
                 string strDirectoryPath = m_clTreeView.SelectedNode.FullPath;
                 // The tree shows the USB root under the stick caption, while the file system path
-                // begins with "Hard Disk". Swapping the caption gives a usable path, e.g.
-                // "<caption>\Config" becomes "Hard Disk\Config".
+                // begins with "\Hard Disk". Swapping the caption gives a usable path, e.g.
+                // "<caption>\Config" becomes "\Hard Disk\Config".
                 strDirectoryPath = strDirectoryPath.Replace(clGeneralSettings.strCaptionUSBStick, 
-                    "Hard Disk");
-                // A bare "Hard Disk" is the stick root itself, which is refused as a target for
+                    cstrStorageCardBaseDirectory);
+                // A bare "\Hard Disk" is the stick root itself, which is refused as a target for
                 // writing.
-                if (strDirectoryPath == "Hard Disk")
+                if (strDirectoryPath == cstrStorageCardBaseDirectory)
                 {
                     Touch2MessageBox.Show(clGeneralSettings.strTextInvalidDestinationPath,
                         MessageBoxButtons.OK);
@@ -702,7 +702,7 @@ namespace GUI
                     m_clProgress = new DialogProgress(clGeneralSettings.strCaptionReadDiashowButton);
 
                     string strDirectoryPath = m_clTreeView.SelectedNode.FullPath;
-                    strDirectoryPath = strDirectoryPath.Replace(clGeneralSettings.strCaptionUSBStick, "Hard Disk");
+                    strDirectoryPath = strDirectoryPath.Replace(clGeneralSettings.strCaptionUSBStick, cstrStorageCardBaseDirectory);
 
                     // Start the action for reading the diashow
                     m_enState = State.ReadDiaShow;
@@ -755,10 +755,10 @@ namespace GUI
                 m_clProgress = new DialogProgress(clGeneralSettings.strCaptionWriteConfigurationButton);
 
                 string strDirectoryPath = m_clTreeView.SelectedNode.FullPath;
-                strDirectoryPath = strDirectoryPath.Replace(clGeneralSettings.strCaptionUSBStick, "Hard Disk");
+                strDirectoryPath = strDirectoryPath.Replace(clGeneralSettings.strCaptionUSBStick, cstrStorageCardBaseDirectory);
                 // The same root check as for the diashow write: the whole stick is refused as a
                 // target.
-                if (strDirectoryPath == "Hard Disk")
+                if (strDirectoryPath == cstrStorageCardBaseDirectory)
                 {
                     Touch2MessageBox.Show(clGeneralSettings.strTextInvalidDestinationPath,
                         MessageBoxButtons.OK);
@@ -1034,7 +1034,7 @@ namespace GUI
 
 
                 string strDirectoryPath = m_clTreeView.SelectedNode.FullPath;
-                strDirectoryPath = strDirectoryPath.Replace(clGeneralSettings.strCaptionUSBStick, "Hard Disk");
+                strDirectoryPath = strDirectoryPath.Replace(clGeneralSettings.strCaptionUSBStick, cstrStorageCardBaseDirectory);
 
                 // Start the action.
                 m_enState = State.ReadCommissioningData;

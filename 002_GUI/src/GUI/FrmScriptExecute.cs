@@ -183,9 +183,9 @@ namespace GUI
                     if (boFile)
                     {
                         string strFile = m_clTreeView.SelectedNode.FullPath;
-                        // The tree root's caption is swapped for the device path "Hard Disk" so
+                        // The tree root's caption is swapped for the device path "\Hard Disk" so
                         // that FullPath becomes a real file path.
-                        strFile = strFile.Replace(GUI.clGeneralSettings.strCaptionUSBStick, "Hard Disk");
+                        strFile = strFile.Replace(GUI.clGeneralSettings.strCaptionUSBStick, GUI.cstrStorageCardBaseDirectory);
                         FileInfo clFileInfo = new FileInfo(strFile);
                         // The file is started only if MD5HashCodeHandler accepts it as an encoded
                         // batch file; any other file is refused with a message.

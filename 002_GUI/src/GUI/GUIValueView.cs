@@ -103,10 +103,17 @@ namespace GUI
             SetValue(stValue.TimeOfDay.TotalMinutes);
         }
 
+        /// <summary>
+        /// Drawn again only when the text changes, so a view set in its own Paint handler (the
+        /// physical address) is not painted over and over.
+        /// </summary>
         public void SetValue(object clValue)
         {
-            m_strValue = clValue.ToString();
-            Invalidate();
+            if (clValue.ToString() != m_strValue)
+            {
+                m_strValue = clValue.ToString();
+                Invalidate();
+            }
         }
 
         public void SetInitialValue(float flValue, byte[] abValue)

@@ -88,6 +88,7 @@ namespace GUI
             this.ControlBox = false;
             this.Enabled = false;
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Name = "StreamBackground";
             this.Text = "StreamBackground";
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.StreamBackground_Paint);

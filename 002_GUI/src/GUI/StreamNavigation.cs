@@ -180,6 +180,9 @@ namespace GUI
 					m_tcpmpInterface.SetWindwoRect(24, 52, 432, 352);
 				}
                 #endregion
+
+                // The handle must exist before the bus passes calls to the page.
+                CreateHandle();
             }
             catch (Exception ex)
             {
@@ -1142,6 +1145,7 @@ namespace GUI
             this.ClientSize = new System.Drawing.Size(256, 480);
             this.ControlBox = false;
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Location = new System.Drawing.Point(544, 0);
             this.MaximizeBox = false;
             this.MinimizeBox = false;

@@ -4,7 +4,8 @@ using System.Windows.Forms;
 namespace GUIControls
 {
     /// <summary>
-    /// The title strip over a group of controls, with its caption.
+    /// The title strip over a group of controls, with its caption. It takes no focus, so the
+    /// text box of a dialog has it when the dialog is shown.
     /// </summary>
     public class GUIGroupLabel : Control
     {
@@ -12,12 +13,14 @@ namespace GUIControls
 
         public GUIGroupLabel()
         {
+            SetStyle(ControlStyles.Selectable, false);
         }
 
         /// <summary>
         /// The title of the control that starts at sdwX, sdwY: the strip lies just above it.
         /// </summary>
         public GUIGroupLabel(int sdwX, int sdwY, int sdwWidth)
+            : this()
         {
             Location = new Point(sdwX, sdwY - GUI.GUI.csdwTitleHeight);
             Size = new Size(sdwWidth, GUI.GUI.csdwTitleHeight);

@@ -6,7 +6,8 @@ namespace GUIControls
 {
     /// <summary>
     /// Keys 0 to 9, a delimiter and a backspace on a form, 3 keys wide and 4 high from
-    /// clLocation. A key types into the text box that has the focus; the keys take no focus.
+    /// clLocation. A key types into the text box that has the focus each time it is released
+    /// (a quick second push gives no Click); the keys take no focus.
     /// </summary>
     public class NumericalKeyboard
     {
@@ -31,7 +32,7 @@ namespace GUIControls
                 GUIGenericButton clKey = new GUIGenericButton(clKeyReleased, clKeyPushed,
                     new Point(clLocation.X + (sdwKey % 3) * (clKeyReleased.Width + 2), clLocation.Y + (sdwKey / 3) * (clKeyReleased.Height + 2)), false);
                 clKey.strCaption = m_cstrKeys[sdwKey].ToString();
-                clKey.Click += new EventHandler(clKey_Click);
+                clKey.MouseUp += new MouseEventHandler(clKey_MouseUp);
                 clForm.Controls.Add(clKey);
                 if (m_cstrKeys[sdwKey] == '.')
                 {
@@ -51,7 +52,7 @@ namespace GUIControls
             }
         }
 
-        private void clKey_Click(object sender, EventArgs e)
+        private void clKey_MouseUp(object sender, MouseEventArgs e)
         {
             TextBox clTextBox = m_clForm.ActiveControl as TextBox;
             if (clTextBox == null)

@@ -17,9 +17,12 @@ namespace SystemEvents
             SafeWaitHandle = m_clEvent.SafeWaitHandle;
         }
 
+        /// <summary>
+        /// Like SetEvent, fails without an exception once the event is closed.
+        /// </summary>
         public bool Set()
         {
-            return m_clEvent.Set();
+            return !SafeWaitHandle.IsClosed && m_clEvent.Set();
         }
     }
 }

@@ -285,9 +285,8 @@ namespace GUI
                                 {
                                     clDestinationPage.Show();
                                     clDestinationPage.BringToFront();
+                                    GUI.FreePageMemory(clDestinationPage, clSourcePage);
                                 }
-                                // Freed even when the password check fails.
-                                GUI.FreePageMemory(clDestinationPage, clSourcePage);
                             }
                         }
                         break;
