@@ -60,9 +60,10 @@ namespace Touch2.Tests
         }
 
         /// <summary>
-        /// Stops the program's timers and closes its two windows, which ends its threads.
+        /// Stops the program's timers and closes its two windows, which ends its threads: what the
+        /// watchdog does after a forced restart.
         /// </summary>
-        public void Dispose()
+        private void Stop()
         {
             foreach (string strTimer in new[] { "m_clFiveSecondInterval", "m_clWatchIntervall", "m_clStandByTimer", "m_clAutoRebootTimer" })
                 ((System.Threading.Timer)Field(strTimer))?.Change(Timeout.Infinite, Timeout.Infinite);
@@ -74,6 +75,11 @@ namespace Touch2.Tests
                     clForm.BeginInvoke(new MethodInvoker(clForm.Close));
             }
             m_clMain?.Join(10000);
+        }
+
+        public void Dispose()
+        {
+            Stop();
             Directory.Delete(m_boPanelCreated ? m_cstrPanel : m_cstrPanel + "/Eib", true);
         }
 
@@ -144,10 +150,8 @@ namespace Touch2.Tests
             string strImage = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             string strRead = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             ConfigTests.WriteImage(Directory.CreateDirectory(strImage).FullName, 0x0C);
-            Form clPage = Start();
             MethodInvoker dlgPoll = (MethodInvoker)Delegate.CreateDelegate(typeof(MethodInvoker), s_clProgram.GetMethod("RemoteCommissioning", BindingFlags.Static | BindingFlags.NonPublic));
             using (Process clServer = Process.Start(clInfo))
-            using (System.Threading.Timer clPoll = new System.Threading.Timer(o => clPage.BeginInvoke(dlgPoll), null, 300, 300))
             using (BL.FtpAccess clFtpAccess = new BL.FtpAccess(new BL.FtpServer("127.0.0.1", wPort, "panel", "secret"), null))
             {
                 try
@@ -155,9 +159,15 @@ namespace Touch2.Tests
                     clServer.BeginErrorReadLine();
                     for (int i = 0; i < 50 && !boListening(wPort); i++)
                         Thread.Sleep(100);
-                    clFtpAccess.WriteConfiguration(strImage, new NoProgress());
+                    Form clPage = Start();
+                    using (new System.Threading.Timer(o => clPage.BeginInvoke(dlgPoll), null, 300, 300))
+                        clFtpAccess.WriteConfiguration(strImage, new NoProgress());
                     Assert.Equal(File.ReadAllBytes(strImage + "/config.hex"), File.ReadAllBytes(m_cstrPanel + "/Eib/EtsPlugIn/config.hex"));
-                    clFtpAccess.ReadConfiguration(strRead, new NoProgress());
+                    // The panel asks the watchdog for a restart to use the new configuration.
+                    Stop();
+                    clPage = Start();
+                    using (new System.Threading.Timer(o => clPage.BeginInvoke(dlgPoll), null, 300, 300))
+                        clFtpAccess.ReadConfiguration(strRead, new NoProgress());
                     string[] astrFiles = Directory.GetFiles(strImage, "*", SearchOption.AllDirectories).Select(f => f.Substring(strImage.Length)).OrderBy(f => f).ToArray();
                     Assert.Equal(astrFiles, Directory.GetFiles(strRead, "*", SearchOption.AllDirectories).Select(f => f.Substring(strRead.Length)).OrderBy(f => f));
                     foreach (string strFile in astrFiles)
