@@ -108,8 +108,9 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			}
 
 			// A button may only be deleted when another navigation button still links to its page;
-			// otherwise the page would become unreachable.
-			if (clChild is NavigationButton  &&  ((NavigationButton) clChild).SubFunction == ButtonFunction.Navigation)
+			// otherwise the page would become unreachable. Redoing a page's deletion removes its button first.
+			if (clChild is NavigationButton  &&  ((NavigationButton) clChild).SubFunction == ButtonFunction.Navigation
+				&&  (UndoManager == null  ||  !UndoManager.InUndoRedo))
 			{
 				PageRef clChildPageRef = ((NavigationButton) clChild).PageID;
 

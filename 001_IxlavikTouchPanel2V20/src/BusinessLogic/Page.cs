@@ -387,7 +387,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
         public override void PostElementDeleted(Element clParent)
         {
             ResourceUsage[] aclUsages = clParent.Root.GetResourceUsage(PageID);
-            if (aclUsages != null)
+            // As in PostElementAdded, undo and redo restore the buttons and references themselves.
+            if (aclUsages != null && (clParent.UndoManager == null || clParent.UndoManager.InUndoRedo == false))
             {
                 foreach (ResourceUsage clResUsage in aclUsages)
                 {

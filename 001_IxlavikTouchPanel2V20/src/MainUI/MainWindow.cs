@@ -1830,8 +1830,8 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 			// Clear clipboard:
 			IDataObject clDataObject = Clipboard.GetDataObject();
 			// The clipboard is emptied only when it holds this program's element format. Data
-			// copied by other programs survives.
-			if (clDataObject.GetDataPresent("TouchPanel2.Element"))
+			// copied by other programs survives; an empty clipboard gives no data object.
+			if (clDataObject != null && clDataObject.GetDataPresent("TouchPanel2.Element"))
 			{
 				DataObject clEmptyDataObject = new DataObject();
 				Clipboard.SetDataObject(clEmptyDataObject);
