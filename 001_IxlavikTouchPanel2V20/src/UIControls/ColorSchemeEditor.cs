@@ -75,10 +75,10 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 				{
 					// Schemes with no name are left out of the list, unless the value being edited
 					// is that scheme. This keeps the current value selectable.
-					if (arrstrColors[swColor] == null && !(value is ushort && (short) value == swColor))
+					if (arrstrColors[swColor] == null && !(value is short && (short) value == swColor))
 						continue;
 					int nItemIndex = m_clList.Items.Add(new ColorSchemeItem(swColor, arrstrColors[swColor]));
-					if (value is ushort && (short) value == swColor)
+					if (value is short && (short) value == swColor)
 					{
 						m_clList.SelectedIndex = nItemIndex;
 					}

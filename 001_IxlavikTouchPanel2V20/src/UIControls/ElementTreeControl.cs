@@ -1887,12 +1887,12 @@ namespace Ixlavik.TouchPanel2V20.UIControls
           }
 
           // Now decide about default effect
-          if ((dropInfo.m_enPossibleDropEffects & DragDropEffects.Copy) != 0 && (e.KeyState & 8) == 8)
+          if ((dropInfo.m_enPossibleDropEffects & DragDropEffects.Copy) != 0 && (ModifierKeys & Keys.Control) == Keys.Control)
           {
             // Ctrl-Key pressed
             dropInfo.m_enDefaultDropEffect = DragDropEffects.Copy;
           }
-          else if ((dropInfo.m_enPossibleDropEffects & DragDropEffects.Link) != 0 && (e.KeyState & 32) == 32)
+          else if ((dropInfo.m_enPossibleDropEffects & DragDropEffects.Link) != 0 && (ModifierKeys & Keys.Alt) == Keys.Alt)
           {
             // Alt-Key pressed
             dropInfo.m_enDefaultDropEffect = DragDropEffects.Link;

@@ -188,7 +188,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 
 		private void ListDrawItem(object sender, DrawItemEventArgs e)
 		{
-			if (e.Index >= 0)
+			if (e.Index >= 0 && m_clList != null)
 			{
 				Rectangle		rc							= e.Bounds;
 				SymbolItem		symbol						= (SymbolItem)(m_clList.Items[e.Index]);
