@@ -42,7 +42,9 @@ namespace Touch2.Tests
 
         private Form Start()
         {
+            // A fresh process: no commissioning of an earlier start in progress.
             global::GUI.GUI.boInitialized = false;
+            s_clProgram.GetField("boCommissioningInProgress", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, false);
             m_clMain = new Thread(() => s_clProgram.GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "4711" } }));
             m_clMain.IsBackground = true;
             m_clMain.Start();
