@@ -1831,7 +1831,7 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 			IDataObject clDataObject = Clipboard.GetDataObject();
 			// The clipboard is emptied only when it holds this program's element format. Data
 			// copied by other programs survives.
-			if (clDataObject.GetDataPresent("TouchPanel2.Element"))
+			if (clDataObject != null && clDataObject.GetDataPresent("TouchPanel2.Element"))
 			{
 				DataObject clEmptyDataObject = new DataObject();
 				Clipboard.SetDataObject(clEmptyDataObject);
