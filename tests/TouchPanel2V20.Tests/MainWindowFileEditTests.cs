@@ -137,6 +137,8 @@ namespace TouchPanel2V20.Tests
                 Assert.Equal(2, clDevice.Root.Children.GetCountOfType(typeof(FunctionPage)));
                 Assert.Empty(m_astrDialogs);
                 clDevice.Modified = false;
+                // Closed, not only disposed: closing ends its idle work.
+                clWindow.Close();
             }
         }
 
@@ -160,6 +162,8 @@ namespace TouchPanel2V20.Tests
                 typeof(MainWindow).GetMethod("OnIdle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(clWindow, new object[] { clWindow, EventArgs.Empty });
                 Assert.Contains("FunctionPage/FunctionPage.htm", Field<ContextHelpControl>(clWindow, "m_clContextHelpView").Controls[0].Text);
                 clDevice.Modified = false;
+                // Closed, not only disposed: closing ends its idle work.
+                clWindow.Close();
             }
         }
     }
