@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -19,14 +20,47 @@ namespace Touch2.Tests
     /// The runtime starts through Program.Main, as the panel starts it, on an image written by the
     /// configurator into the panel's folder (\Application Data\Eib\EtsPlugIn, which MONO_IOMAP=all
     /// maps to /Application Data/Eib/EtsPlugIn), with the stand-ins of the bus coupler and Windows CE.
-    /// Each message box on the way is answered with OK.
+    /// Each message box on the way is answered once it is shown: the system's is closed, the
+    /// panel's is touched on its m_enAnswer button, or else on its first.
     /// </summary>
     public class ProgramTests : IDisposable
     {
         private const string m_cstrPanel = "/Application Data";
         private static readonly Type s_clProgram = typeof(global::GUI.GUI).Assembly.GetType("GUI.Program");
         private readonly bool m_boPanelCreated = !Directory.Exists(m_cstrPanel);
+        private readonly List<Form> m_aclAnswered = new List<Form>();
+        private readonly System.Threading.Timer m_clAnswerer;
+        private DialogResult m_enAnswer = DialogResult.OK;
         private Thread m_clMain;
+
+        public ProgramTests()
+        {
+            m_clAnswerer = new System.Threading.Timer(delegate
+            {
+                foreach (Form clForm in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (((clForm.GetType().DeclaringType == typeof(MessageBox)) || (clForm is global::GUI.Touch2MessageBox)) &&
+                        clForm.IsHandleCreated)
+                        clForm.BeginInvoke(new MethodInvoker(delegate { Answer(clForm); }));
+                }
+            }, null, 100, 100);
+        }
+
+        private void Answer(Form clForm)
+        {
+            lock (m_aclAnswered)
+            {
+                if (!clForm.Visible || m_aclAnswered.Contains(clForm))
+                    return;
+                m_aclAnswered.Add(clForm);
+            }
+            GUIControls.GUIGenericButton[] aclButtons = clForm.Controls.OfType<GUIControls.GUIGenericButton>().ToArray();
+            if (aclButtons.Length == 0)
+                clForm.Close();
+            else
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(
+                    aclButtons.FirstOrDefault(b => b.enDialogResult == m_enAnswer) ?? aclButtons[0], new object[] { EventArgs.Empty });
+        }
 
         private static object Field(string strName)
         {
@@ -45,15 +79,13 @@ namespace Touch2.Tests
             // A fresh process: no commissioning of an earlier start in progress.
             global::GUI.GUI.boInitialized = false;
             s_clProgram.GetField("boCommissioningInProgress", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, false);
+            s_clProgram.GetField("clFrmSystemSettings").SetValue(null, null);
             m_clMain = new Thread(() => s_clProgram.GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "4711" } }));
             m_clMain.IsBackground = true;
             m_clMain.Start();
             for (int i = 0; i < 300; i++)
             {
                 Thread.Sleep(100);
-                foreach (Form clForm in Application.OpenForms.Cast<Form>().ToArray())
-                    if (clForm.GetType().DeclaringType == typeof(MessageBox))
-                        clForm.BeginInvoke(new MethodInvoker(clForm.Close));
                 Form clPage = (Form)Field("clStartPage");
                 if ((clPage != null) && (clPage != Field("clStartUpWindow")) && clPage.Visible)
                     return clPage;
@@ -82,6 +114,7 @@ namespace Touch2.Tests
         public void Dispose()
         {
             Stop();
+            m_clAnswerer.Dispose();
             Directory.Delete(m_boPanelCreated ? m_cstrPanel : m_cstrPanel + "/Eib", true);
         }
 
@@ -113,6 +146,68 @@ namespace Touch2.Tests
             Assert.True(global::GUI.GUI.boInitialized);
             Assert.Equal(clSettings.wStandardPageID, ((Page)clStartPage.Tag).wPageID);
             Assert.Contains("ResetDevice", File.ReadAllText(m_cstrPanel + "/Eib/Gui/ProgrammerLog.txt"));
+        }
+
+        /// <summary>
+        /// A touch as the panel's touch screen gives it: down, up and the click, on the page's thread.
+        /// </summary>
+        private static void Touch(Control clControl)
+        {
+            IAsyncResult clTouch = clControl.BeginInvoke(new MethodInvoker(delegate
+            {
+                MouseEventArgs clArgs = new MouseEventArgs(MouseButtons.Left, 1, clControl.Width / 2, clControl.Height / 2, 0);
+                foreach (string strHandler in new[] { "OnMouseDown", "OnMouseUp", "OnClick" })
+                    typeof(Control).GetMethod(strHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(clControl, new object[] { strHandler == "OnClick" ? EventArgs.Empty : clArgs });
+            }));
+            Assert.True(clTouch.AsyncWaitHandle.WaitOne(30000), "The touch is still being handled");
+            clControl.EndInvoke(clTouch);
+        }
+
+        private static T Shown<T>(Func<T> clFind) where T : Form
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                T clForm = clFind();
+                if ((clForm != null) && clForm.Visible)
+                    return clForm;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException(typeof(T).Name + " not shown");
+        }
+
+        [Fact]
+        public void TheSystemButtonOpensTheSystemMenuAndItsPagesOpenByTouch()
+        {
+            ApplySettings(WriteImage(0x1E));
+            Form clStartPage = Start();
+
+            Touch(clStartPage.Controls.OfType<global::GUI.GUISystemButton>().Single(b => b.enButtonType == global::GUI.SystemButtonType.SystemSettings));
+            global::GUI.FrmSystemSettingsFirst clMenu = Shown(() => (global::GUI.FrmSystemSettingsFirst)Field("clFrmSystemSettings"));
+            Assert.False(clStartPage.Visible);
+
+            Touch(clMenu.Controls.OfType<global::GUI.GUIShortcutButton>().First());
+            Shown(() => Application.OpenForms.OfType<global::GUI.FrmCommissioning>().FirstOrDefault());
+        }
+
+        /// <summary>
+        /// Execute on the system menu's second page asks first; Yes opens the script page.
+        /// </summary>
+        [Fact]
+        public void AYesToTheScriptWarningOpensTheScriptPage()
+        {
+            ApplySettings(WriteImage(0x1E));
+            Form clStartPage = Start();
+            global::GUI.GUI.clGeneralSettings.boPasswordProtectionScriptFile = false;
+            Touch(clStartPage.Controls.OfType<global::GUI.GUISystemButton>().Single(b => b.enButtonType == global::GUI.SystemButtonType.SystemSettings));
+            Form clMenu = Shown(() => (global::GUI.FrmSystemSettingsFirst)Field("clFrmSystemSettings"));
+            Touch(clMenu.Controls.OfType<global::GUI.GUISystemButton>().Single(b => b.enButtonType == global::GUI.SystemButtonType.Forward));
+            Form clSecond = Shown(() => ((global::GUI.BaseForm)clMenu).clNextSubPage);
+
+            m_enAnswer = DialogResult.Yes;
+            // Its buttons in the order they are made: service, then execute.
+            Touch(clSecond.Controls.OfType<global::GUI.GUIShortcutButton>().ElementAt(1));
+
+            Shown(() => Application.OpenForms.OfType<global::GUI.FrmScriptExecute>().FirstOrDefault());
         }
 
         [Fact]
@@ -165,7 +260,9 @@ namespace Touch2.Tests
                     using (new System.Threading.Timer(o => clPage.BeginInvoke(dlgPoll), null, 300, 300))
                         clFtpAccess.WriteConfiguration(strImage, new NoProgress());
                     Assert.Equal(File.ReadAllBytes(strImage + "/config.hex"), File.ReadAllBytes(m_cstrPanel + "/Eib/EtsPlugIn/config.hex"));
-                    // The panel asks the watchdog for a restart to use the new configuration.
+                    // The panel asks the watchdog for a restart to use the new configuration and
+                    // leaves its pages.
+                    Assert.True(((Thread)Field("m_clStartApplicationThread")).Join(30000), "The panel did not ask for its restart");
                     Stop();
                     clPage = Start();
                     using (new System.Threading.Timer(o => clPage.BeginInvoke(dlgPoll), null, 300, 300))

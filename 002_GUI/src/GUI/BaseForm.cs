@@ -77,6 +77,20 @@ namespace GUI
         }
 
         /// <summary>
+        /// A form of the panel has no title bar: a dialog is sized to its units and draws its own
+        /// frame (BaseDialog.DrawPage).
+        /// </summary>
+        protected override CreateParams CreateParams
+        {
+            get
+            {
+                CreateParams clParams = base.CreateParams;
+                clParams.Style &= ~0x00C00000; // WS_CAPTION
+                return clParams;
+            }
+        }
+
+        /// <summary>
         /// Shows the sub-page number in the title of the main bar and enables the buttons to the
         /// previous and the next sub-page only where there is one.
         /// </summary>

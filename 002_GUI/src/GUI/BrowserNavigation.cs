@@ -13,6 +13,7 @@ namespace GUI
             Height = cwScreenHeight;
             clFirstSubPage = this;
             Text = strCaption;
+            Tag = new Configuration.Page();
             WebBrowser clWebBrowser = new WebBrowser();
             clWebBrowser.Bounds = clGetCellRectangle(0, 0, cwFunctionWindowWidth / cwFunctionAndBorderWidth, m_awFunctionPosY.Length);
             Controls.Add(clWebBrowser);

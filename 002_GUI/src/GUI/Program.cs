@@ -89,6 +89,12 @@ namespace GUI
         public static BrowserNavigation clBrowserNavigation;
         public static StreamNavigation clStreamNavigation;
 
+        /// <summary>
+        /// Set by the configurator's preview start: the system button, the shortcut buttons and
+        /// Touch2MessageBox then give the preview's answers.
+        /// </summary>
+        public static bool boPreview;
+
         #region StandBy
         public static FrmStandBy clFrmStandBy;
         #endregion
@@ -1355,6 +1361,7 @@ namespace GUI
         /// </summary>
         private static void Preview(string strPath)
         {
+            boPreview = true;
             clConfiguration = new Config(strPath, strPath, LogLevelSettings.enConfiguration);
             clConfiguration.Read();
             foreach (Page clPage in clConfiguration.clPages)

@@ -278,6 +278,21 @@ namespace GUI
                 }
                 break;
             case SystemButtonType.SystemSettings:
+                if (!Program.boPreview)
+                {
+                    if (Program.clFrmSystemSettings == null)
+                    {
+                        Program.clFrmSystemSettings = new FrmSystemSettingsFirst();
+                    }
+                    if (GUI.boCheckPassword(Program.clFrmSystemSettings))
+                    {
+                        clDestinationPage = Program.clFrmSystemSettings;
+                        Program.clFrmSystemSettings.Show();
+                        Program.clFrmSystemSettings.BringToFront();
+                        GUI.FreePageMemory(Program.clFrmSystemSettings, clSourcePage);
+                    }
+                    break;
+                }
                     MessageBox.Show("This function is not available in the preview!", "Function not available!", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     // Passing null releases the button right away, because the message box takes
                     // the mouse-up.

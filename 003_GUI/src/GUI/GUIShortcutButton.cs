@@ -290,10 +290,40 @@ namespace GUI
                             }
                         }
                         break;
+                    case Configuration.ButtonFunction.Browser:
+                        if (Program.boPreview)
+                        {
+                            goto default;
+                        }
+                        m_boPushed = false;
+                        if (Program.clBrowserNavigation != null)
+                        {
+                            Program.clBrowserNavigation.Close();
+                        }
+                        Program.clBrowserNavigation = new BrowserNavigation(clButton.strCaption, clButton.strBrowserLink);
+                        Program.clBrowserNavigation.Show();
+                        Program.clBrowserNavigation.BringToFront();
+                        GUI.FreePageMemory(Program.clBrowserNavigation, clSourcePage);
+                        break;
+                    case Configuration.ButtonFunction.NetworkStream:
+                        if (Program.boPreview)
+                        {
+                            goto default;
+                        }
+                        m_boPushed = false;
+                        if (Program.clStreamNavigation == null)
+                        {
+                            Program.clStreamNavigation = new StreamNavigation();
+                        }
+                        Program.clStreamNavigation.Show(GUI.clGeneralSettings.strNetworkStreamURL, GUI.clGeneralSettings.enTimeoutNetworkStream);
+                        break;
                     default:
                         // In the preview, every function other than navigation only shows a
-                        // notice.
-                        MessageBox.Show("This function is not available in the preview!", "Function not available!", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        // notice; on the panel an exit button's own Click handler acts.
+                        if (Program.boPreview)
+                        {
+                            MessageBox.Show("This function is not available in the preview!", "Function not available!", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        }
                         m_boPushed = false;
                         Invalidate();
                         break;

@@ -131,7 +131,11 @@ namespace GUI
 
 		public new DialogResult ShowDialog()
 		{
-            return DialogResult.OK;
+            if (Program.boPreview)
+            {
+                return DialogResult.OK;
+            }
+            return base.ShowDialog();
 		}
 
 		private delegate void TimerIntervalDelegate();
@@ -205,17 +209,31 @@ namespace GUI
 
 		public new static DialogResult Show(string strText, MessageBoxButtons enButtons)
 		{
-			return DialogResult.OK;
+			return Show(strText, enButtons, true);
 		}
 
 		public new static DialogResult Show(string strText, MessageBoxButtons enButtons, bool boWordWrap)
 		{
-			return DialogResult.OK;
+			if (Program.boPreview)
+			{
+				return DialogResult.OK;
+			}
+			using (Touch2MessageBox clBox = new Touch2MessageBox(strText, enButtons, boWordWrap))
+			{
+				return clBox.ShowDialog();
+			}
 		}
 
 		public static DialogResult Show(string strText, MessageBoxButtons enButtons, int sdwAutoCloseTime, DialogResult AutoCloseDialogResult)
 		{
-			return DialogResult.OK;
+			if (Program.boPreview)
+			{
+				return DialogResult.OK;
+			}
+			using (Touch2MessageBox clBox = new Touch2MessageBox(strText, enButtons, sdwAutoCloseTime, AutoCloseDialogResult))
+			{
+				return clBox.ShowDialog();
+			}
 		}
 
 		public static void Show(string strText, int sdwAutoCloseTime)
