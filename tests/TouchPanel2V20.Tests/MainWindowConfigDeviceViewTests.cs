@@ -23,6 +23,8 @@ namespace TouchPanel2V20.Tests
         private readonly string m_strDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
         private readonly Queue<Action<Form>> m_aclAnswers = new Queue<Action<Form>>();
         private readonly List<Form> m_aclShown = new List<Form>();
+        private readonly List<DateTime> m_astAnswered = new List<DateTime>();
+        private string m_strNotTaken;
         private readonly System.Windows.Forms.Timer m_clTimer = new System.Windows.Forms.Timer();
         private readonly Dictionary<string, object> m_aclSettings = new Dictionary<string, object>();
         private MainWindow m_clWindow;
@@ -41,12 +43,21 @@ namespace TouchPanel2V20.Tests
             m_clTimer.Interval = 50;
             m_clTimer.Tick += delegate
             {
+                // A dialog is answered once it is shown, when it can take the answer. One still shown
+                // two minutes after its answer has not taken it: the test fails, and it is closed.
                 foreach (Form clForm in new List<Form>(OpenForms()))
                 {
-                    if (clForm.Modal && clForm.IsHandleCreated && !m_aclShown.Contains(clForm))
+                    int sdwIndex = m_aclShown.IndexOf(clForm);
+                    if (clForm.Modal && clForm.Visible && (sdwIndex < 0))
                     {
                         m_aclShown.Add(clForm);
+                        m_astAnswered.Add(DateTime.Now);
                         clForm.BeginInvoke(m_aclAnswers.Count > 0 ? m_aclAnswers.Dequeue() : delegate(Form clExtra) { clExtra.Close(); }, clForm);
+                    }
+                    else if ((sdwIndex >= 0) && clForm.Visible && (m_strNotTaken == null) && (DateTime.Now - m_astAnswered[sdwIndex] > TimeSpan.FromMinutes(2)))
+                    {
+                        m_strNotTaken = clForm.GetType().Name + " did not take its answer";
+                        clForm.Close();
                     }
                 }
             };
@@ -70,6 +81,7 @@ namespace TouchPanel2V20.Tests
                 clKey.DeleteValue(strName);
             foreach (KeyValuePair<string, object> clSetting in m_aclSettings)
                 clKey.SetValue(clSetting.Key, clSetting.Value);
+            Assert.Null(m_strNotTaken);
         }
 
         private static IEnumerable<Form> OpenForms()

@@ -19,6 +19,8 @@ namespace TouchPanel2V20.Tests
     public class MainWindowFileEditTests : IDisposable
     {
         private readonly List<string> m_astrDialogs = new List<string>();
+        private readonly List<Form> m_aclClosed = new List<Form>();
+        private readonly List<DateTime> m_astClosed = new List<DateTime>();
         private readonly System.Windows.Forms.Timer m_clTimer = new System.Windows.Forms.Timer();
 
         public MainWindowFileEditTests()
@@ -26,14 +28,28 @@ namespace TouchPanel2V20.Tests
             m_clTimer.Interval = 50;
             m_clTimer.Tick += delegate
             {
+                // A dialog is closed once it is shown, when it can take that. One still shown two
+                // minutes later has not taken it: it is noted, which fails the test, and closed.
                 List<Form> aclForms = new List<Form>();
                 foreach (Form clForm in Application.OpenForms)
-                    if (clForm.Modal)
+                    if (clForm.Modal && clForm.Visible)
                         aclForms.Add(clForm);
                 foreach (Form clForm in aclForms)
                 {
-                    m_astrDialogs.Add(clForm.GetType().Name);
-                    clForm.Close();
+                    int sdwIndex = m_aclClosed.IndexOf(clForm);
+                    if (sdwIndex < 0)
+                    {
+                        m_aclClosed.Add(clForm);
+                        m_astClosed.Add(DateTime.Now);
+                        m_astrDialogs.Add(clForm.GetType().Name);
+                        clForm.Close();
+                    }
+                    else if (DateTime.Now - m_astClosed[sdwIndex] > TimeSpan.FromMinutes(2))
+                    {
+                        m_astClosed[sdwIndex] = DateTime.MaxValue;
+                        m_astrDialogs.Add(clForm.GetType().Name + " did not close");
+                        clForm.Dispose();
+                    }
                 }
             };
             m_clTimer.Start();
