@@ -175,15 +175,26 @@ namespace Touch2.Tests
             throw new TimeoutException(typeof(T).Name + " not shown");
         }
 
+        private static void TouchSystemButton(Form clPage, global::GUI.SystemButtonType enType)
+        {
+            Touch(clPage.Controls.OfType<global::GUI.GUISystemButton>().Single(b => b.enButtonType == enType));
+        }
+
+        /// <summary>
+        /// The panel started on an image whose settings it has, and its system button touched.
+        /// </summary>
+        private Form OpenSystemMenu()
+        {
+            ApplySettings(WriteImage(0x1E));
+            TouchSystemButton(Start(), global::GUI.SystemButtonType.SystemSettings);
+            return Shown(() => (global::GUI.FrmSystemSettingsFirst)Field("clFrmSystemSettings"));
+        }
+
         [Fact]
         public void TheSystemButtonOpensTheSystemMenuAndItsPagesOpenByTouch()
         {
-            ApplySettings(WriteImage(0x1E));
-            Form clStartPage = Start();
-
-            Touch(clStartPage.Controls.OfType<global::GUI.GUISystemButton>().Single(b => b.enButtonType == global::GUI.SystemButtonType.SystemSettings));
-            global::GUI.FrmSystemSettingsFirst clMenu = Shown(() => (global::GUI.FrmSystemSettingsFirst)Field("clFrmSystemSettings"));
-            Assert.False(clStartPage.Visible);
+            Form clMenu = OpenSystemMenu();
+            Assert.False(((Form)Field("clStartPage")).Visible);
 
             Touch(clMenu.Controls.OfType<global::GUI.GUIShortcutButton>().First());
             Shown(() => Application.OpenForms.OfType<global::GUI.FrmCommissioning>().FirstOrDefault());
@@ -195,12 +206,9 @@ namespace Touch2.Tests
         [Fact]
         public void AYesToTheScriptWarningOpensTheScriptPage()
         {
-            ApplySettings(WriteImage(0x1E));
-            Form clStartPage = Start();
+            Form clMenu = OpenSystemMenu();
             global::GUI.GUI.clGeneralSettings.boPasswordProtectionScriptFile = false;
-            Touch(clStartPage.Controls.OfType<global::GUI.GUISystemButton>().Single(b => b.enButtonType == global::GUI.SystemButtonType.SystemSettings));
-            Form clMenu = Shown(() => (global::GUI.FrmSystemSettingsFirst)Field("clFrmSystemSettings"));
-            Touch(clMenu.Controls.OfType<global::GUI.GUISystemButton>().Single(b => b.enButtonType == global::GUI.SystemButtonType.Forward));
+            TouchSystemButton(clMenu, global::GUI.SystemButtonType.Forward);
             Form clSecond = Shown(() => ((global::GUI.BaseForm)clMenu).clNextSubPage);
 
             m_enAnswer = DialogResult.Yes;

@@ -23,7 +23,7 @@ namespace TouchPanel2V20.Tests
         private readonly string m_strDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
         private readonly Queue<Action<Form>> m_aclAnswers = new Queue<Action<Form>>();
         private readonly List<Form> m_aclShown = new List<Form>();
-        private readonly List<DateTime> m_astAnswered = new List<DateTime>();
+        private readonly Dictionary<Form, DateTime> m_aclAnswered = new Dictionary<Form, DateTime>();
         private string m_strNotTaken;
         private readonly System.Windows.Forms.Timer m_clTimer = new System.Windows.Forms.Timer();
         private readonly Dictionary<string, object> m_aclSettings = new Dictionary<string, object>();
@@ -47,14 +47,13 @@ namespace TouchPanel2V20.Tests
                 // two minutes after its answer has not taken it: the test fails, and it is closed.
                 foreach (Form clForm in new List<Form>(OpenForms()))
                 {
-                    int sdwIndex = m_aclShown.IndexOf(clForm);
-                    if (clForm.Modal && clForm.Visible && (sdwIndex < 0))
+                    if (clForm.Modal && clForm.Visible && !m_aclAnswered.ContainsKey(clForm))
                     {
                         m_aclShown.Add(clForm);
-                        m_astAnswered.Add(DateTime.Now);
+                        m_aclAnswered[clForm] = DateTime.Now;
                         clForm.BeginInvoke(m_aclAnswers.Count > 0 ? m_aclAnswers.Dequeue() : delegate(Form clExtra) { clExtra.Close(); }, clForm);
                     }
-                    else if ((sdwIndex >= 0) && clForm.Visible && (m_strNotTaken == null) && (DateTime.Now - m_astAnswered[sdwIndex] > TimeSpan.FromMinutes(2)))
+                    else if (m_aclAnswered.ContainsKey(clForm) && clForm.Visible && (m_strNotTaken == null) && (DateTime.Now - m_aclAnswered[clForm] > TimeSpan.FromMinutes(2)))
                     {
                         m_strNotTaken = clForm.GetType().Name + " did not take its answer";
                         clForm.Close();

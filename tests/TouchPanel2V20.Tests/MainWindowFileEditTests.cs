@@ -19,8 +19,7 @@ namespace TouchPanel2V20.Tests
     public class MainWindowFileEditTests : IDisposable
     {
         private readonly List<string> m_astrDialogs = new List<string>();
-        private readonly List<Form> m_aclClosed = new List<Form>();
-        private readonly List<DateTime> m_astClosed = new List<DateTime>();
+        private readonly Dictionary<Form, DateTime> m_aclClosed = new Dictionary<Form, DateTime>();
         private readonly System.Windows.Forms.Timer m_clTimer = new System.Windows.Forms.Timer();
 
         public MainWindowFileEditTests()
@@ -36,17 +35,15 @@ namespace TouchPanel2V20.Tests
                         aclForms.Add(clForm);
                 foreach (Form clForm in aclForms)
                 {
-                    int sdwIndex = m_aclClosed.IndexOf(clForm);
-                    if (sdwIndex < 0)
+                    if (!m_aclClosed.ContainsKey(clForm))
                     {
-                        m_aclClosed.Add(clForm);
-                        m_astClosed.Add(DateTime.Now);
+                        m_aclClosed[clForm] = DateTime.Now;
                         m_astrDialogs.Add(clForm.GetType().Name);
                         clForm.Close();
                     }
-                    else if (DateTime.Now - m_astClosed[sdwIndex] > TimeSpan.FromMinutes(2))
+                    else if (DateTime.Now - m_aclClosed[clForm] > TimeSpan.FromMinutes(2))
                     {
-                        m_astClosed[sdwIndex] = DateTime.MaxValue;
+                        m_aclClosed[clForm] = DateTime.MaxValue;
                         m_astrDialogs.Add(clForm.GetType().Name + " did not close");
                         clForm.Dispose();
                     }
