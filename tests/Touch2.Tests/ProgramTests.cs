@@ -35,6 +35,9 @@ namespace Touch2.Tests
 
         public ProgramTests()
         {
+            // The test plays the watchdog: its restart ends the program's windows (Stop), not this
+            // process.
+            Microsoft.WindowsCE.Forms.MessageWindow.dlgRestart = delegate { };
             m_clAnswerer = new System.Threading.Timer(delegate
             {
                 foreach (Form clForm in Application.OpenForms.Cast<Form>().ToArray())
@@ -201,21 +204,56 @@ namespace Touch2.Tests
         }
 
         /// <summary>
-        /// Execute on the system menu's second page asks first; Yes opens the script page.
+        /// Execute on the system menu's second page asks first; Yes opens the script page, which
+        /// lists a signed script of the USB stick (\Hard Disk) in any case and hands it to the
+        /// shell (the stand-in stubs/Win32/cmd, beside the tests).
         /// </summary>
         [Fact]
-        public void AYesToTheScriptWarningOpensTheScriptPage()
+        public void AYesToTheScriptWarningOpensTheScriptPageWhichExecutesASignedScript()
         {
-            Form clMenu = OpenSystemMenu();
-            global::GUI.GUI.clGeneralSettings.boPasswordProtectionScriptFile = false;
-            TouchSystemButton(clMenu, global::GUI.SystemButtonType.Forward);
-            Form clSecond = Shown(() => ((global::GUI.BaseForm)clMenu).clNextSubPage);
+            string strStick = "/Hard Disk";
+            bool boStickCreated = !Directory.Exists(strStick);
+            string strBody = "echo done\r\n";
+            string strHash = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.ASCII.GetBytes(strBody))).Replace("-", "");
+            File.WriteAllText(Directory.CreateDirectory(strStick).FullName + "/run.bat", "REM " + strHash + "\r\n" + strBody);
+            string strShellLog = Path.GetTempFileName();
+            string strPath = Environment.GetEnvironmentVariable("PATH");
+            try
+            {
+                Form clMenu = OpenSystemMenu();
+                global::GUI.GUI.clGeneralSettings.boPasswordProtectionScriptFile = false;
+                // The image's system texts are empty: the stick's root caption is given here.
+                global::GUI.GUI.clGeneralSettings.strCaptionUSBStick = "USB stick";
+                TouchSystemButton(clMenu, global::GUI.SystemButtonType.Forward);
+                Form clSecond = Shown(() => ((global::GUI.BaseForm)clMenu).clNextSubPage);
 
-            m_enAnswer = DialogResult.Yes;
-            // Its buttons in the order they are made: service, then execute.
-            Touch(clSecond.Controls.OfType<global::GUI.GUIShortcutButton>().ElementAt(1));
+                m_enAnswer = DialogResult.Yes;
+                // Its buttons in the order they are made: service, then execute.
+                Touch(clSecond.Controls.OfType<global::GUI.GUIShortcutButton>().ElementAt(1));
 
-            Shown(() => Application.OpenForms.OfType<global::GUI.FrmScriptExecute>().FirstOrDefault());
+                Form clScript = Shown(() => Application.OpenForms.OfType<global::GUI.FrmScriptExecute>().FirstOrDefault());
+                Environment.SetEnvironmentVariable("PATH", AppDomain.CurrentDomain.BaseDirectory + ":" + strPath);
+                Environment.SetEnvironmentVariable("TOUCH2_SHELL_LOG", strShellLog);
+                TreeView clTree = clScript.Controls.OfType<TreeView>().Single();
+                clTree.Invoke(new MethodInvoker(delegate { clTree.SelectedNode = clTree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "run.bat"); }));
+                int sdwAnswered = m_aclAnswered.Count;
+                Touch((Control)typeof(global::GUI.FrmScriptExecute).GetField("m_clButtonScritpExecute", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(clScript));
+
+                Assert.Equal(sdwAnswered, m_aclAnswered.Count);
+                for (int i = 0; (i < 100) && !File.ReadAllText(strShellLog).Contains("cmd"); i++)
+                    Thread.Sleep(100);
+                Assert.EndsWith(" cmd /C \"\\Hard Disk\\run.bat\"\n", File.ReadAllText(strShellLog));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", strPath);
+                Environment.SetEnvironmentVariable("TOUCH2_SHELL_LOG", null);
+                File.Delete(strShellLog);
+                if (boStickCreated)
+                    Directory.Delete(strStick, true);
+                else
+                    File.Delete(strStick + "/run.bat");
+            }
         }
 
         [Fact]

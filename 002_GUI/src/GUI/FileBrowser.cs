@@ -6,8 +6,8 @@ using GUIControls;
 namespace GUI
 {
     /// <summary>
-    /// A DirectoryBrowser that also shows the files with the extension strExtension; file nodes
-    /// have the tag true and the second image of the tree.
+    /// A DirectoryBrowser that also shows the files with the extension strExtension, in any case;
+    /// file nodes have the tag true and the second image of the tree.
     /// </summary>
     public class FileBrowser : DirectoryBrowser
     {
@@ -21,11 +21,14 @@ namespace GUI
 
         protected override void AddFiles(TreeNode clNode, DirectoryInfo clDirectory)
         {
-            foreach (FileInfo clFile in clDirectory.GetFiles("*." + m_strExtension))
+            foreach (FileInfo clFile in clDirectory.GetFiles())
             {
-                TreeNode clFileNode = new TreeNode(clFile.Name, 1, 1);
-                clFileNode.Tag = true;
-                clNode.Nodes.Add(clFileNode);
+                if (string.Compare(clFile.Extension, "." + m_strExtension, true) == 0)
+                {
+                    TreeNode clFileNode = new TreeNode(clFile.Name, 1, 1);
+                    clFileNode.Tag = true;
+                    clNode.Nodes.Add(clFileNode);
+                }
             }
         }
     }

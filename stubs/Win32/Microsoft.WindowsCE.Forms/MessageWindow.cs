@@ -1,7 +1,8 @@
 // Stand-in for Microsoft.WindowsCE.Forms.MessageWindow of the .NET Compact Framework. There is no
 // window to post to (the panel's watchdog process): each message posted is recorded, in the file
-// named by TOUCH2_MESSAGE_LOG or else on the standard error. The watchdog reboots the panel on the
-// reboot message (WM_USER + 2), which ends this program: the stand-in ends it there.
+// named by TOUCH2_MESSAGE_LOG or else on the standard error. The watchdog restarts this program on
+// the force message (WM_USER + 1) and reboots the panel on the reboot message (WM_USER + 2), both
+// of which end it: the stand-in ends it there.
 using System;
 using System.IO;
 
@@ -9,7 +10,14 @@ namespace Microsoft.WindowsCE.Forms
 {
     public class MessageWindow
     {
+        private const int m_csdwWatchDogForce = 0x0401;
         private const int m_csdwRebootDevice = 0x0402;
+
+        /// <summary>
+        /// What the watchdog does on the force and reboot messages: it ends this program. A test
+        /// that runs the program inside its own process sets its own.
+        /// </summary>
+        public static Action dlgRestart = delegate { Environment.Exit(0); };
 
         public static void PostMessage(ref Message m)
         {
@@ -23,9 +31,9 @@ namespace Microsoft.WindowsCE.Forms
             {
                 Console.Error.WriteLine(strLine);
             }
-            if (m.Msg == m_csdwRebootDevice)
+            if ((m.Msg == m_csdwWatchDogForce) || (m.Msg == m_csdwRebootDevice))
             {
-                Environment.Exit(0);
+                dlgRestart();
             }
         }
     }
