@@ -183,9 +183,6 @@ namespace GUI
 					m_tcpmpInterface.SetWindwoRect(24, 52, 432, 352);
 				}
                 #endregion
-
-                // The handle must exist before the bus passes calls to the page.
-                CreateHandle();
             }
             catch (Exception ex)
             {
