@@ -27,12 +27,22 @@ namespace Touch2.Tests
         /// Writes an image of a device with one function page holding a toggle button and a
         /// value view, in portrait orientation with a slideshow stand-by.
         /// </summary>
-        internal static void WriteImage(string strDirectory, byte bManufacturer)
+        /// <summary>
+        /// A touch panel of the manufacturer, with the application program 0x4790 and one
+        /// language, English.
+        /// </summary>
+        internal static BL.Device NewDevice(byte bManufacturer)
         {
             BL.Device clDevice = new BL.Device((BL.IDevicePersistence)null);
             clDevice.ManufacturerID = bManufacturer;
             clDevice.ApplicationProgramNumber = 0x4790;
             clDevice.TextResourceManager.AddLanguage("en", "English");
+            return clDevice;
+        }
+
+        internal static void WriteImage(string strDirectory, byte bManufacturer)
+        {
+            BL.Device clDevice = NewDevice(bManufacturer);
             clDevice.Root.GeneralSettings.Orientation = BL.Orientation.Three;
             clDevice.Root.GeneralSettings.BrightnessActive = 70;
             clDevice.Root.GeneralSettings.StandByMode = BL.StandByMode.SlideShow;

@@ -44,10 +44,7 @@ namespace Touch2.Tests
         /// </summary>
         private void BuildFromImage()
         {
-            BL.Device clDevice = new BL.Device((BL.IDevicePersistence)null);
-            clDevice.ManufacturerID = 0x1E;
-            clDevice.ApplicationProgramNumber = 0x4790;
-            clDevice.TextResourceManager.AddLanguage("en", "English");
+            BL.Device clDevice = ConfigTests.NewDevice(0x1E);
             clDevice.Root.GeneralSettings.Orientation = BL.Orientation.Twelve;
             foreach (string[] astrPage in new[] { new[] { "Living room", "Ceiling light", "Wall light", "Blinds" }, new[] { "Kitchen", "Cooker hood" } })
             {

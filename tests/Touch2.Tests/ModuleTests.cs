@@ -40,10 +40,7 @@ namespace Touch2.Tests
         /// </summary>
         private Config Read(Action<BL.Device> dlgAdd)
         {
-            BL.Device clDevice = new BL.Device((BL.IDevicePersistence)null);
-            clDevice.ManufacturerID = 0x1E;
-            clDevice.ApplicationProgramNumber = 0x4790;
-            clDevice.TextResourceManager.AddLanguage("en", "English");
+            BL.Device clDevice = ConfigTests.NewDevice(0x1E);
             dlgAdd(clDevice);
             clDevice.CreateImage(Dir("image"), false, false);
             Config clConfig = new Config(Dir("image"), Dir("current"), LogLevel.Error);

@@ -35,21 +35,30 @@ namespace Touch2.Tests
             return File.Exists(strLog) ? File.ReadAllText(strLog) : "";
         }
 
+        /// <summary>
+        /// Reads the image's Config, opens the bus stand-in (its files in the folder bcu) and starts
+        /// the StateMachine on them with the image's tables.
+        /// </summary>
+        private StateMachine Start(string strImage, out Config clConfig)
+        {
+            clConfig = new Config(strImage, Path.Combine(m_strBase, "current"), LogLevel.Error);
+            clConfig.Read();
+            BcuInterfacing.BcuInterface clBcu = new BcuInterfacing.BcuInterface("COM3", 115200, Directory.CreateDirectory(Path.Combine(m_strBase, "bcu")).FullName, LogLevel.Error);
+            clBcu.Open();
+            TableManagement.TableManager clTables = new TableManagement.TableManager(Path.Combine(strImage, "tables_i.hex"), Directory.CreateDirectory(Path.Combine(m_strBase, "tm")).FullName, LogLevel.Error);
+            StateMachine clStateMachine = new StateMachine(clConfig, clBcu, clTables, Directory.CreateDirectory(Path.Combine(m_strBase, "sm")).FullName, LogLevel.Error);
+            clStateMachine.Init();
+            return clStateMachine;
+        }
+
         [Fact]
         public void ToggleButtonSendsOnThenOffToTheBus()
         {
             string strImage = Directory.CreateDirectory(Path.Combine(m_strBase, "image")).FullName;
             ConfigTests.WriteImage(strImage, 0x1E);
-            Config clConfig = new Config(strImage, Path.Combine(m_strBase, "current"), LogLevel.Error);
-            clConfig.Read();
+            Config clConfig;
+            StateMachine clStateMachine = Start(strImage, out clConfig);
             TButton clButton = clConfig.clPages.SelectMany(p => p.clInteractionUnits).OfType<TButton>().Single(b => b.strCaption == "Ceiling light");
-
-            string strBcu = Directory.CreateDirectory(Path.Combine(m_strBase, "bcu")).FullName;
-            BcuInterfacing.BcuInterface clBcu = new BcuInterfacing.BcuInterface("COM3", 115200, strBcu, LogLevel.Error);
-            clBcu.Open();
-            TableManagement.TableManager clTables = new TableManagement.TableManager(Path.Combine(strImage, "tables_i.hex"), Directory.CreateDirectory(Path.Combine(m_strBase, "tm")).FullName, LogLevel.Error);
-            StateMachine clStateMachine = new StateMachine(clConfig, clBcu, clTables, Directory.CreateDirectory(Path.Combine(m_strBase, "sm")).FullName, LogLevel.Error);
-            clStateMachine.Init();
 
             byte bInstance = (byte)clButton.wStateMachineInstance;
             foreach (Ev enEvent in new[] { Ev.Pushed, Ev.Released, Ev.Pushed, Ev.Released })
@@ -58,7 +67,7 @@ namespace Touch2.Tests
                 Thread.Sleep(150);
             }
 
-            string[] astrWrites = WaitForBusLog(Path.Combine(strBcu, "BusLog.txt"), 2).Split('\n').Where(l => l.Contains(" write ")).ToArray();
+            string[] astrWrites = WaitForBusLog(Path.Combine(m_strBase, "bcu", "BusLog.txt"), 2).Split('\n').Where(l => l.Contains(" write ")).ToArray();
             Assert.Equal(2, astrWrites.Length);
             Assert.EndsWith("write " + clButton.wObjectReferenceExternal + " 01", astrWrites[0].Trim());
             Assert.EndsWith("write " + clButton.wObjectReferenceExternal + " 00", astrWrites[1].Trim());
@@ -68,10 +77,7 @@ namespace Touch2.Tests
         public void ASceneStoredByAHeldButtonIsSentAgainOnRecall()
         {
             string strImage = Directory.CreateDirectory(Path.Combine(m_strBase, "image")).FullName;
-            BL.Device clDevice = new BL.Device((BL.IDevicePersistence)null);
-            clDevice.ManufacturerID = 0x1E;
-            clDevice.ApplicationProgramNumber = 0x4790;
-            clDevice.TextResourceManager.AddLanguage("en", "English");
+            BL.Device clDevice = ConfigTests.NewDevice(0x1E);
             clDevice.Root.GeneralSettings.ScenePhilosophy = BL.ScenePhilosophy.OldConcept;
             BL.SceneModule clScenes = new BL.SceneModule();
             ((BL.Element)clDevice.Root.Children[typeof(BL.NonVisualFunctionsPage)]).AddChild(clScenes);
@@ -89,18 +95,12 @@ namespace Touch2.Tests
             clButton.Caption = clDevice.TextResourceManager.FindOrAddTextResource("Evening");
             clDevice.CreateImage(strImage, false, false);
 
-            Config clConfig = new Config(strImage, Path.Combine(m_strBase, "current"), LogLevel.Error);
-            clConfig.Read();
+            Config clConfig;
+            StateMachine clStateMachine = Start(strImage, out clConfig);
             TButton clSceneButton = clConfig.clPages.SelectMany(p => p.clInteractionUnits).OfType<TButton>().Single(b => b.strCaption == "Evening");
             ushort wChannel = clConfig.clPages.SelectMany(p => p.clInteractionUnits).OfType<SceneConfiguration>().Single().aclSceneValueObjects[0].wObjectReferenceExternal;
-            string strBcu = Directory.CreateDirectory(Path.Combine(m_strBase, "bcu")).FullName;
-            BcuInterfacing.BcuInterface clBcu = new BcuInterfacing.BcuInterface("COM3", 115200, strBcu, LogLevel.Error);
-            clBcu.Open();
-            TableManagement.TableManager clTables = new TableManagement.TableManager(Path.Combine(strImage, "tables_i.hex"), Directory.CreateDirectory(Path.Combine(m_strBase, "tm")).FullName, LogLevel.Error);
-            StateMachine clStateMachine = new StateMachine(clConfig, clBcu, clTables, Directory.CreateDirectory(Path.Combine(m_strBase, "sm")).FullName, LogLevel.Error);
-            clStateMachine.Init();
             byte bInstance = (byte)clSceneButton.wStateMachineInstance;
-            string strInput = Path.Combine(strBcu, "BusInput.txt");
+            string strInput = Path.Combine(m_strBase, "bcu", "BusInput.txt");
 
             // The channel is on when the scene is stored (a hold of over two seconds) ...
             File.AppendAllText(strInput, wChannel + " 01\n");
@@ -117,7 +117,7 @@ namespace Touch2.Tests
             clStateMachine.AddEvent(new StateMachineEventInteractionUnit(bInstance, Ev.Released));
 
             // The store reads the channel, the recall writes it.
-            Assert.Contains("write " + wChannel + " 01", WaitForBusLog(Path.Combine(strBcu, "BusLog.txt"), 2));
+            Assert.Contains("write " + wChannel + " 01", WaitForBusLog(Path.Combine(m_strBase, "bcu", "BusLog.txt"), 2));
         }
     }
 }
