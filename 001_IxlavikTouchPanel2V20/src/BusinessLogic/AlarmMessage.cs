@@ -648,8 +648,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 					{
 						if ((bool)value == false)
 						{
-							if (co.Name == "AlertSwitch" || co.Name == "AckSwitch" ||
-								co.Name == "AlertText" || co.Name == "AckText")
+							if (co.Name == "AckSwitch" || co.Name == "AckText")
 							{
 								clList.Add(co);
 							}
