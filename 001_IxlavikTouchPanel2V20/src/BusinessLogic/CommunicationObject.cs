@@ -209,6 +209,10 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 					// before the first ';'. If no resource exists, the internal name is used.
 					string strResourceID  = "CommunicationObject_" + strParentType + "_" + m_strName;
 					string strText = ResFactory.ResourceManager.GetString(strResourceID);
+					if (strText == null)
+					{
+						return m_strName;
+					}
 					int iSep = strText.IndexOf(";");
 					if (iSep < 0)
 					{
@@ -397,6 +401,10 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 						strResourceID  = "CommunicationObject_" + strParentType + "_" + m_strName;
 					}
 					string strText = ResFactory.ResourceManager.GetString(strResourceID);
+					if (strText == null)
+					{
+						return "";
+					}
 					int iSep = strText.IndexOf(";");
 					if (iSep < 0)
 					{
