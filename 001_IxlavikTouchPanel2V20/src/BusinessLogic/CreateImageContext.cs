@@ -708,9 +708,9 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			}
 			abData[2] = (byte)(wAddr>>8);
 			abData[3] = (byte)(wAddr&0xff);
-			// The reserved bytes are computed from the external object count, not the internal
-			// one.
-			wAddr += (ushort)((m_astCommObjectsExt.Count+1)/2);
+			// The reserved bytes are computed from the internal object count, half a byte per
+			// object, rounded up.
+			wAddr += (ushort)((m_astCommObjectsInt.Count+1)/2);
 			wRamBase = wAddr;
 			return abData;
 		}
