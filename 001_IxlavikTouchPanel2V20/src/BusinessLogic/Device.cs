@@ -313,7 +313,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			public bool Cancel
 			{
 				get { return m_boCancel; }
-				set { m_boCancel = true; }
+				set { m_boCancel = value; }
 			}
 		}
 
@@ -1752,7 +1752,10 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 				foreach (ZipEntry clEntry in clZipFile)
 				{
 					strFileName = clEntry.Name.Replace("/", "\\");
-					strFullFileName = Path.Combine(strDirectory, strFileName);
+					strFullFileName = Path.GetFullPath(Path.Combine(strDirectory, strFileName));
+					if (!strFullFileName.StartsWith(Path.GetFullPath(strDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar,
+						StringComparison.OrdinalIgnoreCase))
+						continue;
 					if (clEntry.IsDirectory)
 					{
 						if (!Directory.Exists(strFullFileName))
