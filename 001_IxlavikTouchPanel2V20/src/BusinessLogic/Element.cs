@@ -1490,7 +1490,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                             }
 
                             clParameterNode.SetAttribute("value", strValue);
-                            clParametersNode.AppendChild(clParameterNode);
+                            clGroupNode.AppendChild(clParameterNode);
                         }
                     }
                 }
