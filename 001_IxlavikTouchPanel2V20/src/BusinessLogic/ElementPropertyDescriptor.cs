@@ -431,7 +431,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                                     }
                                     finally
                                     {
-                                        if (undoui != null) clRootElement.Device.UndoManager.Close(undoui, false);
+                                        if (undoui != null && !boValueChanged) clRootElement.Device.UndoManager.Close(undoui, false);
                                     }
                                 }
                             }
