@@ -138,8 +138,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 				a_boAddresses[i] = false;
 			}
 
-			// Reads the raw list without Load, so main groups that are not loaded yet are not
-			// counted as used.
+			// Loads first, so stored main groups are counted as used.
+			this.Load();
 			foreach (ExternalMainGroup
 				 clKnownMainGroup in this.m_aclChildren)
 			{
