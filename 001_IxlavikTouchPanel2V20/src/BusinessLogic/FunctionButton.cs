@@ -121,8 +121,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
               break;
           }
           // Each control philosophy allows only some main functions. TwoButton takes Switch, Dim
-          // or Blinds, and OneButton takes Switch, scenes or Value. Any other combination throws
-          // before the state changes.
+          // or Blinds, and OneButton takes Switch, Dim, Blinds, scenes or Value. Any other
+          // combination throws before the state changes.
           switch (ControlPhilosophy)
           {
             case ButtonControlPhilosophy.TwoButton:
@@ -142,6 +142,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
               switch (value)
               {
                 case ButtonMainFunction.Switch:
+                case ButtonMainFunction.Dim:
+                case ButtonMainFunction.Blinds:
                 case ButtonMainFunction.SceneOld:
                 case ButtonMainFunction.SceneNew:
                 case ButtonMainFunction.Value:
