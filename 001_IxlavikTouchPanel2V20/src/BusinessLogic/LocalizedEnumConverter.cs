@@ -149,17 +149,20 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 
         private object StringToValue(ITypeDescriptorContext clContext, CultureInfo clCulture, string strText)
         {
-            // The reverse map is built once, on first use, from the texts at that time. Later
-            // changes of language or scene names are not reflected. Two values with the same text
-            // make Hashtable.Add throw.
-            if (m_clStringToValue == null)
+            // The reverse map is built on first use and rebuilt when a text is not found, so later
+            // changes of language or scene names are picked up. When two values have the same text,
+            // the first one is kept.
+            if (m_clStringToValue == null || !m_clStringToValue.ContainsKey(strText))
             {
                 m_clStringToValue = new Hashtable();
 
                 foreach (object clValue in GetStandardValues())
                 {
                     string strText2 = ValueToString(clContext, clCulture, clValue);
-                    m_clStringToValue.Add(strText2, clValue);
+                    if (!m_clStringToValue.ContainsKey(strText2))
+                    {
+                        m_clStringToValue.Add(strText2, clValue);
+                    }
                 }
             }
 
