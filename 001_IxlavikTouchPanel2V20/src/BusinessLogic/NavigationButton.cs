@@ -227,7 +227,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 							((clParentPage != null) ? clRoot.Device.TextResourceManager.GetText(clParentPage.Caption) : ""),
 							Root.Device.TextResourceManager.GetText(Caption)));
 					}
-					else if (Visible && ((Page) clParentPage).Visible && !clPage.Visible)
+					else if (Visible && clParentPage != null && ((Page) clParentPage).Visible && !clPage.Visible)
 					{
 						// A visible button on a visible page must not lead to a hidden page; this
 						// is only checked when building.
