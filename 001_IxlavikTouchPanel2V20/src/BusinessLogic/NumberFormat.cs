@@ -112,13 +112,14 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		{
 			StringBuilder s=new StringBuilder();
 			// Example: leading zeros, width 3 and 2 decimals give "000.00"; without leading zeros
-			// the integer part is a single "0".
+			// the integer part is filled with "#" to the width and ends in a single "0".
 			if (((bool)m_boViewLeadingZeros))
 			{
 				s.Append('0', (int)this.m_bFieldWidth);
 			}
 			else
 			{
+				s.Append('#', Math.Max(0, (int)this.m_bFieldWidth - 1));
 				s.Append('0');
 			}
 
