@@ -86,8 +86,12 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			// interactively.
 			if ( sourceType == typeof( string ) )
 			{
-				// The instance is cast to Element without a type check. The check on the Root and
+				// The instance is checked to be an Element before the cast. The check on the Root and
 				// its Device follows.
+				if ( ( context == null ) || !( context.Instance is Element ) )
+				{
+					return ( false );
+				}
 				Element clElem = (Element)context.Instance;
 				Root clRoot = clElem.Root;
 				if ( ( clRoot == null ) || ( clRoot.Device == null ) )
