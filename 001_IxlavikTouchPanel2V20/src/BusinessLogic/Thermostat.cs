@@ -1922,7 +1922,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 					// The list holds the objects of the mode being left. Switching to
 					// SingleObjects drops Mode, and switching away drops the single objects; the
 					// branches are matched by value below.
-					if( ( ThermostatInputObjects ) value == ThermostatInputObjects.SingleObjects )
+					if( ( ThermostatInputObjects ) value != ThermostatInputObjects.SingleObjects )
 					{
 						if( co.Name == "ModeComfort"
 								|| co.Name == "ModeNight"
