@@ -463,10 +463,12 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                     }
                     else if (strProperty == "ThermostatOutputObjects")
                     {
-                        // Any target other than SingleObjects flags every bound Mode* object,
-                        // including the combined "Mode" object.
-                        if (((ThermostatInputObjects)value) != ThermostatInputObjects.SingleObjects &&
-                            curCO.Name.StartsWith("Mode"))
+                        // Flags every bound Mode* object that the target value would hide:
+                        // the combined "Mode" object unless Konnex, the single objects unless SingleObjects.
+                        if (curCO.Name.StartsWith("Mode") &&
+                            (curCO.Name == "Mode"
+                                ? ((ThermostatInputObjects)value) != ThermostatInputObjects.Konnex
+                                : ((ThermostatInputObjects)value) != ThermostatInputObjects.SingleObjects))
                             clAffectedCommunicationObjects.Add(curCO);
                     }
                 }
