@@ -208,8 +208,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			{
 				if (!object.Equals(value, m_enThermostatInputObjects))
 				{
-					// Only SingleObjects linked objects are collected, because the check matches
-					// every name starting with "Thermostat" when leaving SingleObjects.
+					// Linked thermostat objects that the new input mode hides are collected.
 					CheckOkToDeleteAssociations("ThermostatInputObjects", value);
 
 					ThermostatInputObjects enOldValue = m_enThermostatInputObjects;
@@ -530,7 +529,9 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 					}
 					else if (strProperty == "ThermostatInputObjects")
 					{
-						if ((ThermostatInputObjects)value != ThermostatInputObjects.SingleObjects && co.Name.StartsWith("Thermostat"))
+						if ((ThermostatInputObjects)value != ThermostatInputObjects.Konnex && co.Name == "ThermostatMode")
+							arAffected.Add(co);
+						else if ((ThermostatInputObjects)value != ThermostatInputObjects.SingleObjects && co.Name.StartsWith("Thermostat") && co.Name != "ThermostatMode")
 							arAffected.Add(co);
 					}
 					else if (strProperty == "ValueType")
