@@ -517,7 +517,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 							int sdwValue = (ushort) dwValue & 2047;
 							if ( (dwValue & 32768 ) != 0)
 							{
-								sdwValue = -sdwValue;
+								sdwValue -= 2048;
 							}
 							int sdwExponent = ((ushort)(dwValue & 30720)) >> 11;
 							ValueFloat = (float) ( 0.01f * sdwValue * Math.Pow(2, sdwExponent ));
