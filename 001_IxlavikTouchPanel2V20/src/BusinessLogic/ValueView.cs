@@ -391,7 +391,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			{
 				if (clCo.GroupAddresses.Length > 0)
 				{
-					if (strProperty == "DataType")
+					if (strProperty == "DatapointType" && clCo.Name.StartsWith("Status"))
 					{
 						//	datatype change
 						clAssociatedCommunicationObjects.Add(clCo);
