@@ -452,8 +452,9 @@ public BusinessLogic.OtherDevice[] DeviceConversionSources {
                     && clOtherDevice.ManufacturerName == strManufacturerName) {
                 IApplicationProgram clOtherApplicationProgram
                         = clOtherDevice.ApplicationProgram;
-                // This dereferences both application programs without a null check.
-                if (   clOtherApplicationProgram.DeviceType == clApplicationProgram.DeviceType
+                // Devices without an application program are skipped.
+                if (   clOtherApplicationProgram != null
+                        && clOtherApplicationProgram.DeviceType == clApplicationProgram.DeviceType
                         && clOtherApplicationProgram.Version <= clApplicationProgram.Version){
                     object oIndividualAddress = clOtherDevice.IndividualAddress;
                     // A missing address becomes null instead of 0.
