@@ -1784,6 +1784,7 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 						}
 
 						MessageBox.Show(this, msg, MessageBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+						return false;
 					}
 					if (clDevicePersistence.TextConversionLosses != 0)
 					{
