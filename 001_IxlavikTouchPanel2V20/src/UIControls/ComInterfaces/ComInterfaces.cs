@@ -127,10 +127,12 @@ namespace Ixlavik.TouchPanel2V20.UIControls.ComInterfaces
 			ref Guid pguidCmdGroup,
 			uint nCmdID);
 		void GetOptionKeyPath(ref string pchKey, uint dw);
+		[PreserveSig]
 		int GetDropTarget(
 			[MarshalAs(UnmanagedType.Interface)]
 			IDropTarget pDropTarget,
 			out IDropTarget ppDropTarget);
+		[PreserveSig]
 		int GetExternal(
 			[MarshalAs(UnmanagedType.IDispatch)]
 			out object ppDispatch);
@@ -141,6 +143,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls.ComInterfaces
 			string pchURLIn,
 			[MarshalAs(UnmanagedType.LPWStr)]
 			out string ppchURLOut);
+		[PreserveSig]
 		int FilterDataObject(
 			IDataObject pDO,
 			out IDataObject ppDORet);
