@@ -90,6 +90,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 			{
 				m_clWebBrowser.ShowEmpty();
 			}
+			m_strLastURL = null;
 		}
 		#endregion
 
