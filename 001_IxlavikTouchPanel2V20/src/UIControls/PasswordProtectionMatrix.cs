@@ -335,6 +335,12 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 						if (clElement is Entities.User && ((Entities.User)clElement).UserID.ToUInt16() != (ushort)Entities.User.SpecialUsers.Administrator) 
 						{
 							string strUserName = Device.TextResourceManager.GetText(((Entities.User)clElement).Caption, 0);
+							// Column names are unique regardless of case, so a repeated caption gets
+							// the user ID appended.
+							if (DataTable.Columns.Contains(strUserName))
+							{
+								strUserName += " (" + ((Entities.User)clElement).UserID.ToUInt16() + ")";
+							}
 							clColumn = new UserDataColumn(strUserName, ((Entities.User)clElement).UserID);
 							DataTable.Columns.Add(clColumn);
 						}
