@@ -31,7 +31,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 		public void InitPosition(Form clForm, Form clRelativeTo)
 		{
 			bool	boSizable = (clForm.FormBorderStyle == FormBorderStyle.Sizable || clForm.FormBorderStyle == FormBorderStyle.SizableToolWindow);
-			Screen	clScreen = Screen.FromControl(clForm);
+			Screen	clScreen;
 			int		iLeftOffset = 0, iTopOffset = 0;
 			
 			if (clRelativeTo != null)
@@ -42,6 +42,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 			
 			clForm.Left = iLeftOffset + (int)GlobalUserSettings.Get(m_strKey + "Left", clForm.Left);
 			clForm.Top = iTopOffset + (int)GlobalUserSettings.Get(m_strKey + "Top", clForm.Top);
+			clScreen = Screen.FromControl(clForm);
 			
 			if (boSizable)
 			{
