@@ -141,10 +141,12 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 		{
 			m_clAutoScrollTimer = new System.Timers.Timer();
 			m_clAutoScrollTimer.Enabled = false;
+			m_clAutoScrollTimer.SynchronizingObject = this;
 			m_clAutoScrollTimer.Elapsed += new ElapsedEventHandler(AutoScrollTimerElapsed);
 
 			m_clAutoExpandTimer = new System.Timers.Timer();
 			m_clAutoExpandTimer.Enabled = false;
+			m_clAutoExpandTimer.SynchronizingObject = this;
 			m_clAutoExpandTimer.Elapsed += new ElapsedEventHandler(AutoExpandTimerElapsed);
 
 			m_clDropInsertBefore = null;
@@ -247,9 +249,9 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 			if (m_clItemsInCutState == null)
 				return;
 
-			// SetCutState(false) also removes the node from this same list, so the loop may step
-			// past entries; the list is discarded afterwards in any case.
-			for (int nIndex = 0; nIndex < m_clItemsInCutState.Count ; ++nIndex)
+			// SetCutState(false) also removes the node from this same list, so the loop walks
+			// backwards; the list is discarded afterwards in any case.
+			for (int nIndex = m_clItemsInCutState.Count - 1; nIndex >= 0 ; --nIndex)
 			{
 				TreeNode clNode = (TreeNode)m_clItemsInCutState[nIndex];
 				if (clNode != null && clNode.TreeView == this)
@@ -538,8 +540,8 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 		}
 		private void AutoExpandTimerElapsed(object sender, ElapsedEventArgs e)
 		{
-			// This runs on a timer thread rather than the UI thread; the node is cleared after
-			// expanding so it expands only once per hover.
+			// This runs on the UI thread through the timer's synchronizing object; the node is
+			// cleared after expanding so it expands only once per hover.
 			if (m_clAutoExpandNode != null)
 			{
 				m_clAutoExpandNode.Expand();
