@@ -397,10 +397,13 @@ namespace GUI
           // they are queued through BeginInvoke.
           m_clProgress.ShowDialog();
 
-          Touch2MessageBox.Show(GUI.clGeneralSettings.strTextConfigurationRead,
-                                MessageBoxButtons.OK,
-                                10,
-                                DialogResult.OK);
+          if (!m_boDownloadCommissioningDataError)
+          {
+            Touch2MessageBox.Show(GUI.clGeneralSettings.strTextConfigurationRead,
+                                  MessageBoxButtons.OK,
+                                  10,
+                                  DialogResult.OK);
+          }
 
           // After 100 ms, and only once, a watchdog force with false is posted. The reference is
           // kept in a field so the timer is not collected before it fires.
