@@ -351,6 +351,11 @@ namespace GUI
 
         private void FileManagerExceptionOccured(Exception clException)
         {
+            if (m_clProgress != null)
+            {
+                m_clProgress.DialogResult = DialogResult.OK;
+                m_clProgress = null;
+            }
             Program.ViewAndLogException(clException);
         }
 
@@ -796,9 +801,12 @@ namespace GUI
             }
             catch (Exception)
             {
-                // Only this handler resets the state on failure. This keeps
+                // A started write keeps its state on failure. This keeps
                 // CommissioningDataCompleted from treating a failed write as a read.
-                m_enState = State.Idle;
+                if (m_enState != State.WriteCommissioningData)
+                {
+                    m_enState = State.Idle;
+                }
                 m_boDownloadUploadError = true;
                 if (m_clProgress != null)
                 {
@@ -1074,9 +1082,12 @@ namespace GUI
                     // Execute the watchdog force after the configuration has been
                     // downloaded
                     // 
-                    Touch2MessageBox.Show(clGeneralSettings.strTextConfigurationRead,
-                        MessageBoxButtons.OK, 10,
-                        DialogResult.OK);
+                    if (!m_boDownloadUploadError)
+                    {
+                        Touch2MessageBox.Show(clGeneralSettings.strTextConfigurationRead,
+                            MessageBoxButtons.OK, 10,
+                            DialogResult.OK);
+                    }
 
                     // One-shot timer: fires once after 100 ms and never repeats (period Infinite).
                     // The callback runs on a thread-pool thread, so ForceWatchdog marshals back to
