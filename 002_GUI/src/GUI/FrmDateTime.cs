@@ -294,9 +294,21 @@ namespace GUI
                 // ignore object disposed exceptions, since they are not deterministic because of the timer
                 Program.clLogFile.WriteLine(clException.ObjectName + ": " + clException.Message, FileHandling.Logging.LogCategory.Exception);
             }
+            catch (System.InvalidOperationException clException)
+            {
+                // the window handle may already be destroyed while the page is closing
+                Program.clLogFile.WriteLine(clException.Message, FileHandling.Logging.LogCategory.Exception);
+            }
 
             // restart timer
-            m_clWatchIntervallTimer.Change(1000, -1);
+            try
+            {
+                m_clWatchIntervallTimer.Change(1000, -1);
+            }
+            catch (System.ObjectDisposedException)
+            {
+                // the timer has been disposed together with the page
+            }
         }
 
         private void UpdateApplyButtonState()
