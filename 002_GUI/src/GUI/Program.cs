@@ -198,6 +198,7 @@ namespace GUI
         #endregion
 
         private static bool m_boProgrammerBusy;
+        private static Exception m_clProgrammerException;
         private static bool m_boBcuReady;
 
         private static object clPresenceSimulatorLock = new object();
@@ -802,6 +803,7 @@ namespace GUI
             {
                 Thread.Sleep(0);
             }
+            ThrowProgrammerException();
             // After programming, the new firmware files are copied over the old ones so the next
             // update can diff against what is now on the BCU.
             string[] astrNewFiles = Directory.GetFiles(GUI.cstrPathFirmware);
@@ -1095,6 +1097,7 @@ namespace GUI
             {
                 Thread.Sleep(0);
             }
+            ThrowProgrammerException();
             m_clCommissioner.UpdateTablesDone();
             dwStopTickCount = System.Environment.TickCount;
             flTimeElapsed = ((float)(dwStopTickCount - dwStartTickCount)) / ((float)1000);
@@ -1160,9 +1163,27 @@ namespace GUI
 
         private static void clProgrammer_OnExceptionOccured(Exception clException)
         {
+            // While a programming operation is awaited, the exception is handed to the waiting
+            // thread, which rethrows it once the busy flag is cleared.
+            if (m_boProgrammerBusy)
+            {
+                m_clProgrammerException = clException;
+                m_boProgrammerBusy = false;
+                return;
+            }
             // Rethrows programmer exceptions on the UI thread of clStartPage so they surface
             // through that form's message loop instead of dying on the programmer's thread.
             clStartPage.BeginInvoke(new ThrowExceptionDelegate(ThrowException), clException);
+        }
+
+        private static void ThrowProgrammerException()
+        {
+            Exception clException = m_clProgrammerException;
+            m_clProgrammerException = null;
+            if (clException != null)
+            {
+                throw clException;
+            }
         }
 
         #endregion 
