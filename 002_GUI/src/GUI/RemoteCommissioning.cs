@@ -204,9 +204,9 @@ namespace GUI
                 {
                     m_dlgCommissioningInProgress( false );
                 }
-                // clGeneralSettings is not null-checked here, although the try block allows it to
-                // be null.
-                Touch2MessageBox.Show( GUI.clGeneralSettings.strTextConfiguationNotRead, MessageBoxButtons.OK );
+                // clGeneralSettings may be null here, as the try block allows, so a fixed English
+                // text is used in that case.
+                Touch2MessageBox.Show( ( GUI.clGeneralSettings != null ) ? GUI.clGeneralSettings.strTextConfiguationNotRead : "The configuration could not been read!", MessageBoxButtons.OK );
             }
         }
         public void CommissioningDataUnzip( string strZippedDataSourceDirectory )
@@ -435,12 +435,19 @@ namespace GUI
         private void FileManagerExceptionOccured(Exception clException)
         {
             RemoteExceptionReport(clException);
+            // If the ProgressIndicatorDialog is being used
+            if( m_clProgress != null  )
+            {
+                m_clProgress.DialogResult = DialogResult.OK;
+                m_clProgress = null;
+            }
+            // For Startpage
+            Program.WatchdogForce( false );
         }
         private void m_clFileManager_ExceptionOccured(Exception clException)
         {
-            // The exception is routed straight to RemoteExceptionReport, so
-            // FileManagerExceptionOccured is bypassed.
-            Program.clStartPage.BeginInvoke(new FileManagerProxy.ExceptionOccuredDelegate(RemoteExceptionReport), new object[] { clException });
+            // The exception is routed to FileManagerExceptionOccured on the UI thread.
+            Program.clStartPage.BeginInvoke(new FileManagerProxy.ExceptionOccuredDelegate(FileManagerExceptionOccured), new object[] { clException });
         }
 
         // Cross thread invokation. Activated when the n Done has been issued
