@@ -156,9 +156,12 @@ namespace GUI
 
             // The text is set before the label is added, so a visible clock never starts out
             // empty.
-            ShowCurrentDateAndTime();
+            if (GUI.clGeneralSettings != null)
+            {
+                ShowCurrentDateAndTime();
+            }
             
-            if (GUI.clGeneralSettings.enClockViewMode != ClockViewMode.NOTHING )
+            if (GUI.clGeneralSettings != null && GUI.clGeneralSettings.enClockViewMode != ClockViewMode.NOTHING )
             {
                 this.Controls.Add(m_clLblDateTime);
             }
@@ -221,7 +224,15 @@ namespace GUI
                 m_clPageGraphics.DrawRectangle(new Pen(GUI.clColorTitleBar, 2), new Rectangle(23, 51, 432, 353));
             }
 
+            m_clPageGraphics.Dispose();
+            loBitmapMainBar.Dispose();
+
+            Image loOldImage = m_clPicBxTitle.Image;
             m_clPicBxTitle.Image = loBitmapBaseImage;
+            if (loOldImage != null)
+            {
+                loOldImage.Dispose();
+            }
 
             base.OnActivated(e);
         }
@@ -273,6 +284,11 @@ namespace GUI
             catch (System.ObjectDisposedException clObjectDisposedException)
             {
                 Program.clLogFile.WriteLine(clObjectDisposedException.ObjectName + ": " + clObjectDisposedException.Message, LogCategory.FW_ERROR);
+            }
+            catch (System.InvalidOperationException clInvalidOperationException)
+            {
+                // the window handle may already be destroyed while the page is closing
+                Program.clLogFile.WriteLine(clInvalidOperationException.Message, LogCategory.FW_ERROR);
             }
         }
 
