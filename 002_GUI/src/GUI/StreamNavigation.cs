@@ -801,7 +801,7 @@ namespace GUI
                 // thread. Once the form is disposed, BeginInvoke throws and the tick is dropped.
                 BeginInvoke(new CheckStreamErrorDelegate(CheckStreamError));
             }
-            catch (System.ObjectDisposedException)
+            catch (System.InvalidOperationException)
             {
             }
         }
@@ -845,7 +845,7 @@ namespace GUI
                 // is ignored.
                 BeginInvoke(new CloseStreamDelegate(this.Close));
             }
-            catch (System.ObjectDisposedException)
+            catch (System.InvalidOperationException)
             {
             }
         }
@@ -860,6 +860,11 @@ namespace GUI
             {
                 // A new socket is made for every start. It is used only to test that the host
                 // answers on port 80 and is closed again before or after playback starts.
+                if (m_clNetworkConnection != null)
+                {
+                    m_clNetworkConnection.Close();
+                }
+                m_clAsyncResult = null;
                 m_clNetworkConnection = 
                     new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
@@ -888,7 +893,7 @@ namespace GUI
                 
                     #region Connect
                     m_clNetworkConnection.BeginConnect(
-                        m_clIPEndPoint, new AsyncCallback(OnConnectionCallback), null); 
+                        m_clIPEndPoint, new AsyncCallback(OnConnectionCallback), m_clNetworkConnection); 
                     #endregion
                 }
                 else if (clURL.HostNameType == UriHostNameType.Dns)
@@ -899,7 +904,7 @@ namespace GUI
                     m_clStreamBackground.clConnectionState.StartCount("Resolving streaming host address", 25);
 
                     m_clAsyncResult =
-                        Dns.BeginGetHostEntry(clURL.Host, new AsyncCallback(OnGetHostEntryCallback), null); 
+                        Dns.BeginGetHostEntry(clURL.Host, new AsyncCallback(OnGetHostEntryCallback), strUrl); 
                     #endregion
                 }
                 else
@@ -968,7 +973,7 @@ namespace GUI
                 m_clStreamBackground.clConnectionState.StartCount("Connecting to streaming host", 25);
                 
                 m_clNetworkConnection.BeginConnect(
-                    m_clIPEndPoint, new AsyncCallback(OnConnectionCallback), null);
+                    m_clIPEndPoint, new AsyncCallback(OnConnectionCallback), m_clNetworkConnection);
             }
             catch (SocketException clSocketException)
             {
@@ -1008,12 +1013,19 @@ namespace GUI
         {
             try
             {
-                // m_strUrl is read when the callback runs, so a newer start before then would hand
-                // over the newer URL.
-                this.BeginInvoke(new ConnectionCallbackDelegate(GetHostEntryCallback), 
-                    new object[] { m_strUrl });
+                // The URL travels with its own lookup. A lookup that a newer start has replaced is
+                // dropped on the UI thread.
+                IAsyncResult clResult = (IAsyncResult)dummy;
+                this.BeginInvoke(new ConnectionCallbackDelegate(delegate(string strUrl)
+                {
+                    if (clResult == m_clAsyncResult)
+                    {
+                        GetHostEntryCallback(strUrl);
+                    }
+                }), 
+                    new object[] { clResult.AsyncState });
             }
-            catch (System.ObjectDisposedException)
+            catch (System.InvalidOperationException)
             {
                 m_clNetworkConnection.Close();
             }
@@ -1059,14 +1071,27 @@ namespace GUI
         /// </summary>
         private void OnConnectionCallback(object dummy)
         {
+            Socket clSocket = (Socket)((IAsyncResult)dummy).AsyncState;
             try
             {
-                this.BeginInvoke(new ConnectionCallbackDelegate(ConnectionCallback), 
+                // Each attempt carries its own socket. One that a newer start has replaced is
+                // closed on the UI thread instead of being reported.
+                this.BeginInvoke(new ConnectionCallbackDelegate(delegate(string strUrl)
+                {
+                    if (clSocket == m_clNetworkConnection)
+                    {
+                        ConnectionCallback(strUrl);
+                    }
+                    else
+                    {
+                        clSocket.Close();
+                    }
+                }), 
                     new object[] {m_strUrl});
             }
-            catch (System.ObjectDisposedException)
+            catch (System.InvalidOperationException)
             {
-                m_clNetworkConnection.Close();
+                clSocket.Close();
             }
         }
 
