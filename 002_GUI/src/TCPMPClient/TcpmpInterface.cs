@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 using UserExceptions;
 
@@ -77,9 +78,11 @@ namespace TCPMPClient
         /// it rather than creating a second one.
         /// </summary>
         static UInt32 m_dwPlayerHandle=0;
+        static int m_nInstanceCount = 0;
         #endregion
 		public TcpmpInterface()
 		{
+            Interlocked.Increment(ref m_nInstanceCount);
             if (m_dwPlayerHandle == 0)
             {
                 StringBuilder strLastError = new StringBuilder(1024);
@@ -97,15 +100,18 @@ namespace TCPMPClient
             }
 		}
         /// <summary>
-        /// The finalizer stops, hides and closes the shared player and resets the static handle, so
-        /// the next instance creates a new player.
+        /// When the last instance is finalized, the finalizer stops, hides and closes the shared player
+        /// and resets the static handle, so the next instance creates a new player.
         /// </summary>
         ~TcpmpInterface()
         {
-            Stop(m_dwPlayerHandle);
-            set_visible(m_dwPlayerHandle, false);
-            ClosePlayer(m_dwPlayerHandle);
-            m_dwPlayerHandle = 0;
+            if (Interlocked.Decrement(ref m_nInstanceCount) == 0 && m_dwPlayerHandle != 0)
+            {
+                Stop(m_dwPlayerHandle);
+                set_visible(m_dwPlayerHandle, false);
+                ClosePlayer(m_dwPlayerHandle);
+                m_dwPlayerHandle = 0;
+            }
         }
         #region public Properties
 
@@ -202,10 +208,11 @@ namespace TCPMPClient
 
         public void Close()
         {
-            // Close releases the native player but leaves the static handle unchanged.
+            // Close releases the native player and resets the static handle.
             if (m_dwPlayerHandle != 0)
             {
                 ClosePlayer(m_dwPlayerHandle);
+                m_dwPlayerHandle = 0;
             }
         }
 
