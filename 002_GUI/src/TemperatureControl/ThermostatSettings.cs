@@ -259,12 +259,11 @@ namespace TemperatureControl
                 #endregion
 
 
-                // The file is opened and truncated before the document is built. If building or
-                // saving fails, the old settings are already lost and a partial file may remain.
+                // The document is built before the file is opened and truncated. If saving fails,
+                // the old settings are already lost and a partial file may remain.
                 // new UTF8Encoding() writes no byte order mark.
-                using (XmlTextWriter clXMLWriter = new XmlTextWriter(strFileThermostatSettings, new UTF8Encoding()))
+                XmlDocument clSettingsDocument = new XmlDocument();
                 {
-                    XmlDocument clSettingsDocument = new XmlDocument();
 
 
                     #region Create root element
@@ -307,7 +306,7 @@ namespace TemperatureControl
                         // Keys become element names, so each key must be a valid XML name. A key
                         // such as "1abc" or one with a space makes CreateElement throw
                         // XmlException. That is caught by the outer catch, not the inner one,
-                        // after the file has already been truncated.
+                        // before the file is opened.
                         string strValue = (clThermostatSettings[strModuleName]).ToString();
 
 
@@ -324,8 +323,11 @@ namespace TemperatureControl
                     {
                         // Indented formatting adds whitespace between child elements, which Read
                         // may see as extra nodes.
-                        clXMLWriter.Formatting = Formatting.Indented;
-                        clSettingsDocument.Save(clXMLWriter);
+                        using (XmlTextWriter clXMLWriter = new XmlTextWriter(strFileThermostatSettings, new UTF8Encoding()))
+                        {
+                            clXMLWriter.Formatting = Formatting.Indented;
+                            clSettingsDocument.Save(clXMLWriter);
+                        }
                     }
                     catch (XmlException clXMLException)
                     {
