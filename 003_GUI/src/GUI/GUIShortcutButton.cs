@@ -86,11 +86,12 @@ namespace GUI
                 Bitmap clBackgroundBitmap = new Bitmap(clBitmapPushed);
                 System.Drawing.Color clTextColor = GUI.clTextColorOffPushed;
                 System.Drawing.Graphics clGraphicsObj = System.Drawing.Graphics.FromImage(clBackgroundBitmap);
+                System.Drawing.SolidBrush clTextBrush = new System.Drawing.SolidBrush(clTextColor);
 
                 clGraphicsObj.DrawString(
                     Text,
                     clLabelFont,
-                    new System.Drawing.SolidBrush(clTextColor),
+                    clTextBrush,
                     clLabelRectangle,
                     clLabelFormat);
                 clPaintArgs.Graphics.DrawImage(
@@ -98,6 +99,9 @@ namespace GUI
                     clPaintArgs.ClipRectangle,
                     clDstRect,
                     GraphicsUnit.Pixel);
+                clTextBrush.Dispose();
+                clGraphicsObj.Dispose();
+                clBackgroundBitmap.Dispose();
             } else
             {
                 Rectangle clLabelRectangle = new System.Drawing.Rectangle(
@@ -108,11 +112,12 @@ namespace GUI
                 Bitmap clBackgroundBitmap = new Bitmap(clBitmapReleased);
                 System.Drawing.Color clTextColor = GUI.clTextColorOffReleased;
                 System.Drawing.Graphics clGraphicsObj = System.Drawing.Graphics.FromImage(clBackgroundBitmap);
+                System.Drawing.SolidBrush clTextBrush = new System.Drawing.SolidBrush(clTextColor);
 
                 clGraphicsObj.DrawString(
                     Text,
                     clLabelFont,
-                    new System.Drawing.SolidBrush(clTextColor),
+                    clTextBrush,
                     clLabelRectangle,
                     clLabelFormat);
                 clPaintArgs.Graphics.DrawImage(
@@ -120,7 +125,12 @@ namespace GUI
                     clPaintArgs.ClipRectangle,
                     clDstRect,
                     GraphicsUnit.Pixel);
+                clTextBrush.Dispose();
+                clGraphicsObj.Dispose();
+                clBackgroundBitmap.Dispose();
             }
+            clLabelFormat.Dispose();
+            clLabelFont.Dispose();
         }
 
         public override void DrawBackground(PaintEventArgs clPaintArgs)
