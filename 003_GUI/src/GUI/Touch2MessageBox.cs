@@ -145,6 +145,11 @@ namespace GUI
 		/// </summary>
 		private void OneSecondElapsedInvoke()
 		{
+			// A tick queued before the countdown was stopped is dropped.
+			if (m_clOneSecondIntervalTimer == null)
+			{
+				return;
+			}
 			m_sdwTimeToClose--;
 			// Only exact equality ends the count, so a start value of zero or less never reaches
 			// this branch.
@@ -178,10 +183,13 @@ namespace GUI
 		{
 			try
 			{
-				BeginInvoke(new TimerIntervalDelegate(OneSecondElapsedInvoke));
-				m_clOneSecondIntervalTimer.Change(1000, Timeout.Infinite);
+				Timer clTimer = m_clOneSecondIntervalTimer;
+				if (IsHandleCreated)
+					BeginInvoke(new TimerIntervalDelegate(OneSecondElapsedInvoke));
+				if (clTimer != null)
+					clTimer.Change(1000, Timeout.Infinite);
 			}
-			catch (System.ObjectDisposedException)
+			catch (System.InvalidOperationException)
 			{
 			}
 		}
