@@ -40,16 +40,20 @@ namespace GUI
                 clDestRect = new Rectangle(0, 0, clBitmap.Size.Width, clBitmap.Size.Height);
             }
 
-            // The horizontal value is assigned to LineAlignment, which is the vertical axis, and
-            // the vertical value to Alignment. Callers get the result of this swapped assignment.
-            clLabelFormat.LineAlignment = m_HorizontalAlignment;
-            clLabelFormat.Alignment = m_VerticalAlignment;
+            // The horizontal value is assigned to Alignment and the vertical value to
+            // LineAlignment, which is the vertical axis.
+            clLabelFormat.LineAlignment = m_VerticalAlignment;
+            clLabelFormat.Alignment = m_HorizontalAlignment;
 
-            clGraphicsObj.FillRectangle(new SolidBrush(BackColor), ClientRectangle);
+            using (SolidBrush clBackBrush = new SolidBrush(BackColor))
+            {
+                clGraphicsObj.FillRectangle(clBackBrush, ClientRectangle);
+            }
+            using (SolidBrush clForeBrush = new SolidBrush(ForeColor))
             clGraphicsObj.DrawString(
                 Text,
                 Font,
-                new SolidBrush(ForeColor),
+                clForeBrush,
                 new Rectangle(
                     0,
                     0,
@@ -63,6 +67,9 @@ namespace GUI
                 clPaintArgs.ClipRectangle,
                 clDestRect,
                 GraphicsUnit.Pixel);
+            clGraphicsObj.Dispose();
+            clBitmap.Dispose();
+            clLabelFormat.Dispose();
             clLabelFormat = null;
             clBitmap = null;
             clGraphicsObj = null;
@@ -152,12 +159,15 @@ namespace GUI
         {
             try
             {
+                System.Threading.Timer clTimer = m_clOneSecondIntervalTimer;
                 this.BeginInvoke(m_clTimerIntervalDelegate);
                 // If the timer was stopped in the meantime, ObjectDisposedException is caught and
-                // the countdown ends quietly. A null timer field here would raise a different
-                // exception.
-                m_clOneSecondIntervalTimer.Change(1000, System.Threading.Timeout.Infinite);
-            } catch (System.ObjectDisposedException)
+                // the countdown ends quietly. A null timer field is skipped.
+                if (clTimer != null)
+                {
+                    clTimer.Change(1000, System.Threading.Timeout.Infinite);
+                }
+            } catch (System.InvalidOperationException)
             {
                 // do nothing
             }
@@ -165,6 +175,11 @@ namespace GUI
 
         private void OneSecondElapsedInvoke()
         {
+            // A tick queued before the countdown was stopped is dropped.
+            if (m_clOneSecondIntervalTimer == null)
+            {
+                return;
+            }
             m_sdwCount--;
             this.Text = m_strText + " " + m_sdwCount.ToString() + "s";
             Invalidate();
