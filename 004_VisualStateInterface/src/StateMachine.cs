@@ -1299,19 +1299,28 @@ namespace VisualStateInterface
 				if (clTimerTriggerAsObject.GetType() == typeof(ActionTimerTrigger))
 				{
 					ActionTimerTrigger clActionTimerTrigger = (ActionTimerTrigger)clTimerTriggerAsObject;
-					// The event is queued before the trigger is removed. Removing it frees the
-					// instance for a new action timer.
-					AddEvent(clActionTimerTrigger.clEvent);
-					if (clActionTimerTrigger.clTimer != null)
+					lock (m_clRunningActionTimerTriggers)
 					{
-						clActionTimerTrigger.clTimer.Dispose();
-						clActionTimerTrigger.clTimer = null;
-					}
-					// Removal fails when the entry was already replaced by a newer timer for the
-					// same instance, and that is reported as an error.
-					if (!m_clRunningActionTimerTriggers.Remove(clActionTimerTrigger.clEvent.bInstance))
-					{
-						throw new Exceptions.VisualStateInterfaceException("Instance: " + clActionTimerTrigger.clEvent.bInstance + " could not be removed from the dictionary: m_clRunningActionTimerTriggers");
+						// A trigger that was already replaced by a newer timer for the same
+						// instance is dropped.
+						ActionTimerTrigger clRegisteredActionTimerTrigger;
+						if (!m_clRunningActionTimerTriggers.TryGetValue(clActionTimerTrigger.clEvent.bInstance, out clRegisteredActionTimerTrigger) || !ReferenceEquals(clRegisteredActionTimerTrigger, clActionTimerTrigger))
+						{
+							return;
+						}
+						// The event is queued before the trigger is removed. Removing it frees the
+						// instance for a new action timer.
+						AddEvent(clActionTimerTrigger.clEvent);
+						if (clActionTimerTrigger.clTimer != null)
+						{
+							clActionTimerTrigger.clTimer.Dispose();
+							clActionTimerTrigger.clTimer = null;
+						}
+						// The entry was found above, so a failed removal is reported as an error.
+						if (!m_clRunningActionTimerTriggers.Remove(clActionTimerTrigger.clEvent.bInstance))
+						{
+							throw new Exceptions.VisualStateInterfaceException("Instance: " + clActionTimerTrigger.clEvent.bInstance + " could not be removed from the dictionary: m_clRunningActionTimerTriggers");
+						}
 					}
 				}
 				else
@@ -1996,6 +2005,8 @@ namespace VisualStateInterface
 						// ms one-shot timer.
 						uint dwTimeSpan = wTicks * m_cdwTickTimeSpan;
 
+						lock (m_clRunningActionTimerTriggers)
+						{
 						ActionTimerTrigger clRunningActionTimerTrigger;
 						// There is at most one action timer per instance. A running one is
 						// disposed and replaced, and a warning is logged.
@@ -2028,6 +2039,7 @@ namespace VisualStateInterface
 							throw new Exceptions.VisualStateInterfaceException(strMessage, clException);
 						}
 						clActionTimerTrigger.clTimer = new System.Threading.Timer(m_clCallbackButtonActionTimer, clActionTimerTrigger, (long)dwTimeSpan, System.Threading.Timeout.Infinite);
+						}
 					}
 				}
 				else
