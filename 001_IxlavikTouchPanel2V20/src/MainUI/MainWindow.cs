@@ -1540,12 +1540,12 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 			// and only if the window would still end inside the working area in that direction.
 			if (sdwLeft >= 0 && sdwTop >= 0)
 			{
-				Screen clScreen = Screen.FromControl(this);
-				if (sdwLeft + this.Width < clScreen.WorkingArea.Width)
+				Screen clScreen = Screen.FromRectangle(new Rectangle(sdwLeft, sdwTop, this.Width, this.Height));
+				if (sdwLeft + this.Width < clScreen.WorkingArea.Right)
 				{
 					this.Left = sdwLeft;
 				}
-				if (sdwTop + this.Height < clScreen.WorkingArea.Height)
+				if (sdwTop + this.Height < clScreen.WorkingArea.Bottom)
 				{
 					this.Top = sdwTop;
 				}
