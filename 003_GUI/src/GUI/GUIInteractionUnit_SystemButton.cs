@@ -47,6 +47,7 @@ namespace GUI
         clLabelFormat.Alignment = System.Drawing.StringAlignment.Center;
         System.Drawing.Color clTextColor = GUI.clTextColorMainbar;
         System.Drawing.Graphics clGraphicsObj = System.Drawing.Graphics.FromImage(clBackgroundBitmap);
+        System.Drawing.SolidBrush clTextBrush = new System.Drawing.SolidBrush(clTextColor);
 
         // An empty caption leaves the bitmap without text. A null caption also passes this test.
         if (strCaption != "")
@@ -54,7 +55,7 @@ namespace GUI
           clGraphicsObj.DrawString(
             strCaption,
             clLabelFont,
-            new System.Drawing.SolidBrush(clTextColor),
+            clTextBrush,
             clLabelRectangle,
             clLabelFormat);
         }
@@ -63,6 +64,11 @@ namespace GUI
           clPaintArgs.ClipRectangle,
           clDstRect,
           GraphicsUnit.Pixel);
+        clTextBrush.Dispose();
+        clGraphicsObj.Dispose();
+        clBackgroundBitmap.Dispose();
+        clLabelFormat.Dispose();
+        clLabelFont.Dispose();
       }
 
       protected override void OnPaint(PaintEventArgs e)
