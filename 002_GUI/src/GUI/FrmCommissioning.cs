@@ -140,6 +140,11 @@ namespace GUI
     #region Private methods for the events that take place after the commissioning of the application fw and display fw
     private void FileManagerExceptionOccured(Exception clException)
     {
+      if (m_clProgress != null)
+      {
+        m_clProgress.DialogResult = DialogResult.OK;
+        m_clProgress = null;
+      }
       Program.ViewAndLogException(clException);
     }
 
