@@ -75,7 +75,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 							lsTemp.Add(clObject);
 						}
 					}
-					else if (strProperty == "PresenceLocakble")
+					else if (strProperty == "PresenceLockable")
 					{
 						if (!((bool)value) && (clObject.Name == "LockPresence"))
 						{
