@@ -601,7 +601,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 				foreach (ButtonMainFunction enValue in clValues)
 				{
 					// A one-button button offers navigation-type functions for navigation buttons.
-					// Otherwise it offers switch, value and the scene function that matches the
+					// Otherwise it offers switch, dim, blinds, value and the scene function that matches the
 					// project's scene concept. A two-button button offers only switch, dim and
 					// blinds.
 					if (m_enControlPhilosophy == ButtonControlPhilosophy.OneButton)
@@ -624,6 +624,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 						switch (enValue)
 						{
 							case ButtonMainFunction.Switch:
+							case ButtonMainFunction.Dim:
+							case ButtonMainFunction.Blinds:
 							case ButtonMainFunction.Value:
 								alValues.Add(enValue);
 								break;
