@@ -130,7 +130,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 				a_boAddresses[i] = false;
 			}
 
-			// Reads the raw list without Load, so unloaded middle groups are not counted.
+			// Loads first, so stored middle groups are counted as used.
+			this.Load();
 			foreach (ExternalMiddleGroup
 				 clKnownMiddleGroup in this.m_aclChildren)
 			{

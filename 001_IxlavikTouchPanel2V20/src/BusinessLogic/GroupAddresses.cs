@@ -188,7 +188,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 
 		private UInt16 GetNextFree(UInt16 wFirst)
 		{
-			// Reads the raw list without Load, like the other collections.
+			// Loads first, so stored group addresses are counted as used.
+			this.Load();
 			Boolean[] a_boAddresses = new Boolean[256];
 			foreach (GroupAddress clKnownGroupAddress in this.m_aclChildren)
 			{
