@@ -175,7 +175,7 @@ namespace Commissioning
                         // A directory of the new image replaces the old one.
                         string[] astrParts = clEntry.Name.Split('/');
                         string strDirectory = Path.Combine(m_strCommissioningDirectory, astrParts[0]);
-                        if (astrParts.Length > 1 && Directory.Exists(strDirectory))
+                        if (astrParts.Length > 1 && astrParts[0].Trim('.') != "" && Directory.Exists(strDirectory))
                         {
                             Directory.Delete(strDirectory, true);
                         }
