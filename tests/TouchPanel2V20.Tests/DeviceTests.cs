@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Ixlavik.TouchPanel2V20.BusinessLogic;
 using Xunit;
@@ -88,6 +89,10 @@ namespace TouchPanel2V20.Tests
         public void ImageFolderIsWrittenAndLoadsBackTheSameElementsAndTexts()
         {
             Device clDevice = BuildDevice();
+            TimerChannel clChannel = (TimerChannel)clDevice.Root.Children[typeof(Timer)].Children[typeof(TimerChannel)];
+            clChannel.Function = TimeChannelFunc.Value;
+            clChannel.ValueType = DataPointTypeValueView.DPT_9_xxx;
+            ((TimerSwitchTime)clChannel.Children[typeof(TimerSwitchTime)]).ValueFloat = -1f;
             clDevice.CreateImage(m_strDir, false, false);
 
             foreach (string strFile in new[] { "config.hex", "tables_e.hex", "tables_i.hex", "hashtable.xml", "txt/L0.txt" })
@@ -105,8 +110,51 @@ namespace TouchPanel2V20.Tests
             Assert.NotNull(clPage.Children[typeof(ThermostatControl)]);
             Timer clTimer = (Timer)clLoaded.Children[typeof(Timer)];
             Assert.Equal(1, clTimer.Children[typeof(TimerChannel)].Children.GetCountOfType(typeof(TimerSwitchTime)));
+            // A negative 2-byte float comes back with its sign in two's complement.
+            Assert.Equal(-1f, ((TimerSwitchTime)clTimer.Children[typeof(TimerChannel)].Children[typeof(TimerSwitchTime)]).ValueFloat, 3);
             Assert.Equal(1, clLoaded.Children[typeof(AlarmModule)].Children.GetCountOfType(typeof(AlarmMessage)));
             Assert.NotNull(clLoaded.Children[typeof(Thermostat)]);
+        }
+
+        /// <summary>
+        /// A mode change that hides a linked object asks first, and a refusal keeps the change and
+        /// the link from happening, both ways.
+        /// </summary>
+        [Fact]
+        public void AModeChangeAsksBeforeTheLinksOfTheObjectsItHidesAreDropped()
+        {
+            Device clDevice = BuildDevice();
+            List<string> astrAsked = new List<string>();
+            clDevice.PreDeleteAssociations += delegate(object clSender, Device.PreDeleteAssociationsEventArgs clArgs)
+            {
+                foreach (CommunicationObject clObject in clArgs.CommunicationObjectsToBeHidden)
+                    astrAsked.Add(clObject.Name);
+                clArgs.Cancel = true;
+            };
+            ThermostatControl clControl = (ThermostatControl)clDevice.Root.Children[typeof(FunctionPage)].Children[typeof(ThermostatControl)];
+            Link(clDevice, clControl, "ModeComfort", 1);
+            Assert.Throws<OperationAbortedException>(() => clControl.ThermostatOutputObjects = ThermostatInputObjects.Konnex);
+            ObjectOf(clControl, "ModeComfort").RemoveAllGroupAddresses();
+            clControl.ThermostatOutputObjects = ThermostatInputObjects.Konnex;
+            Link(clDevice, clControl, "Mode", 2);
+            Assert.Throws<OperationAbortedException>(() => clControl.ThermostatOutputObjects = ThermostatInputObjects.SingleObjects);
+
+            Thermostat clThermostat = (Thermostat)clDevice.Root.Children[typeof(Thermostat)];
+            Link(clDevice, clThermostat, "ModeNight", 3);
+            Assert.Throws<OperationAbortedException>(() => clThermostat.ThermostatInputObjects = ThermostatInputObjects.Konnex);
+            Assert.Equal(new[] { "ModeComfort", "Mode", "ModeNight" }, astrAsked);
+            Assert.Equal(ThermostatInputObjects.SingleObjects, clThermostat.ThermostatInputObjects);
+            Assert.Single(ObjectOf(clThermostat, "ModeNight").GroupAddresses);
+        }
+
+        private static CommunicationObject ObjectOf(Element clElement, string strName)
+        {
+            return Array.Find(clElement.CommunicationObjects, clObject => clObject.Name == strName);
+        }
+
+        private static void Link(Device clDevice, Element clElement, string strObject, ushort wAddress)
+        {
+            ObjectOf(clElement, strObject).AddGroupAddress(clDevice.FindExternalGroupAddress(wAddress, true));
         }
 
         [Fact]
