@@ -233,10 +233,15 @@ namespace TouchPanel2V20.Tests
             Assert.Single(clDevice.PageImgResourceManager.GetResources());
             Assert.Single(clDevice.SlideshowImgResourceManager.GetResources());
 
-            // The user's cell of the first row, the main navigation, is clicked.
+            // The user's cell of the first row, the main navigation, is clicked. A second user
+            // with the administrator's caption has a column of its own.
+            User clSecond = new User(new UserRef((ushort)2));
+            clDevice.Root.NonVisualFunctionsPage.AddChild(clSecond);
+            clSecond.Caption = ((User)clDevice.Root.NonVisualFunctionsPage.Children[typeof(User)]).Caption;
             Then(delegate(Form clMatrix)
             {
                 DataGrid clGrid = (DataGrid)Field(clMatrix, "m_clDataGrid");
+                Assert.Equal(4, ((System.Data.DataTable)clGrid.DataSource).Columns.Count);
                 Rectangle stCell = clGrid.GetCellBounds(0, 2);
                 typeof(Control).GetMethod("OnMouseDown", Private).Invoke(clGrid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, stCell.X + 8, stCell.Y + 4, 0) });
                 FindButton(clMatrix, "OK").PerformClick();

@@ -92,6 +92,13 @@ namespace TouchPanel2V20.Tests
             clGrid.ContextMenu.MenuItems[0].PerformClick();
             Assert.Equal(new SymbolRef(1), clButton.SymbolLeft);
 
+            // A number format's grid text, committed unchanged, gives the same format back.
+            ValueView clView = (ValueView)clDevice.Root.Children[typeof(FunctionPage)].Children[typeof(ValueView)];
+            clView.Format = new NumberFormat(false, 2, 3);
+            PropertyDescriptor clFormat = TypeDescriptor.GetProperties(clView)["Format"];
+            clFormat.SetValue(clView, clFormat.Converter.ConvertFromString(clFormat.Converter.ConvertToString(clView.Format)));
+            Assert.Equal(new NumberFormat(false, 2, 3), clView.Format);
+
             // An internal logic input with two internal addresses; Set sending makes the second one first.
             LogicGate clGate = new LogicGate();
             clDevice.Root.NonVisualFunctionsPage.AddChild(clGate);
