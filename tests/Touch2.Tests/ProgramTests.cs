@@ -77,15 +77,21 @@ namespace Touch2.Tests
             return strImage;
         }
 
-        private Form Start()
+        private void Launch()
         {
             // A fresh process: no commissioning of an earlier start in progress.
             global::GUI.GUI.boInitialized = false;
             s_clProgram.GetField("boCommissioningInProgress", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, false);
             s_clProgram.GetField("clFrmSystemSettings").SetValue(null, null);
+            s_clProgram.GetField("m_clStartApplicationThread", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             m_clMain = new Thread(() => s_clProgram.GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "4711" } }));
             m_clMain.IsBackground = true;
             m_clMain.Start();
+        }
+
+        private Form Start()
+        {
+            Launch();
             for (int i = 0; i < 300; i++)
             {
                 Thread.Sleep(100);
@@ -149,6 +155,26 @@ namespace Touch2.Tests
             Assert.True(global::GUI.GUI.boInitialized);
             Assert.Equal(clSettings.wStandardPageID, ((Page)clStartPage.Tag).wPageID);
             Assert.Contains("ResetDevice", File.ReadAllText(m_cstrPanel + "/Eib/Gui/ProgrammerLog.txt"));
+        }
+
+        /// <summary>
+        /// A BCU table write that the programmer fails (the image has no BCU firmware to write them
+        /// with) ends the start with the failure shown and a restart asked of the watchdog; the
+        /// tables stay to be written.
+        /// </summary>
+        [Fact]
+        public void AFailedTableWriteEndsTheStartWithARestart()
+        {
+            ApplySettings(WriteImage(0x1E));
+            File.WriteAllText(m_cstrPanel + "/Eib/Tables.update", "");
+
+            Launch();
+            Thread clStart = null;
+            for (int i = 0; (i < 300) && ((clStart = (Thread)Field("m_clStartApplicationThread")) == null); i++)
+                Thread.Sleep(100);
+            Assert.True(clStart.Join(30000), "The start still waits for the programmer");
+            Assert.True(File.Exists(m_cstrPanel + "/Eib/Tables.update"));
+            Assert.Contains(m_aclAnswered, clForm => clForm.GetType().DeclaringType == typeof(MessageBox));
         }
 
         /// <summary>
