@@ -412,7 +412,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 			}
 			catch (DuplicateNameException) 
 			{
-				// Ignore column duplicates NAV-440
+				// Ignore column duplicates
 			}
 
 			// Adjust column widths
