@@ -599,7 +599,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             {
                 // Group addresses are removed from the whole subtree before it is detached, so no
                 // association outlives the deleted elements.
-                clChild.RemoveAllGroupAdresses();
+                clChild.RemoveAllGroupAddresses();
                 // The index is read before removal because ChildDeleted reports the former
                 // position.
                 int nIdx = Children.IndexOf(clChild);
@@ -2352,7 +2352,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
         /// Removes all group addresses from this element's communication objects and from communication
         /// objects of all children recursively. Called when an element is deleted.
         /// </summary>
-        private void RemoveAllGroupAdresses()
+        private void RemoveAllGroupAddresses()
         {
             foreach (CommunicationObject clCommObject in CommunicationObjects)
             {
@@ -2360,7 +2360,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             }
             foreach (Element clChild in this.Children)
             {
-                clChild.RemoveAllGroupAdresses();
+                clChild.RemoveAllGroupAddresses();
             }
         }
         #endregion

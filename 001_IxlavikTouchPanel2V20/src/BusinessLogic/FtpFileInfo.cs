@@ -19,10 +19,10 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// Internal, so only code in this assembly creates these; the values are stored as given
 		/// and exposed read-only.
 		/// </summary>
-		internal FtpFileInfo(String strName, FileAttributes enAtttributes, DateTime stLastWriteTime, Int64 lLength)
+		internal FtpFileInfo(String strName, FileAttributes enAttributes, DateTime stLastWriteTime, Int64 lLength)
 		{
 			this.m_strName = strName;
-			this.m_enAttributes = enAtttributes;
+			this.m_enAttributes = enAttributes;
 			this.m_stLastWriteTime = stLastWriteTime;
 			this.m_lLength = lLength;
 		}

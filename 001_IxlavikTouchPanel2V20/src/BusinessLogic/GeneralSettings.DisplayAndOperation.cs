@@ -62,7 +62,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		/// Read only property to get information whether Orientation is portrait.
 		/// </summary>		
 		[System.ComponentModel.Browsable(false)]
-		public bool OrientationIsPortait
+		public bool OrientationIsPortrait
 		{
 			// Orientation.Three and Nine count as portrait. Any value outside these four makes
 			// both this and OrientationIsLandscape false.

@@ -242,7 +242,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             if (clRoot == null) { return; }
 
             ButtonOrder enButtonOrder = clRoot.GeneralSettings.ButtonOrder;
-            bool me = clRoot.GeneralSettings.OrientationIsLandscape;
+            bool boLandscape = clRoot.GeneralSettings.OrientationIsLandscape;
 
             Element clContainer;
             if (this.Parent is Container)
@@ -281,7 +281,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             if (!found)
             { return; }
 
-            if (me)       // landscape
+            if (boLandscape)       // landscape
             {
                 if (clFunctionPage.ShortcutBarVisible)
                 {

@@ -138,8 +138,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
          }
 
          // Captions are made unique across the whole device, not only among siblings.
-         string acendCaption = GetStdCaption(clTRM, UniquenessRule.Global);
-         Caption = clTRM.FindOrAddTextResource(acendCaption);
+         string strCaption = GetStdCaption(clTRM, UniquenessRule.Global);
+         Caption = clTRM.FindOrAddTextResource(strCaption);
       }
 
         /// <summary>

@@ -76,8 +76,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             return;
          }
 
-         string acendCaption = GetStdCaption(clTRM, UniquenessRule.Global);
-         Caption = clTRM.FindOrAddTextResource(acendCaption);
+         string strCaption = GetStdCaption(clTRM, UniquenessRule.Global);
+         Caption = clTRM.FindOrAddTextResource(strCaption);
       }
 
 

@@ -1025,7 +1025,7 @@ private class SaveCommunicationObjectContext: IDisposable {
         return (EibDataType)m_clMapIdToEibDataType[swDataType];
     }
 
-    public EibDataSubtype GetEibDataSubtype(EibDataType clEibDataType, short swDataSubype) {
+    public EibDataSubtype GetEibDataSubtype(EibDataType clEibDataType, short swDataSubtype) {
         if (m_clMapIdToEibDataSubtype == null) {
             m_clMapIdToEibDataSubtype = new Hashtable();
         }
@@ -1044,7 +1044,7 @@ private class SaveCommunicationObjectContext: IDisposable {
             m_clMapIdToEibDataSubtype[clEibDataType.ID] = clSubtypeTable;
         }
 
-        return (EibDataSubtype)clSubtypeTable[swDataSubype];
+        return (EibDataSubtype)clSubtypeTable[swDataSubtype];
     }
 
     public IGroupAddress GetGroupAddress(UInt16 wGroupAddress) {

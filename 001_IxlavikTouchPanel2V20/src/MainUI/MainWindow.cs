@@ -2593,7 +2593,7 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 				}
 				else if (clControl == m_clMainWindow.m_clGroupAddressTree)
 				{
-					GroupAddressBase clGroupAddress = m_clMainWindow.m_clGroupAddressTree.SelectedGroupAdress;
+					GroupAddressBase clGroupAddress = m_clMainWindow.m_clGroupAddressTree.SelectedGroupAddress;
 					if (clGroupAddress != null)
 					{
 						GroupAddressTreeControl.DeleteGroupAddressCommand clDeleteCommand = new GroupAddressTreeControl.DeleteGroupAddressCommand(m_clMainWindow.m_clGroupAddressTree, clGroupAddress);
@@ -2621,7 +2621,7 @@ namespace Ixlavik.TouchPanel2V20.MainUI
 				}
 				else if (clControl == m_clMainWindow.m_clGroupAddressTree)
 				{
-					GroupAddressBase clGroupAddress = m_clMainWindow.m_clGroupAddressTree.SelectedGroupAdress;
+					GroupAddressBase clGroupAddress = m_clMainWindow.m_clGroupAddressTree.SelectedGroupAddress;
 					if (clGroupAddress != null)
 					{
 						// Any selected group address can be deleted.

@@ -187,7 +187,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 		/// <value>
 		/// Die selektierte Gruppenadresse.
 		/// </value>
-		public GroupAddressBase SelectedGroupAdress
+		public GroupAddressBase SelectedGroupAddress
 		{
 			get
 			{

@@ -670,7 +670,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 			Size clMaxSize = m_clImageResourceManager.Size;
 			if (m_clImageResourceManager is SlideshowImgResourceManager)
 			{
-				if (m_clDevice.Root.GeneralSettings.OrientationIsPortait)
+				if (m_clDevice.Root.GeneralSettings.OrientationIsPortrait)
 				{
 					// In portrait orientation the editor works on a 480x800 image
 					clMaxSize = new Size(480, 800);
