@@ -72,7 +72,7 @@ namespace Touch2.Tests
             Config clConfig = Read();
 
             Assert.Equal(0x1E, clConfig.wManufacturerCode);
-            Assert.Equal(0x4790, clConfig.wApplicaitonId);
+            Assert.Equal(0x4790, clConfig.wApplicationId);
             Page clPage = clConfig.clPages.Single(p => p.strCaption == "Living room");
             TButton clButton = clPage.clInteractionUnits.OfType<TButton>().Single();
             Assert.Equal("Ceiling light", clButton.strCaption);

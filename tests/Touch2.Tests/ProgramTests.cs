@@ -263,7 +263,7 @@ namespace Touch2.Tests
                 TreeView clTree = clScript.Controls.OfType<TreeView>().Single();
                 clTree.Invoke(new MethodInvoker(delegate { clTree.SelectedNode = clTree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "run.bat"); }));
                 int sdwAnswered = m_aclAnswered.Count;
-                Touch((Control)typeof(global::GUI.FrmScriptExecute).GetField("m_clButtonScritpExecute", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(clScript));
+                Touch((Control)typeof(global::GUI.FrmScriptExecute).GetField("m_clButtonScriptExecute", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(clScript));
 
                 Assert.Equal(sdwAnswered, m_aclAnswered.Count);
                 for (int i = 0; (i < 100) && !File.ReadAllText(strShellLog).Contains("cmd"); i++)

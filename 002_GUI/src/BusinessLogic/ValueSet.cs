@@ -21,7 +21,7 @@ namespace BusinessLogic
             if (clValueSet.wObjectReferenceExternal != 0xFFFF)
             {
                 GUI.Program.clBcuInterface.WriteObjectValue((byte)clValueSet.wObjectReferenceExternal,
-                    GUI.GUI.abDoublToKnxDpt(dValue, clValueSet.enDatapointType, clValueSet.enViewFormat));
+                    GUI.GUI.abDoubleToKnxDpt(dValue, clValueSet.enDatapointType, clValueSet.enViewFormat));
             }
         }
     }

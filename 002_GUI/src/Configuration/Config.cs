@@ -46,7 +46,7 @@ namespace Configuration
         #region Attributes
         public List<Page> clPages;
         public ushort wManufacturerCode;
-        public ushort wApplicaitonId;
+        public ushort wApplicationId;
 
         private string m_strEtsPlugInDirectory;
         private string m_strCurrentConfigurationDirectory;
@@ -151,7 +151,7 @@ namespace Configuration
                     throw new ConfigurationException("Configuration version " + (wVersion >> 8) + "." + (wVersion & 0xFF) + " cannot be read, version " + (cwExpectedConfigurationVersion >> 8) + "." + (cwExpectedConfigurationVersion & 0xFF) + " is expected.");
                 }
                 wManufacturerCode = wReadWord();
-                wApplicaitonId = wReadWord();
+                wApplicationId = wReadWord();
 
                 // Texts before the general settings (the captions of the start indicator and of
                 // the first page) are taken in language 0, the language is not known before.
@@ -860,7 +860,7 @@ namespace Configuration
             clSettings.strTextInvalidDestinationPath = strReadText();
             clSettings.strTextDestinationPathNotEmpty = strReadText();
             clSettings.strTextDiaShowResolutionWarning = strReadText();
-            clSettings.strTextDiaShowReadSuccesfully = strReadText();
+            clSettings.strTextDiaShowReadSuccessfully = strReadText();
             clSettings.strTextConfigurationWrittenToUsb = strReadText();
 
             clSettings.strCaptionScriptFilePage = strReadText();
@@ -932,7 +932,7 @@ namespace Configuration
             clSettings.strTextCalibrationDone = strReadText();
             clSettings.strTextWarningScriptExecute = strReadText();
 
-            clSettings.strTextConfiguationNotRead = strReadText();
+            clSettings.strTextConfigurationNotRead = strReadText();
             clSettings.strTextConfigurationRead = strReadText();
             clSettings.strTextInvalidTime = strReadText();
             // Invalid value, invalid scene number.

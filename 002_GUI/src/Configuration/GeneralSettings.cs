@@ -155,7 +155,7 @@ namespace Configuration
         public string strTextInvalidDestinationPath;
         public string strTextDestinationPathNotEmpty;
         public string strTextDiaShowResolutionWarning;
-        public string strTextDiaShowReadSuccesfully;
+        public string strTextDiaShowReadSuccessfully;
         public string strTextConfigurationWrittenToUsb;
         #endregion
 
@@ -212,7 +212,7 @@ namespace Configuration
         #endregion
 
         #region Dialog texts
-        public string strTextConfiguationNotRead;
+        public string strTextConfigurationNotRead;
         public string strTextConfigurationRead;
         public string strTextInvalidTime;
         public string strTextTouchPanelRestart;

@@ -109,7 +109,7 @@ namespace GUI
     protected const int   m_csdwBorderBottom = 15;
     protected const int   m_csdwMaxNrOfColumns = 3;
     protected const int   m_csdwMaxNrOfLines   = 4;
-    protected const int   m_csdwUnitHeigt = 64;
+    protected const int   m_csdwUnitHeight = 64;
     protected const int   m_csdwLargeUnitHeight = 92;
     protected const int   m_csdwCaptionHeight = 28;
 

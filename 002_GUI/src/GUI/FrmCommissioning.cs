@@ -437,7 +437,7 @@ namespace GUI
           m_clProgress = null;
         }
 
-        Touch2MessageBox.Show(GUI.clGeneralSettings.strTextConfiguationNotRead,
+        Touch2MessageBox.Show(GUI.clGeneralSettings.strTextConfigurationNotRead,
                               MessageBoxButtons.OK);
       }
     }
@@ -519,7 +519,7 @@ namespace GUI
         m_clProgress = null;
       }
 
-      Touch2MessageBox.Show(GUI.clGeneralSettings.strTextConfiguationNotRead,
+      Touch2MessageBox.Show(GUI.clGeneralSettings.strTextConfigurationNotRead,
                             MessageBoxButtons.OK);
     }
 

@@ -75,7 +75,7 @@ namespace GUI
         /// <summary>
         /// caption of dialog
         /// </summary>
-        string m_strCaptionCommissiongDataProgress;
+        string m_strCaptionCommissioningDataProgress;
         /// <summary>
         /// caption of diashow progress dialog
         /// </summary>
@@ -692,7 +692,7 @@ namespace GUI
                 DialogResult enResult = Touch2MessageBox.Show(clGeneralSettings.strTextDiaShowResolutionWarning, MessageBoxButtons.YesNo);
                 if (enResult == DialogResult.Yes)
                 {
-                    m_strActionComplete = clGeneralSettings.strTextDiaShowReadSuccesfully;
+                    m_strActionComplete = clGeneralSettings.strTextDiaShowReadSuccessfully;
                     m_strActionAborted = clGeneralSettings.strTextDiashowNotRead;
                     m_boDownloadUploadError = false;
 
@@ -746,7 +746,7 @@ namespace GUI
                 m_strActionAborted = clGeneralSettings.strTextConfigurationNotWritten;
                 m_boDownloadUploadError = false;
 
-                m_strCaptionCommissiongDataProgress = clGeneralSettings.strCaptionWriteConfigurationButton;
+                m_strCaptionCommissioningDataProgress = clGeneralSettings.strCaptionWriteConfigurationButton;
                 m_strCaptionDiaShowProgress = clGeneralSettings.strCaptionWriteDiashowButton;
                 m_strCaptionSystemInformationProgress = clGeneralSettings.strCaptionWritingSystemInformation;
 
@@ -844,7 +844,7 @@ namespace GUI
                 ///
                 /// set captions of the dialog, then set the progress value
                 /// 
-                m_clProgress.strCaption = m_strCaptionCommissiongDataProgress;
+                m_clProgress.strCaption = m_strCaptionCommissioningDataProgress;
                 m_clProgress.bValue = bProgressValue;
                 // ShowDialog is modal and blocks inside this posted call, while further progress
                 // posts keep being handled by the dialog's message loop. It returns once a
@@ -1025,10 +1025,10 @@ namespace GUI
             try
             {
                 m_strActionComplete = clGeneralSettings.strTextConfigurationRead;
-                m_strActionAborted = clGeneralSettings.strTextConfiguationNotRead;
+                m_strActionAborted = clGeneralSettings.strTextConfigurationNotRead;
                 m_boDownloadUploadError = false;
 
-                m_strCaptionCommissiongDataProgress = clGeneralSettings.strCaptionReadCommissioningButton;
+                m_strCaptionCommissioningDataProgress = clGeneralSettings.strCaptionReadCommissioningButton;
                 m_strCaptionSystemInformationProgress = clGeneralSettings.strCaptionReadingSystemInformation;
                 // Done if the function is called repeatedly
                 if (m_clProgress != null)
@@ -1116,7 +1116,7 @@ namespace GUI
                     m_clProgress.DialogResult = DialogResult.OK;
                     m_clProgress = null;
                 }
-                Touch2MessageBox.Show(clGeneralSettings.strTextConfiguationNotRead,
+                Touch2MessageBox.Show(clGeneralSettings.strTextConfigurationNotRead,
                     MessageBoxButtons.OK);
             }
         }

@@ -26,7 +26,7 @@ namespace GUI
         #region Windows Form Designer generated code
 
         private ImageList m_clIconList;
-        private GUIButton m_clButtonScritpExecute;
+        private GUIButton m_clButtonScriptExecute;
         private GUITreeView m_clTreeView;
         private FileBrowser m_clFileBrowser;
 
@@ -145,13 +145,13 @@ namespace GUI
             clButtonParameter.strCaption = GUI.clGeneralSettings.strCaptionExecuteScriptFileButton;
             if (GUI.enDisplayOrientation == DisplayOrientation.LANDSCAPE)
             {
-                m_clButtonScritpExecute = (GUIButton)CreateInteractionUnit(0, 0, clButtonParameter, false);
+                m_clButtonScriptExecute = (GUIButton)CreateInteractionUnit(0, 0, clButtonParameter, false);
             }
             else //PORTRAIT
             {
-                m_clButtonScritpExecute = (GUIButton)CreateInteractionUnit(0, 5, clButtonParameter, false);
+                m_clButtonScriptExecute = (GUIButton)CreateInteractionUnit(0, 5, clButtonParameter, false);
             }
-            m_clButtonScritpExecute.Click += new System.EventHandler(m_clButtonScritpExecute_Click);
+            m_clButtonScriptExecute.Click += new System.EventHandler(m_clButtonScriptExecute_Click);
 
             if (GUI.enDisplayOrientation == DisplayOrientation.LANDSCAPE)
             {
@@ -171,7 +171,7 @@ namespace GUI
         /// </summary>
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event arguments.</param>
-        private void m_clButtonScritpExecute_Click(object sender, EventArgs e)
+        private void m_clButtonScriptExecute_Click(object sender, EventArgs e)
         {
             try
             {

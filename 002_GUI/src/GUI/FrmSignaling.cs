@@ -264,7 +264,7 @@ namespace GUI
 
             // The stored enum value is converted to its KNX percent encoding so the setter opens
             // at the current volume.
-            byte[] abValueKnx = GUI.abDoublToKnxDpt((int)GUI.clGeneralSettings.enButtonFeedbackVolume, m_clFeedbackVolume.clValueSet.enDatapointType, m_clFeedbackVolume.clValueSet.enViewFormat);
+            byte[] abValueKnx = GUI.abDoubleToKnxDpt((int)GUI.clGeneralSettings.enButtonFeedbackVolume, m_clFeedbackVolume.clValueSet.enDatapointType, m_clFeedbackVolume.clValueSet.enViewFormat);
             m_clFeedbackVolume.clGUIValueView.SetValueInternal(abValueKnx);
 
             //Alarm
@@ -305,7 +305,7 @@ namespace GUI
 			if(Program.clAlarmHandlerProxy != null)
 			{
 				
-				abValueKnx = GUI.abDoublToKnxDpt((int)Program.clAlarmHandlerProxy.clAlarmModule.enVolume, m_clAlarmVolume.clValueSet.enDatapointType, m_clAlarmVolume.clValueSet.enViewFormat);
+				abValueKnx = GUI.abDoubleToKnxDpt((int)Program.clAlarmHandlerProxy.clAlarmModule.enVolume, m_clAlarmVolume.clValueSet.enDatapointType, m_clAlarmVolume.clValueSet.enViewFormat);
 				this.m_clAlarmVolume.clGUIValueView.SetValueInternal(abValueKnx);
 			}
 			else

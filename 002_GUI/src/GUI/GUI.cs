@@ -29,7 +29,6 @@ namespace GUI
             PortraitOrientation = 1,
             Landscape = LandscapeOrientation,
             LANDSCAPE = LandscapeOrientation,
-            enNoRef = LandscapeOrientation,
             Portrait = PortraitOrientation
         }
 
@@ -437,7 +436,7 @@ namespace GUI
         /// <summary>
         /// Images of the three manufacturers of the panel made for this application.
         /// </summary>
-        public static bool boManufacturerCodeAndApplicaitonIdValid(ushort wManufacturerCode, ushort wApplicationId)
+        public static bool boManufacturerCodeAndApplicationIdValid(ushort wManufacturerCode, ushort wApplicationId)
         {
             return ((wManufacturerCode == 0x1E) || (wManufacturerCode == 0x0C) || (wManufacturerCode == 0x64)) &&
                 (wApplicationId == 0x4790);
@@ -560,7 +559,7 @@ namespace GUI
         /// The bus value of dValue for a value view of enDatapointType; DPT 5.00x is scaled to
         /// percent (ViewFormat 0) or degrees (1), other view formats take the byte as it is.
         /// </summary>
-        public static byte[] abDoublToKnxDpt(double dValue, DataPointTypeValueView enDatapointType, ViewFormat enViewFormat)
+        public static byte[] abDoubleToKnxDpt(double dValue, DataPointTypeValueView enDatapointType, ViewFormat enViewFormat)
         {
             long sdwValue = (long)Math.Round(dValue);
             switch ((byte)enDatapointType)

@@ -40,7 +40,7 @@ namespace GUI
         }
 
         /// <summary>
-        /// The bus value, decoded as GUI.abDoublToKnxDpt encodes it.
+        /// The bus value, decoded as GUI.abDoubleToKnxDpt encodes it.
         /// </summary>
         public void SetValueInternal(byte[] abValue)
         {

@@ -393,7 +393,7 @@ namespace GUI
                     m_clGUI = new GUI(strPathEtsPlugIn);
 
 
-                    if (!GUI.boManufacturerCodeAndApplicaitonIdValid(clConfiguration.wManufacturerCode, clConfiguration.wApplicaitonId))
+                    if (!GUI.boManufacturerCodeAndApplicationIdValid(clConfiguration.wManufacturerCode, clConfiguration.wApplicationId))
                     {
                         throw new GUIException("Invalid Manufacturer or Application! Please use the correct ETS PlugIn.");
                     }
@@ -516,7 +516,7 @@ namespace GUI
 
                     clBusinessLogic = new BusinessLogic.BusinessLogic();
 
-                    clBusinessLogic.OnBusinessLogicException += new BusinessLogic.BusinessLogic.ExceptionEventHandler(clBusinessLogic_OnBusinessLogicExcpetion);
+                    clBusinessLogic.OnBusinessLogicException += new BusinessLogic.BusinessLogic.ExceptionEventHandler(clBusinessLogic_OnBusinessLogicException);
 
                     dwStopTickCount = System.Environment.TickCount;
                     flTimeElapsed = ((float)(dwStopTickCount - dwStartTickCount)) / ((float)1000);
@@ -1139,7 +1139,7 @@ namespace GUI
             clStartPage.BeginInvoke(new ViewAndLogExceptionDelegate(ViewAndLogException), clException);
         }
 
-        static void clBusinessLogic_OnBusinessLogicExcpetion(Exception clException)
+        static void clBusinessLogic_OnBusinessLogicException(Exception clException)
         {
             clStartPage.BeginInvoke(new ViewAndLogExceptionDelegate(ViewAndLogException), clException);
         }

@@ -206,7 +206,7 @@ namespace GUI
                 }
                 // clGeneralSettings may be null here, as the try block allows, so a fixed English
                 // text is used in that case.
-                Touch2MessageBox.Show( ( GUI.clGeneralSettings != null ) ? GUI.clGeneralSettings.strTextConfiguationNotRead : "The configuration could not been read!", MessageBoxButtons.OK );
+                Touch2MessageBox.Show( ( GUI.clGeneralSettings != null ) ? GUI.clGeneralSettings.strTextConfigurationNotRead : "The configuration could not been read!", MessageBoxButtons.OK );
             }
         }
         public void CommissioningDataUnzip( string strZippedDataSourceDirectory )
@@ -251,7 +251,7 @@ namespace GUI
                     m_clProgress.DialogResult = DialogResult.OK;
                     m_clProgress = null;
                 }
-                Touch2MessageBox.Show( GUI.clGeneralSettings.strTextConfiguationNotRead, MessageBoxButtons.OK );
+                Touch2MessageBox.Show( GUI.clGeneralSettings.strTextConfigurationNotRead, MessageBoxButtons.OK );
             }
         }
         public void CommissioningDataZip( string strZippedDataDestinationDirectory )
@@ -269,7 +269,7 @@ namespace GUI
             try
             {
                 m_strCaptionDiaShowProgress = GUI.clGeneralSettings.strCaptionReadDiashowButton;
-                m_strActionComplete         = GUI.clGeneralSettings.strTextDiaShowReadSuccesfully;
+                m_strActionComplete         = GUI.clGeneralSettings.strTextDiaShowReadSuccessfully;
                 m_strActionAborted          = GUI.clGeneralSettings.strTextDiashowNotRead;
                 m_boCommissioningError = false;
 
@@ -646,9 +646,9 @@ namespace GUI
                             Touch2MessageBox.Show( "Unexpected Exception while copying the XScale Software: The Destination Path " + GUI.cstrPathXScaleSwDestination + " does not exist!", MessageBoxButtons.OK );
                         }
 
-                        DirectoryInfo directroySource       = new DirectoryInfo( GUI.cstrPathXScaleSwSource );
-                        DirectoryInfo directroyDestination  = new DirectoryInfo( GUI.cstrPathXScaleSwDestination );
-                        m_clFileManager.Copy( directroySource, directroyDestination, true, true );
+                        DirectoryInfo directorySource       = new DirectoryInfo( GUI.cstrPathXScaleSwSource );
+                        DirectoryInfo directoryDestination  = new DirectoryInfo( GUI.cstrPathXScaleSwDestination );
+                        m_clFileManager.Copy( directorySource, directoryDestination, true, true );
 
                         // Now there are two operations triggered:
                         // 1 its time to copy the xScale software

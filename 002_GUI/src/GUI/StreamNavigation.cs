@@ -142,7 +142,7 @@ namespace GUI
 
                 #region Depending on the displaying orientation initialize the frame.
                 //The mainform will be the main Navigation, with/-out the Back-Button on the same position.
-                if (GUI.enDisplayOrientation == enDisplayOrientationRef.enNoRef)
+                if (GUI.enDisplayOrientation == enDisplayOrientationRef.Landscape)
 				{ 
 					// The two layouts must match the TCPMP window rectangles set below. 265x430 at
 					// (539,50) is a side bar; 480x387 at (0,413) is a bottom strip.
@@ -174,13 +174,13 @@ namespace GUI
                 // begins playback.
                 m_tcpmpInterface.AutoStart = true;
                
-                if (GUI.enDisplayOrientation == enDisplayOrientationRef.enNoRef)
+                if (GUI.enDisplayOrientation == enDisplayOrientationRef.Landscape)
 				{ 
-					m_tcpmpInterface.SetWindwoRect(24, 52, 488, 400);
+					m_tcpmpInterface.SetWindowRect(24, 52, 488, 400);
 				}
 				else
 				{ 
-					m_tcpmpInterface.SetWindwoRect(24, 52, 432, 352);
+					m_tcpmpInterface.SetWindowRect(24, 52, 432, 352);
 				}
                 #endregion
             }
@@ -317,7 +317,7 @@ namespace GUI
             this.SuspendLayout();
             
             #region Generate buttons depending on the current configuration file.
-            if (GUI.enDisplayOrientation == enDisplayOrientationRef.enNoRef)
+            if (GUI.enDisplayOrientation == enDisplayOrientationRef.Landscape)
             {
                 m_clBtnClose = 
                     new GUIGenericButton(m_clBmpBtnReleased, m_clBmpBtnPushed, m_clBmpBtnLocked, new Point(0, 0), 22, -5, false);

@@ -24,7 +24,7 @@ namespace TCPMPClient
         static extern bool ClosePlayer(UInt32 handle);
 
         [DllImport("tcpmpinterface.dll", SetLastError = true)]
-        static extern bool set_visible(UInt32 handle, bool bVisibel);
+        static extern bool set_visible(UInt32 handle, bool bVisible);
 
         [DllImport("tcpmpinterface.dll", SetLastError = true)]
         static extern bool set_windowrect(UInt32 handle, int left, int top, int right, int bottom);
@@ -230,7 +230,7 @@ namespace TCPMPClient
         {
             Stop(m_dwPlayerHandle);
         }
-        public void SetWindwoRect(int left, int top, int right, int bottom)
+        public void SetWindowRect(int left, int top, int right, int bottom)
         {
             try
             {

@@ -67,13 +67,13 @@ namespace DeviceSettings
             RegistryKey objFtpKey = Registry.LocalMachine.CreateSubKey(m_cstrRegistryKeyFtpD);           
 
             // create pramater for enabling or disabling server
-            int iSetFtpDeamon;
+            int iSetFtpDaemon;
 
             // DefaultDir and AllowAnonymous are written only when enabling; disabling leaves them
             // as they are and only clears IsEnabled.
             if (boEnable)
             {                                                        
-                iSetFtpDeamon = 1;
+                iSetFtpDaemon = 1;
                 // Makes sure, that only "my" path can be accessd by FTP (Important, because default is "My documents")                
                 objFtpKey.SetValue(m_cstrRegistryValueDefaultDir, GUI.GUI.cstrFTPExchangeDirectory, RegistryValueKind.String);                
                 // This is needed for disabling the anonymous logon- necessary for safety. Log on with username/ password is
@@ -82,11 +82,11 @@ namespace DeviceSettings
             }
             else
             {
-                iSetFtpDeamon = 0;                
+                iSetFtpDaemon = 0;                
             }
 
             // Set Ftp_D state
-            objFtpKey.SetValue(m_cstrRegistryValueFtpEnable, iSetFtpDeamon);            
+            objFtpKey.SetValue(m_cstrRegistryValueFtpEnable, iSetFtpDaemon);            
         }
 
         static public void SetFtpUser(string strUser)

@@ -18,7 +18,7 @@ namespace GUI
         // delegation types
         public delegate void AddExternalObjectDelegate(int wObjectNr, object clObject);
         public delegate void AddInternalObjectDelegate(int wObjectNr, object clObject);
-        public delegate void AddStateMachineInstanceDelegate(int sdwStateMahinceInstance, object clObject);
+        public delegate void AddStateMachineInstanceDelegate(int sdwStateMachineInstance, object clObject);
   
 
         /// <summary>
