@@ -62,8 +62,6 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 
         private string ValueToString(CultureInfo clCulture, bool value)
         {
-            Type clValueType = value.GetType();
-
             // The resource key is fixed per value. A missing resource or lookup failure falls back
             // to bool.ToString().
             string strKey = value ? "Boolean_True" : "Boolean_False";

@@ -39,7 +39,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
          GeneralSettings generalSettings = new GeneralSettings();
          clNonVisualFunctionsPage.AddChild(generalSettings);
 
-         User clUser = new User(new UserRef((ushort)0));
+         User clUser = new User(new UserRef(UserRef.AdministratorUserID));
          // Without a device there is no text resource manager, so user 0 keeps no caption.
          if (clDevice != null)
          {
@@ -81,7 +81,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
          clGeneralSettings.StandardPageID = new PageRef();
          clNonVisualFunctionsPage.AddChild(clGeneralSettings);
 
-         User clUser = new User(new UserRef((ushort)0));
+         User clUser = new User(new UserRef(UserRef.AdministratorUserID));
          if (clDevice != null)
          {
             clUser.Caption =

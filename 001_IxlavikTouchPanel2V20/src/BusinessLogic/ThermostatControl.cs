@@ -508,7 +508,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             ctxt.WriteElementData(this.Lockable);
             // This placeholder word keeps the layout fixed. LoadFromImage skips exactly one word
             // at the same position.
-            ctxt.WriteElementData((ushort)UInt16.MaxValue);
+            ctxt.WriteElementData(UInt16.MaxValue);
             ctxt.WriteElementData(this.SendOnUnlock);
             ushort iMinCommObj, nCommObjs;
             // Only visible objects are rendered. Loading passes VisibleCommunicationObjects again,

@@ -247,7 +247,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             ctxt.WriteElementData(this.Caption);
             ctxt.WriteElementData(this.EnableUserEdit);
             ctxt.WriteElementData(this.Lockable);
-            ctxt.WriteElementData((ushort)UInt16.MaxValue); // old "repetition" data element
+            ctxt.WriteElementData(UInt16.MaxValue); // old "repetition" data element
 
             ushort iMinCommObj, nCommObjs;
             ctxt.CreateCommunicationObjects(

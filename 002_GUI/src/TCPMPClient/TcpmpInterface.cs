@@ -95,7 +95,7 @@ namespace TCPMPClient
                     // The error text is read with the zero handle, since no valid handle exists at
                     // this point.
                     get_LastError(m_dwPlayerHandle, strLastError);
-                    throw new TcpmpInterfaceException((string)strLastError.ToString());
+                    throw new TcpmpInterfaceException(strLastError.ToString());
                 }
             }
 		}
@@ -122,7 +122,7 @@ namespace TCPMPClient
                 // Buffers for strings returned by the native library hold 1024 characters.
                 StringBuilder FileName = new StringBuilder(1024);
                 get_FileName(m_dwPlayerHandle, FileName);
-                return (string)FileName.ToString();
+                return FileName.ToString();
             }
 
             set 
@@ -199,7 +199,7 @@ namespace TCPMPClient
             {
                 StringBuilder strLastError =new StringBuilder(1024);
                 get_LastError(m_dwPlayerHandle, strLastError);
-                return (string)strLastError.ToString();
+                return strLastError.ToString();
             }
         }
         #endregion

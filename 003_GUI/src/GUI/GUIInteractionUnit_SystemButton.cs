@@ -312,9 +312,8 @@ namespace GUI
         // call application provided code
         if (m_PushedEvent != null)
         {
-            // Form and BasePage are unrelated in the shown code, so the cast goes through object.
-            // It fails at runtime when the page is not a BasePage, and null passes.
-            m_PushedEvent((BasePage)(object)clDestinationPage);
+            // The cast fails at runtime when the page is not a BasePage, and null passes.
+            m_PushedEvent((BasePage)clDestinationPage);
         }
       }
 
