@@ -778,7 +778,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 								{
 									clResult.ReportError(CheckSeverity.Error, this, 
 										String.Format(ResFactory.ResourceManager.GetString("Check_AlarmMessageConfirmationStringLength"), 
-											clTextResourceManager.GetText(Caption, 0), strText));
+											clTextResourceManager.GetText(Caption, C.LANG_DEFAULT), strText));
 								}
 								int iCharsUsedNotInFont = 0;
 								for (int i = 0; i < strText.Length; i++)
@@ -795,7 +795,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 								{
 									clResult.ReportError(CheckSeverity.Error, this, 
 										String.Format(ResFactory.ResourceManager.GetString("Check_AlarmMessageConfirmationStringInvalidChars"), 
-											clTextResourceManager.GetText(Caption, 0), strText, iCharsUsedNotInFont));
+											clTextResourceManager.GetText(Caption, C.LANG_DEFAULT), strText, iCharsUsedNotInFont));
 								}
 							}
 						}

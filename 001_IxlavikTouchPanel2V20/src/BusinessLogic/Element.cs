@@ -2449,7 +2449,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                             }
                             else
                             {
-                                string strText = clData.TextResourceManager.GetText(aclAllResourceRef[i], 0);
+                                string strText = clData.TextResourceManager.GetText(aclAllResourceRef[i], C.LANG_DEFAULT);
                                 // Texts are matched by their default-language string.
                                 // FindOrAddTextResource reuses an existing equal text or adds a
                                 // new one.

@@ -405,7 +405,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                                         ResFactory.ResourceManager.GetString(clUsages.Length == 2
                                             ? "Message_ReplaceMultipleTexts2"
                                             : "Message_ReplaceMultipleTexts"),
-                                        clResMgr.GetText(clOldTextRef, (ushort)0), clUsages.Length - 1),
+                                        clResMgr.GetText(clOldTextRef, C.LANG_DEFAULT), clUsages.Length - 1),
                                     ResFactory.ResourceManager.GetString("Message_ChangeText"),
                                     MessageBoxButtons.YesNo,
                                     MessageBoxIcon.Question,

@@ -60,7 +60,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                 // Dateiname der Schriftart
                 Root root = Root;
                 // The file name is read from the text resource at index 0.
-                string strFontFile = root.Device.TextResourceManager.GetText(FontFile, 0);
+                string strFontFile = root.Device.TextResourceManager.GetText(FontFile, C.LANG_DEFAULT);
                 // A leading "$Invisible$" marker is cut from the name before it is used as a path.
                 // For example "$Invisible$Panel.ttf" becomes "Panel.ttf", giving the external file
                 // font\Panel.ttf. A name without the marker is used unchanged.

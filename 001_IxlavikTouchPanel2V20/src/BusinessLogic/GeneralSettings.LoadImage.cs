@@ -60,7 +60,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                     // The file name is the resolved text at index 0 of the reference. A leading
                     // "$Invisible$" marker is stripped off before the name is used as a path under
                     // the "font" folder.
-                    string fileName = ctxt.Root.Device.TextResourceManager.GetText(this.FontFile, 0);
+                    string fileName = ctxt.Root.Device.TextResourceManager.GetText(this.FontFile, C.LANG_DEFAULT);
                     if (fileName.StartsWith("$Invisible$"))
                     {
                         fileName = fileName.Substring("$Invisible$".Length);

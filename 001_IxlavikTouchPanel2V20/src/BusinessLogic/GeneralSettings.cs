@@ -634,10 +634,10 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                 // Reading FTPHost, FTPPort, FTPUser and FTPPassword through their getters fills
                 // any empty reference with its default text first. This is possible because
                 // EnableFTPTransfer is known to be true at this point.
-                string ftpServer = root.Device.TextResourceManager.GetText(FTPHost, 0);
-                string ftpPort = root.Device.TextResourceManager.GetText(FTPPort, 0);
-                string ftpUser = root.Device.TextResourceManager.GetText(FTPUser, 0);
-                string ftpPassword = root.Device.TextResourceManager.GetText(FTPPassword, 0);
+                string ftpServer = root.Device.TextResourceManager.GetText(FTPHost, C.LANG_DEFAULT);
+                string ftpPort = root.Device.TextResourceManager.GetText(FTPPort, C.LANG_DEFAULT);
+                string ftpUser = root.Device.TextResourceManager.GetText(FTPUser, C.LANG_DEFAULT);
+                string ftpPassword = root.Device.TextResourceManager.GetText(FTPPassword, C.LANG_DEFAULT);
 
                 // Runs only with FTP enabled and a Root present. The port text must parse as an
                 // unsigned 16-bit number, 0 to 65535, or Convert.ToUInt16 throws here. An empty

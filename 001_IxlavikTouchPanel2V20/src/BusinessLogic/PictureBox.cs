@@ -148,8 +148,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                     CheckSeverity.InconsistentData,
                     this,
                     String.Format(ResourceFactory.ResFactory.ResourceManager.GetString("Check_PictureBoxTooBig"),
-                                  this.Root.Device.TextResourceManager.GetText(this.Page.Caption, 0),
-                                  this.Root.Device.TextResourceManager.GetText(this.Caption, 0),
+                                  this.Root.Device.TextResourceManager.GetText(this.Page.Caption, C.LANG_DEFAULT),
+                                  this.Root.Device.TextResourceManager.GetText(this.Caption, C.LANG_DEFAULT),
                                   (byte)this.Width, (byte)this.Height, 
                                   maxWidth, maxHeight));
             }

@@ -182,7 +182,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
                 string strChannelDisplayName = null;
                 if (clTrm != null)
                 {
-                    strChannelDisplayName = clTrm.GetText(clChannel.Caption, 0);
+                    strChannelDisplayName = clTrm.GetText(clChannel.Caption, C.LANG_DEFAULT);
                 }
                 // A channel without text in language 0 is shown as "#0", "#1" and so on.
                 if (strChannelDisplayName == null || strChannelDisplayName.Length == 0)

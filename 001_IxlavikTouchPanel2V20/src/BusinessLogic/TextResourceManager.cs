@@ -353,7 +353,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 		{
 			boNewTextCreated = false;
 			TextRef clRef = clProperty.GetValue(clElement) as TextRef;
-			if (clRef != null && GetText(clRef, 0) == strText)
+			if (clRef != null && GetText(clRef, C.LANG_DEFAULT) == strText)
 			{
 				return clRef;
 			}

@@ -746,8 +746,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 					// Bereichsfehler als Check-Fehler melden
 					clResult.ReportError( CheckSeverity.Error, this,
 						String.Format( ResFactory.ResourceManager.GetString( "Check_TimerValueOutOfRange" ),
-							clTimer.Root.Device.TextResourceManager.GetText( clTimer.Caption, 0 ),
-							clTimer.Root.Device.TextResourceManager.GetText( Caption, 0 ),
+							clTimer.Root.Device.TextResourceManager.GetText( clTimer.Caption, C.LANG_DEFAULT ),
+							clTimer.Root.Device.TextResourceManager.GetText( Caption, C.LANG_DEFAULT ),
 							e.Message ) );
 				}
 			}

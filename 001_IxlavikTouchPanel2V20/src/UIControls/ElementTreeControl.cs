@@ -1304,7 +1304,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
       }
       else
       {
-        strText = Device.TextResourceManager.GetText(clElement.Caption, 0);
+        strText = Device.TextResourceManager.GetText(clElement.Caption, C.LANG_DEFAULT);
       }
 
       TreeNode clNode = new TreeNode(strText, sdwImageIndex, sdwImageIndex);
@@ -2376,7 +2376,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
           else
           {
             // Original text of element
-            strText = Device.TextResourceManager.GetText(txId, 0);
+            strText = Device.TextResourceManager.GetText(txId, C.LANG_DEFAULT);
           }
 
           clNode.Text = strText;
@@ -2436,7 +2436,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
               if (clNode != null && clNode.Parent != null) 
               {
                 // Original text of element
-                clNode.Text = Device.TextResourceManager.GetText(args.TextRef, 0);
+                clNode.Text = Device.TextResourceManager.GetText(args.TextRef, C.LANG_DEFAULT);
 
                 RefreshDependentCommunicationObjectTexts(clNode);
 

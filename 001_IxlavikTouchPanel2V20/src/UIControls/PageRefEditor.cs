@@ -282,7 +282,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
                     {
                         clPageRef = ((Page)clChild).PageID;
                         clTextRef = ((Page)clChild).Caption;
-                        strName = clTextMgr.GetText(clTextRef, 0);
+                        strName = clTextMgr.GetText(clTextRef, C.LANG_DEFAULT);
                         iIdx = m_clList.Items.Add(new PageItem(clPageRef, strName, dwLevel));                    
                         // When several entries equal the current value, the last one added stays
                         // selected.

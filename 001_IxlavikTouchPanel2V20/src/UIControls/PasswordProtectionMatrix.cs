@@ -320,7 +320,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 					{
 						if (clElement is Entities.User && ((Entities.User)clElement).UserID.ToUInt16() == (ushort)Entities.User.SpecialUsers.Administrator) 
 						{
-							string strUserName = Device.TextResourceManager.GetText(((Entities.User)clElement).Caption, 0);
+							string strUserName = Device.TextResourceManager.GetText(((Entities.User)clElement).Caption, Entities.C.LANG_DEFAULT);
 							clColumn = new UserDataColumn(strUserName, ((Entities.User)clElement).UserID);
 							DataTable.Columns.Add(clColumn);
 							// The hint text resource is used as a format string, with the
@@ -334,7 +334,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 					{
 						if (clElement is Entities.User && ((Entities.User)clElement).UserID.ToUInt16() != (ushort)Entities.User.SpecialUsers.Administrator) 
 						{
-							string strUserName = Device.TextResourceManager.GetText(((Entities.User)clElement).Caption, 0);
+							string strUserName = Device.TextResourceManager.GetText(((Entities.User)clElement).Caption, Entities.C.LANG_DEFAULT);
 							// Column names are unique regardless of case, so a repeated caption gets
 							// the user ID appended.
 							if (DataTable.Columns.Contains(strUserName))
@@ -485,7 +485,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 		/// <param name="clPage">Root navigation page</param>
 		private void AddRowForPage(Entities.Page clPage)
 		{
-			string strPageName = Device.TextResourceManager.GetText(clPage.Caption, 0);
+			string strPageName = Device.TextResourceManager.GetText(clPage.Caption, Entities.C.LANG_DEFAULT);
 			DataRow clNewRow = DataTable.NewRow();
 			clNewRow[0] = strPageName;
 			m_aclPages.Add(clPage);

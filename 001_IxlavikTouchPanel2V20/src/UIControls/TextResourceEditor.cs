@@ -479,7 +479,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 
 				foreach (TextRef clTextRef in m_clTextResourceManager.GetResources())
 				{
-					string szSystemText = m_clTextResourceManager.GetText(clTextRef, 0);
+					string szSystemText = m_clTextResourceManager.GetText(clTextRef, C.LANG_DEFAULT);
 
 					bool bAdd = true;
 

@@ -80,7 +80,7 @@ namespace Ixlavik.TouchPanel2V20.UIControls
 							if (clFun is User) {
 								UserRef clRefUserID = ((User)clFun).UserID;
 								TextRef clRefCaption = ((User)clFun).Caption;
-								string strCaption = clTxtMgr.GetText(clRefCaption, 0);
+								string strCaption = clTxtMgr.GetText(clRefCaption, C.LANG_DEFAULT);
 
 								int iIndex = m_clList.Items.Add(new UserItem(clRefUserID, strCaption));
 								if (Equals(clRefUserID, value))
