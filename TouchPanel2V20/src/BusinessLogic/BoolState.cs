@@ -268,19 +268,19 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             // returned offset once all data is written, so nothing may be written after that
             // patch.
             ushort wSizeOffset = ctxt.WriteElementHeader((ushort)0, ParamDesc.BoolState);
-            ctxt.WriteElementData((ResourceRef)Caption);
+            ctxt.WriteElementData(Caption);
             ctxt.WriteElementData(Visible);
             ctxt.WriteElementData((ushort)0xFFFF);  /* size, not used */
             ctxt.WriteElementData((ushort)0xFFFF);  /* point, not used */
             ctxt.WriteElementData((ushort)0xFFFF);  /* communication group, not used; main group in Bounds */
             ctxt.WriteElementData((ushort)0xFFFF);  /* filter, not used */
             // The field order here must match the read order in LoadFromImage exactly.
-            ctxt.WriteElementData((ResourceRef)OnSymbol);
-            ctxt.WriteElementData((ResourceRef)OffSymbol);
+            ctxt.WriteElementData(OnSymbol);
+            ctxt.WriteElementData(OffSymbol);
             // Reading OnCaption and OffCaption here can fill in a localized default in text mode,
             // so the image never gets a null caption in that mode.
-            ctxt.WriteElementData((ResourceRef)OnCaption);
-            ctxt.WriteElementData((ResourceRef)OffCaption);
+            ctxt.WriteElementData(OnCaption);
+            ctxt.WriteElementData(OffCaption);
             ctxt.WriteElementData((byte)ViewMode);
             ctxt.WriteElementData(TouchUpdate);
             ushort wCurrentCommObjIndex;

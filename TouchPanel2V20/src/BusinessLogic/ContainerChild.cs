@@ -150,7 +150,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			// Size 0 is a placeholder; PatchElementSize at the end writes the real length once the
 			// children are written.
 			ushort	wOffsSize = ctxt.WriteElementHeader (0, ParamDesc.Container);
-			ctxt.WriteElementData ((ResourceRef)Caption);
+			ctxt.WriteElementData (Caption);
 			ctxt.WriteElementData (Visible);
 			ctxt.WriteElementData ((ushort)0xffff); // Location not supported
 			ctxt.WriteElementData ((ushort)0xffff); // Id not supported

@@ -24,17 +24,17 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             ushort elementOffset = ctxt.WriteElementHeader( 0, ParamDesc.GeneralSettings );
 
             // Allgemeine Einstellungen
-            ctxt.WriteElementData((ResourceRef) Caption);
+            ctxt.WriteElementData( Caption);
             // Page IDs are written as ResourceRef values, like the texts, not as plain numbers.
-            ctxt.WriteElementData((ResourceRef) NavigationHomePageID);
-            ctxt.WriteElementData((ResourceRef) StandardPageID);
+            ctxt.WriteElementData( NavigationHomePageID);
+            ctxt.WriteElementData( StandardPageID);
 
             // ColorScheme is written without a cast, so its size in the image follows the
             // WriteElementData overload its type selects.
             ctxt.WriteElementData( ColorScheme );
 
             // Sprachauswahl
-            ctxt.WriteElementData((ResourceRef) Language);
+            ctxt.WriteElementData( Language);
 			ctxt.WriteElementData( LanguageRuntimeChangeable);
 
             // FTP-Transfer
@@ -42,14 +42,14 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             // This value comes from the image context, not from this element. The element's own
             // EnableFTPTransfer flag is written just before it.
             ctxt.WriteElementData( ctxt.FTPTransfer );
-            ctxt.WriteElementData((ResourceRef) FTPUser);
-            ctxt.WriteElementData((ResourceRef) FTPPassword);
-            ctxt.WriteElementData((ResourceRef) FTPHost);
-            ctxt.WriteElementData((ResourceRef) FTPPort);
+            ctxt.WriteElementData( FTPUser);
+            ctxt.WriteElementData( FTPPassword);
+            ctxt.WriteElementData( FTPHost);
+            ctxt.WriteElementData( FTPPort);
 
             // Schriftart
             ctxt.WriteElementData( (byte) CharacterSetExtended );
-            ctxt.WriteElementData((ResourceRef) FontFile);
+            ctxt.WriteElementData( FontFile);
 
             // A font file is exported only when the extended character set is chosen and FontFile
             // is a non-null, non-empty reference. The null check comes first so IsEmpty is never
@@ -95,7 +95,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             ctxt.WriteElementData(BrightnessStandBy);
 
 			// StandByPicture
-            ctxt.WriteElementData( (ResourceRef) StandByPicture );
+            ctxt.WriteElementData( StandByPicture );
             ctxt.WriteElementData( StandByPictureChangeDelay );
 
 			// WakeUp / Presence
@@ -139,35 +139,35 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 
 			// Passwortabfrage Gesamtsystem
 			ctxt.WriteElementData(PasswordProtectionSystemAll);
-			ctxt.WriteElementData((ResourceRef) PasswordUserSystemAll);
+			ctxt.WriteElementData( PasswordUserSystemAll);
 
 			// Passwortabfrage Inbetriebnahme
 			ctxt.WriteElementData(PasswordProtectionCommissioning);
-			ctxt.WriteElementData((ResourceRef) PasswordUserCommissioning);
+			ctxt.WriteElementData( PasswordUserCommissioning);
 
 			// Passwortabfrage Display
 			ctxt.WriteElementData(PasswordProtectionDisplay);
-			ctxt.WriteElementData((ResourceRef) PasswordUserDisplay);
+			ctxt.WriteElementData( PasswordUserDisplay);
 
 			// Passwortabfrage Kalibrierung
 			ctxt.WriteElementData(PasswordProtectionCalibration);
-			ctxt.WriteElementData((ResourceRef) PasswordUserCalibration);
+			ctxt.WriteElementData( PasswordUserCalibration);
 
 			// Passwortabfrage Signalisierung
 			ctxt.WriteElementData(PasswordProtectionSignalling);
-			ctxt.WriteElementData((ResourceRef) PasswordUserSignalling);
+			ctxt.WriteElementData( PasswordUserSignalling);
 
 			// Passwortabfrage Uhrzeit/Datum
 			ctxt.WriteElementData(PasswordProtectionTimeDate);
-			ctxt.WriteElementData((ResourceRef) PasswordUserTimeDate);
+			ctxt.WriteElementData( PasswordUserTimeDate);
 
 			// Passwortabfrage Datenaustausch
 			ctxt.WriteElementData(PasswordProtectionDataExchange);
-			ctxt.WriteElementData((ResourceRef) PasswordUserDataExchange);
+			ctxt.WriteElementData( PasswordUserDataExchange);
 
 			// Passwortabfrage Scriptfile
 			ctxt.WriteElementData(PasswordProtectionScriptFile);
-			ctxt.WriteElementData((ResourceRef) PasswordUserScriptFile);
+			ctxt.WriteElementData( PasswordUserScriptFile);
 
 			// Passwortabfrage Einstellungsseiten (alle Seiten und Kommunikationsobjekte)
             ctxt.WriteElementData(false);
@@ -181,32 +181,32 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 
 			// Passwortabfrage Server-Seiten bearbeiten
 			ctxt.WriteElementData(PasswordProtectionEditBrowserLink);
-			ctxt.WriteElementData((ResourceRef) PasswordUserEditBrowserLink);
+			ctxt.WriteElementData( PasswordUserEditBrowserLink);
 
             // vernetzte Einstellungen
 
             // Netzwerk
             ctxt.WriteElementData(DhcpEnable);
-            ctxt.WriteElementData((ResourceRef) IpAddress);
-            ctxt.WriteElementData((ResourceRef) SubNetMask);
-            ctxt.WriteElementData((ResourceRef) DefaultGateway);
-            ctxt.WriteElementData((ResourceRef) DNS1);
-            ctxt.WriteElementData((ResourceRef) DNS2);
-            ctxt.WriteElementData((ResourceRef) Wins1);
-            ctxt.WriteElementData((ResourceRef) Wins2);
+            ctxt.WriteElementData( IpAddress);
+            ctxt.WriteElementData( SubNetMask);
+            ctxt.WriteElementData( DefaultGateway);
+            ctxt.WriteElementData( DNS1);
+            ctxt.WriteElementData( DNS2);
+            ctxt.WriteElementData( Wins1);
+            ctxt.WriteElementData( Wins2);
 
             ctxt.WriteElementData(ProxyEnable);
-            ctxt.WriteElementData((ResourceRef) ProxyAddress);
-            ctxt.WriteElementData((ResourceRef) ProxyPort);
+            ctxt.WriteElementData( ProxyAddress);
+            ctxt.WriteElementData( ProxyPort);
             ctxt.WriteElementData(ProxyBypassLocal);
 
-            ctxt.WriteElementData((ResourceRef) StartPage);
-            ctxt.WriteElementData((ResourceRef) SearchPage);
+            ctxt.WriteElementData( StartPage);
+            ctxt.WriteElementData( SearchPage);
 
             // NetworkStream is stored as one byte, followed by its URL reference, the lockable
             // flag and the timeout byte.
             ctxt.WriteElementData((byte) this.NetworkStream);
-            ctxt.WriteElementData((ResourceRef)NetworkStreamURL);
+            ctxt.WriteElementData(NetworkStreamURL);
 			ctxt.WriteElementData(NetworkStreamLockable);
             // NetworkStreamTimeout is likewise reduced to one byte.
             ctxt.WriteElementData((byte)NetworkStreamTimeout);
@@ -215,271 +215,271 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			ctxt.WriteElementData(DoorOpenerActive);
             ctxt.WriteElementData((byte) DoorOpenerFunction);
             ctxt.WriteElementData((byte) DoorOpenerViewMode);
-            ctxt.WriteElementData((ResourceRef) DoorOpenerSymbol);
-			ctxt.WriteElementData((ResourceRef) DoorOpenerText);
+            ctxt.WriteElementData( DoorOpenerSymbol);
+			ctxt.WriteElementData( DoorOpenerText);
 
 			// Aufruf Netzwerkstreaming mit default URL (Schalter)
 			ctxt.WriteElementData(NetworkStreamButton1);
-			ctxt.WriteElementData((ResourceRef) CaptionNetworkStreamButton1);
-			ctxt.WriteElementData((ResourceRef) URLNetworkStreamButton1);
+			ctxt.WriteElementData( CaptionNetworkStreamButton1);
+			ctxt.WriteElementData( URLNetworkStreamButton1);
 
 			// Aufruf Netzwerkstreaming mit default URL (Schalter)
 			ctxt.WriteElementData(NetworkStreamButton2);
-			ctxt.WriteElementData((ResourceRef) CaptionNetworkStreamButton2);
-			ctxt.WriteElementData((ResourceRef) URLNetworkStreamButton2);
+			ctxt.WriteElementData( CaptionNetworkStreamButton2);
+			ctxt.WriteElementData( URLNetworkStreamButton2);
 
 			// Aufruf Netzwerkstreaming mit default URL (Schalter)
 			ctxt.WriteElementData(NetworkStreamButton3);
-			ctxt.WriteElementData((ResourceRef) CaptionNetworkStreamButton3);
-			ctxt.WriteElementData((ResourceRef) URLNetworkStreamButton3);
+			ctxt.WriteElementData( CaptionNetworkStreamButton3);
+			ctxt.WriteElementData( URLNetworkStreamButton3);
 
             // Produkt- und Lieferanteninformation (Herstellerinformationen)
-            ctxt.WriteElementData((ResourceRef) Company);
-            ctxt.WriteElementData((ResourceRef) Address1);
-            ctxt.WriteElementData((ResourceRef) Address2);
-            ctxt.WriteElementData((ResourceRef) Address3);
-            ctxt.WriteElementData((ResourceRef) Phone);
-            ctxt.WriteElementData((ResourceRef) HomePage);
+            ctxt.WriteElementData( Company);
+            ctxt.WriteElementData( Address1);
+            ctxt.WriteElementData( Address2);
+            ctxt.WriteElementData( Address3);
+            ctxt.WriteElementData( Phone);
+            ctxt.WriteElementData( HomePage);
 
             // Projektierungstool
-            ctxt.WriteElementData( (ResourceRef) CaptionCommissioningButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionProgramButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionReadCommissioningButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionPhysicalAddress );
-            ctxt.WriteElementData( (ResourceRef) CaptionSourcePath );
-            ctxt.WriteElementData( (ResourceRef) CaptionUSBStick );
-            ctxt.WriteElementData( (ResourceRef) CaptionNoUSBStickAvailable );
-            ctxt.WriteElementData( (ResourceRef) TextConfigurationReadReboot );
-            ctxt.WriteElementData( (ResourceRef) TextNoValidConfiguration );
+            ctxt.WriteElementData( CaptionCommissioningButton );
+            ctxt.WriteElementData( CaptionProgramButton );
+            ctxt.WriteElementData( CaptionReadCommissioningButton );
+            ctxt.WriteElementData( CaptionPhysicalAddress );
+            ctxt.WriteElementData( CaptionSourcePath );
+            ctxt.WriteElementData( CaptionUSBStick );
+            ctxt.WriteElementData( CaptionNoUSBStickAvailable );
+            ctxt.WriteElementData( TextConfigurationReadReboot );
+            ctxt.WriteElementData( TextNoValidConfiguration );
 
             // Datenaustausch
-            ctxt.WriteElementData( (ResourceRef) CaptionDataExchangeButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionWriteConfigurationButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionReadSlideshowButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionWriteSlideshowButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionDestinationSourcePath );
-            ctxt.WriteElementData( (ResourceRef) TextDiaShowPicturesStored );
-			ctxt.WriteElementData( (ResourceRef) TextInvalidDestinationPath );
-			ctxt.WriteElementData( (ResourceRef) TextDestinationPathNotEmpty );
-			ctxt.WriteElementData( (ResourceRef) TextDiaShowResolutionWarning );
-			ctxt.WriteElementData( (ResourceRef) TextDiaShowReadSuccesfully );
-			ctxt.WriteElementData( (ResourceRef) TextConfigurationWrittenToUsb );
+            ctxt.WriteElementData( CaptionDataExchangeButton );
+            ctxt.WriteElementData( CaptionWriteConfigurationButton );
+            ctxt.WriteElementData( CaptionReadSlideshowButton );
+            ctxt.WriteElementData( CaptionWriteSlideshowButton );
+            ctxt.WriteElementData( CaptionDestinationSourcePath );
+            ctxt.WriteElementData( TextDiaShowPicturesStored );
+			ctxt.WriteElementData( TextInvalidDestinationPath );
+			ctxt.WriteElementData( TextDestinationPathNotEmpty );
+			ctxt.WriteElementData( TextDiaShowResolutionWarning );
+			ctxt.WriteElementData( TextDiaShowReadSuccesfully );
+			ctxt.WriteElementData( TextConfigurationWrittenToUsb );
 
 			// Sciptfile
-            ctxt.WriteElementData( (ResourceRef) CaptionPageScriptFile );
-            ctxt.WriteElementData( (ResourceRef) CaptionButtonExecuteScriptFile );
-            ctxt.WriteElementData( (ResourceRef) CaptionScriptFile );
-			ctxt.WriteElementData( (ResourceRef) TextInvalidBatchFile );
-			ctxt.WriteElementData( (ResourceRef) TextDirectoryInsteadOfFile );
+            ctxt.WriteElementData( CaptionPageScriptFile );
+            ctxt.WriteElementData( CaptionButtonExecuteScriptFile );
+            ctxt.WriteElementData( CaptionScriptFile );
+			ctxt.WriteElementData( TextInvalidBatchFile );
+			ctxt.WriteElementData( TextDirectoryInsteadOfFile );
 
             // Display
-            ctxt.WriteElementData( (ResourceRef) CaptionDisplayButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionBrightnessActive );
-            ctxt.WriteElementData( (ResourceRef) CaptionBrightnessNight );
-            ctxt.WriteElementData( (ResourceRef) CaptionBrightnessStandBy );
-            ctxt.WriteElementData( (ResourceRef) CaptionCalibrationButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionViewModeStandBy );
-            ctxt.WriteElementData( (ResourceRef) TextDisplayOff );
-            ctxt.WriteElementData( (ResourceRef) TextFixedImage );
-            ctxt.WriteElementData( (ResourceRef) TextDiaShow );
-            ctxt.WriteElementData( (ResourceRef) TextStandByOff );
-            ctxt.WriteElementData( (ResourceRef) CaptionStandByTimeout );
-            ctxt.WriteElementData( (ResourceRef) TextMinute );
-            ctxt.WriteElementData( (ResourceRef) TextMinutes );
+            ctxt.WriteElementData( CaptionDisplayButton );
+            ctxt.WriteElementData( CaptionBrightnessActive );
+            ctxt.WriteElementData( CaptionBrightnessNight );
+            ctxt.WriteElementData( CaptionBrightnessStandBy );
+            ctxt.WriteElementData( CaptionCalibrationButton );
+            ctxt.WriteElementData( CaptionViewModeStandBy );
+            ctxt.WriteElementData( TextDisplayOff );
+            ctxt.WriteElementData( TextFixedImage );
+            ctxt.WriteElementData( TextDiaShow );
+            ctxt.WriteElementData( TextStandByOff );
+            ctxt.WriteElementData( CaptionStandByTimeout );
+            ctxt.WriteElementData( TextMinute );
+            ctxt.WriteElementData( TextMinutes );
 
             // Signalisierung
-            ctxt.WriteElementData( (ResourceRef) CaptionSignalizationButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionFeedbackToneButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionVolumeField );
-            ctxt.WriteElementData( (ResourceRef) CaptionVolumeAlarmField );
+            ctxt.WriteElementData( CaptionSignalizationButton );
+            ctxt.WriteElementData( CaptionFeedbackToneButton );
+            ctxt.WriteElementData( CaptionVolumeField );
+            ctxt.WriteElementData( CaptionVolumeAlarmField );
 
             // Uhrzeit/Datum
-            ctxt.WriteElementData( (ResourceRef) CaptionDateTimeButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionTimeField );
-            ctxt.WriteElementData( (ResourceRef) CaptionDateField );
-            ctxt.WriteElementData( (ResourceRef) CaptionTimeZone );
-            ctxt.WriteElementData( (ResourceRef) CaptionSummerWinterTime );
-            ctxt.WriteElementData( (ResourceRef) CaptionTimeSynchronisation );
-            ctxt.WriteElementData( (ResourceRef) CaptionApplyButton );
-            ctxt.WriteElementData( (ResourceRef) TextTimeZoneSelected );
-            ctxt.WriteElementData( (ResourceRef) TextRebootRequired );
-            ctxt.WriteElementData( (ResourceRef) TextInvalidDate );
+            ctxt.WriteElementData( CaptionDateTimeButton );
+            ctxt.WriteElementData( CaptionTimeField );
+            ctxt.WriteElementData( CaptionDateField );
+            ctxt.WriteElementData( CaptionTimeZone );
+            ctxt.WriteElementData( CaptionSummerWinterTime );
+            ctxt.WriteElementData( CaptionTimeSynchronisation );
+            ctxt.WriteElementData( CaptionApplyButton );
+            ctxt.WriteElementData( TextTimeZoneSelected );
+            ctxt.WriteElementData( TextRebootRequired );
+            ctxt.WriteElementData( TextInvalidDate );
 
             // Netzwerkeinstellungen
-            ctxt.WriteElementData( (ResourceRef) CaptionNetworkButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionIpAddress );
-            ctxt.WriteElementData( (ResourceRef) CaptionSubnetMask );
-            ctxt.WriteElementData( (ResourceRef) CaptionStandardGateway );
-            ctxt.WriteElementData( (ResourceRef) CaptionMacAddress );
+            ctxt.WriteElementData( CaptionNetworkButton );
+            ctxt.WriteElementData( CaptionIpAddress );
+            ctxt.WriteElementData( CaptionSubnetMask );
+            ctxt.WriteElementData( CaptionStandardGateway );
+            ctxt.WriteElementData( CaptionMacAddress );
 
             // Überwachung
-            ctxt.WriteElementData( (ResourceRef) ColumnTitleAlarm );
-            ctxt.WriteElementData( (ResourceRef) ColumnTitleStatus );
-            ctxt.WriteElementData( (ResourceRef) ColumnTitleTime );
-            ctxt.WriteElementData( (ResourceRef) CaptionStatusConfirmation );
-            ctxt.WriteElementData( (ResourceRef) CaptionStatusAppear );
-            ctxt.WriteElementData( (ResourceRef) CaptionStatusDisAppear );
-            ctxt.WriteElementData( (ResourceRef) CaptionConfirmationButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionDeleteButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionDeleteAllButton );
+            ctxt.WriteElementData( ColumnTitleAlarm );
+            ctxt.WriteElementData( ColumnTitleStatus );
+            ctxt.WriteElementData( ColumnTitleTime );
+            ctxt.WriteElementData( CaptionStatusConfirmation );
+            ctxt.WriteElementData( CaptionStatusAppear );
+            ctxt.WriteElementData( CaptionStatusDisAppear );
+            ctxt.WriteElementData( CaptionConfirmationButton );
+            ctxt.WriteElementData( CaptionDeleteButton );
+            ctxt.WriteElementData( CaptionDeleteAllButton );
 
 			// Speichermanager
-			ctxt.WriteElementData( (ResourceRef) ColumnTitleMemoryType );
-			ctxt.WriteElementData( (ResourceRef) ColumnTitleSize );
-			ctxt.WriteElementData( (ResourceRef) ColumnTitleFree );
-			ctxt.WriteElementData( (ResourceRef) ColumnTitleFile );
-			ctxt.WriteElementData( (ResourceRef) ColumnTitleModule );
-			ctxt.WriteElementData( (ResourceRef) ColumnTitleVersion );
-			ctxt.WriteElementData( (ResourceRef) ColumnTitleDate );
-			ctxt.WriteElementData( (ResourceRef) TextHarddisk );
-			ctxt.WriteElementData( (ResourceRef) TextFlashcard );
+			ctxt.WriteElementData( ColumnTitleMemoryType );
+			ctxt.WriteElementData( ColumnTitleSize );
+			ctxt.WriteElementData( ColumnTitleFree );
+			ctxt.WriteElementData( ColumnTitleFile );
+			ctxt.WriteElementData( ColumnTitleModule );
+			ctxt.WriteElementData( ColumnTitleVersion );
+			ctxt.WriteElementData( ColumnTitleDate );
+			ctxt.WriteElementData( TextHarddisk );
+			ctxt.WriteElementData( TextFlashcard );
 
             // Wochenday-Labels
-            ctxt.WriteElementData( (ResourceRef) CaptionMondayButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionTuesdayButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionWednesdayButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionThursdayButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionFridayButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionSaturdayButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionSundayButton );
+            ctxt.WriteElementData( CaptionMondayButton );
+            ctxt.WriteElementData( CaptionTuesdayButton );
+            ctxt.WriteElementData( CaptionWednesdayButton );
+            ctxt.WriteElementData( CaptionThursdayButton );
+            ctxt.WriteElementData( CaptionFridayButton );
+            ctxt.WriteElementData( CaptionSaturdayButton );
+            ctxt.WriteElementData( CaptionSundayButton );
 
             // Titles Bedienoberfläche
 
             // ZeitSchaltUhr
-            ctxt.WriteElementData( (ResourceRef) CaptionTitleChannel );
-            ctxt.WriteElementData( (ResourceRef) CaptionTitleSwitchTimeNumber );
-            ctxt.WriteElementData( (ResourceRef) CaptionTitleSwitchTime );
-            ctxt.WriteElementData( (ResourceRef) CaptionTitleSwitchValue );
+            ctxt.WriteElementData( CaptionTitleChannel );
+            ctxt.WriteElementData( CaptionTitleSwitchTimeNumber );
+            ctxt.WriteElementData( CaptionTitleSwitchTime );
+            ctxt.WriteElementData( CaptionTitleSwitchValue );
 
             // RTC
-            ctxt.WriteElementData( (ResourceRef) CaptionTitleValue );
+            ctxt.WriteElementData( CaptionTitleValue );
 
             // Szenen
-            ctxt.WriteElementData( (ResourceRef) CaptionTitleSceneNumber );
+            ctxt.WriteElementData( CaptionTitleSceneNumber );
 
             // Thermostat
-            ctxt.WriteElementData( (ResourceRef) CaptionTitleThermostatMode );
+            ctxt.WriteElementData( CaptionTitleThermostatMode );
 
             // Fixtexte Bedienoberflächenelemente
 
             // Zweiflächenwippe
-            ctxt.WriteElementData( (ResourceRef) CaptionValueOffUp );
-            ctxt.WriteElementData( (ResourceRef) CaptionValueOnDown );
+            ctxt.WriteElementData( CaptionValueOffUp );
+            ctxt.WriteElementData( CaptionValueOnDown );
 
             // Thermostat
-            ctxt.WriteElementData( (ResourceRef) CaptionValueAbsent );
-            ctxt.WriteElementData( (ResourceRef) CaptionValuePresent );
-            ctxt.WriteElementData( (ResourceRef) CaptionValueNight );
-            ctxt.WriteElementData( (ResourceRef) CaptionValueFreezeHeatProtection );
-            ctxt.WriteElementData( (ResourceRef) CaptionValueOff );
+            ctxt.WriteElementData( CaptionValueAbsent );
+            ctxt.WriteElementData( CaptionValuePresent );
+            ctxt.WriteElementData( CaptionValueNight );
+            ctxt.WriteElementData( CaptionValueFreezeHeatProtection );
+            ctxt.WriteElementData( CaptionValueOff );
 
             // Zeitschaltuhr
-            ctxt.WriteElementData( (ResourceRef) CaptionSwitchingChannel );
-            ctxt.WriteElementData( (ResourceRef) CaptionSwitchingTime );
-            ctxt.WriteElementData( (ResourceRef) CaptionWeekdays );
-            ctxt.WriteElementData( (ResourceRef) CaptionSwitchingValue );
-            ctxt.WriteElementData( (ResourceRef) CaptionSceneNr );
-            ctxt.WriteElementData( (ResourceRef) CaptionTimeSwitchLocked );
-            ctxt.WriteElementData( (ResourceRef) TextSaveChangedValues );
+            ctxt.WriteElementData( CaptionSwitchingChannel );
+            ctxt.WriteElementData( CaptionSwitchingTime );
+            ctxt.WriteElementData( CaptionWeekdays );
+            ctxt.WriteElementData( CaptionSwitchingValue );
+            ctxt.WriteElementData( CaptionSceneNr );
+            ctxt.WriteElementData( CaptionTimeSwitchLocked );
+            ctxt.WriteElementData( TextSaveChangedValues );
 
             // Recorder
-            ctxt.WriteElementData( (ResourceRef) CaptionIntervalEndBehavior );
-            ctxt.WriteElementData( (ResourceRef) CaptionStopRecording );
-            ctxt.WriteElementData( (ResourceRef) CaptionContinuousMode );
-            ctxt.WriteElementData( (ResourceRef) CaptionOperatingMode );
-            ctxt.WriteElementData( (ResourceRef) CaptionPlayButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionRecordButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionStopButton );
-            ctxt.WriteElementData( (ResourceRef) CaptionDeleteRecords );
-            ctxt.WriteElementData( (ResourceRef) CaptionRecordHistory );
-            ctxt.WriteElementData( (ResourceRef) CaptionHistoryStart );
-            ctxt.WriteElementData( (ResourceRef) CaptionHistoryStop );
-            ctxt.WriteElementData( (ResourceRef) CaptionNumberOfRecords );
-            ctxt.WriteElementData( (ResourceRef) TextDataNotUpToDate );
+            ctxt.WriteElementData( CaptionIntervalEndBehavior );
+            ctxt.WriteElementData( CaptionStopRecording );
+            ctxt.WriteElementData( CaptionContinuousMode );
+            ctxt.WriteElementData( CaptionOperatingMode );
+            ctxt.WriteElementData( CaptionPlayButton );
+            ctxt.WriteElementData( CaptionRecordButton );
+            ctxt.WriteElementData( CaptionStopButton );
+            ctxt.WriteElementData( CaptionDeleteRecords );
+            ctxt.WriteElementData( CaptionRecordHistory );
+            ctxt.WriteElementData( CaptionHistoryStart );
+            ctxt.WriteElementData( CaptionHistoryStop );
+            ctxt.WriteElementData( CaptionNumberOfRecords );
+            ctxt.WriteElementData( TextDataNotUpToDate );
 
             // Thermostat
-            ctxt.WriteElementData( (ResourceRef) CaptionModeComfort );
-            ctxt.WriteElementData( (ResourceRef) CaptionModeStandBy );
-            ctxt.WriteElementData( (ResourceRef) CaptionModeNight );
-            ctxt.WriteElementData( (ResourceRef) CaptionModeComfortExtension );
-            ctxt.WriteElementData( (ResourceRef) CaptionRoomTemperature );
-            ctxt.WriteElementData( (ResourceRef) CaptionState );
-            ctxt.WriteElementData( (ResourceRef) CaptionFrostHeatProtection );
+            ctxt.WriteElementData( CaptionModeComfort );
+            ctxt.WriteElementData( CaptionModeStandBy );
+            ctxt.WriteElementData( CaptionModeNight );
+            ctxt.WriteElementData( CaptionModeComfortExtension );
+            ctxt.WriteElementData( CaptionRoomTemperature );
+            ctxt.WriteElementData( CaptionState );
+            ctxt.WriteElementData( CaptionFrostHeatProtection );
 
             // Szenen
-            ctxt.WriteElementData( (ResourceRef) TextSceneStored );
-            ctxt.WriteElementData( (ResourceRef) TextSceneStoring );
-            ctxt.WriteElementData( (ResourceRef) TextSceneDeleted );
-            ctxt.WriteElementData( (ResourceRef) TextSceneCanceled );
+            ctxt.WriteElementData( TextSceneStored );
+            ctxt.WriteElementData( TextSceneStoring );
+            ctxt.WriteElementData( TextSceneDeleted );
+            ctxt.WriteElementData( TextSceneCanceled );
 
             // Dialog
 
-            ctxt.WriteElementData((ResourceRef) TextReadValues);
-            ctxt.WriteElementData((ResourceRef) TextProgrammingModeActivated);
-            ctxt.WriteElementData((ResourceRef) TextProgrammingModeLeft);
+            ctxt.WriteElementData( TextReadValues);
+            ctxt.WriteElementData( TextProgrammingModeActivated);
+            ctxt.WriteElementData( TextProgrammingModeLeft);
 
             // Systemeinstellungen
-            ctxt.WriteElementData((ResourceRef) CaptionButtonVersions);
-            ctxt.WriteElementData((ResourceRef) CaptionConfigurationVersion);
-            ctxt.WriteElementData((ResourceRef) CaptionApplicationVersion);
-            ctxt.WriteElementData((ResourceRef) CaptionFirmwareBauVersion);
+            ctxt.WriteElementData( CaptionButtonVersions);
+            ctxt.WriteElementData( CaptionConfigurationVersion);
+            ctxt.WriteElementData( CaptionApplicationVersion);
+            ctxt.WriteElementData( CaptionFirmwareBauVersion);
 
             // Beschriftung Systemeinstellungen
-            ctxt.WriteElementData((ResourceRef) CaptionSystemButton);
-            ctxt.WriteElementData((ResourceRef) CaptionStandByButton);
-            ctxt.WriteElementData((ResourceRef) CaptionCleaningButton);
-            ctxt.WriteElementData((ResourceRef) CaptionServiceButton);
-            ctxt.WriteElementData((ResourceRef) CaptionPasswordButton);
-            ctxt.WriteElementData((ResourceRef) CaptionSystemInfoButton);
-            ctxt.WriteElementData((ResourceRef) CaptionCloseButton);
-            ctxt.WriteElementData((ResourceRef) CaptionOKButton);
-            ctxt.WriteElementData((ResourceRef) CaptionCancelButton);
-            ctxt.WriteElementData((ResourceRef) CaptionYesButton);
-            ctxt.WriteElementData((ResourceRef) CaptionNoButton);
-            ctxt.WriteElementData((ResourceRef) CaptionSaveButton);
-            ctxt.WriteElementData((ResourceRef) CaptionEnterPassword);
-            ctxt.WriteElementData((ResourceRef) CaptionReadingSystemInformation);
-            ctxt.WriteElementData((ResourceRef) CaptionWritingSystemInformation);
+            ctxt.WriteElementData( CaptionSystemButton);
+            ctxt.WriteElementData( CaptionStandByButton);
+            ctxt.WriteElementData( CaptionCleaningButton);
+            ctxt.WriteElementData( CaptionServiceButton);
+            ctxt.WriteElementData( CaptionPasswordButton);
+            ctxt.WriteElementData( CaptionSystemInfoButton);
+            ctxt.WriteElementData( CaptionCloseButton);
+            ctxt.WriteElementData( CaptionOKButton);
+            ctxt.WriteElementData( CaptionCancelButton);
+            ctxt.WriteElementData( CaptionYesButton);
+            ctxt.WriteElementData( CaptionNoButton);
+            ctxt.WriteElementData( CaptionSaveButton);
+            ctxt.WriteElementData( CaptionEnterPassword);
+            ctxt.WriteElementData( CaptionReadingSystemInformation);
+            ctxt.WriteElementData( CaptionWritingSystemInformation);
 
-            ctxt.WriteElementData((ResourceRef) TextLanguageChanged);
-            ctxt.WriteElementData((ResourceRef) TextLanguageNotChanged);
-            ctxt.WriteElementData((ResourceRef) TextInvalidPassword);
-            ctxt.WriteElementData((ResourceRef) TextBcuReset);
-            ctxt.WriteElementData((ResourceRef) TextBusPowerFail);
-            ctxt.WriteElementData((ResourceRef) TextCleanDisplay);
-            ctxt.WriteElementData((ResourceRef) TextCalibrationDone);
-			ctxt.WriteElementData((ResourceRef) TextWarningScriptExecute);
+            ctxt.WriteElementData( TextLanguageChanged);
+            ctxt.WriteElementData( TextLanguageNotChanged);
+            ctxt.WriteElementData( TextInvalidPassword);
+            ctxt.WriteElementData( TextBcuReset);
+            ctxt.WriteElementData( TextBusPowerFail);
+            ctxt.WriteElementData( TextCleanDisplay);
+            ctxt.WriteElementData( TextCalibrationDone);
+			ctxt.WriteElementData( TextWarningScriptExecute);
 
             // Erfolgsmeldungen
 
-            ctxt.WriteElementData((ResourceRef) DialogTextConfiguationNotRead);
+            ctxt.WriteElementData( DialogTextConfiguationNotRead);
 
-            ctxt.WriteElementData((ResourceRef) DialogTextConfigurationRead);
-            ctxt.WriteElementData((ResourceRef) DialogTextInvalidTime);
-            ctxt.WriteElementData((ResourceRef) DialogTextInvalidValue);
-            ctxt.WriteElementData((ResourceRef) DialogTextInvalidSceneNumber);
-            ctxt.WriteElementData((ResourceRef) DialogTextTouchPanelRestart);
-            ctxt.WriteElementData((ResourceRef) DialogTextApplicationRestart);
-            ctxt.WriteElementData((ResourceRef) DialogTextConfigurationNotWritten);
+            ctxt.WriteElementData( DialogTextConfigurationRead);
+            ctxt.WriteElementData( DialogTextInvalidTime);
+            ctxt.WriteElementData( DialogTextInvalidValue);
+            ctxt.WriteElementData( DialogTextInvalidSceneNumber);
+            ctxt.WriteElementData( DialogTextTouchPanelRestart);
+            ctxt.WriteElementData( DialogTextApplicationRestart);
+            ctxt.WriteElementData( DialogTextConfigurationNotWritten);
 
-            ctxt.WriteElementData((ResourceRef) DialogTextSlideshowNotRead);
-            ctxt.WriteElementData((ResourceRef) DialogTextSlideshowNotWritten);
-            ctxt.WriteElementData((ResourceRef) DialogTextScriptFileNotExecuted);
+            ctxt.WriteElementData( DialogTextSlideshowNotRead);
+            ctxt.WriteElementData( DialogTextSlideshowNotWritten);
+            ctxt.WriteElementData( DialogTextScriptFileNotExecuted);
 
-            ctxt.WriteElementData((ResourceRef) TextInvalidUrl);
+            ctxt.WriteElementData( TextInvalidUrl);
 
             // Fixtext Serverseite editieren
-            ctxt.WriteElementData( (ResourceRef) TextEditBrowserLink );
-            ctxt.WriteElementData( (ResourceRef) TextChangeBrowserLinkForAllLanguages );
+            ctxt.WriteElementData( TextEditBrowserLink );
+            ctxt.WriteElementData( TextChangeBrowserLinkForAllLanguages );
 
 			// Copy-Mode
-			ctxt.WriteElementData( (ResourceRef) TextCopyApplicationFirmware );
+			ctxt.WriteElementData( TextCopyApplicationFirmware );
 
 			// Button Neustart Applikation
-			ctxt.WriteElementData( (ResourceRef) CaptionButtonRestartApplication );
+			ctxt.WriteElementData( CaptionButtonRestartApplication );
 
 			// Button Bus-Reset
-			ctxt.WriteElementData( (ResourceRef) CaptionButtonRebootDevice );
+			ctxt.WriteElementData( CaptionButtonRebootDevice );
 
 			// Allokiere Kommunikationsobjekte für Steuerung der Sichtbarkeit von Inbetriebnahme-Seiten
             ushort dataSize, associationTableSize;

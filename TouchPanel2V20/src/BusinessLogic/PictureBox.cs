@@ -163,7 +163,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 
             ushort bytesWritten = ctxt.WriteElementHeader(0, ParamDesc.PictureBox);
 
-            ctxt.WriteElementData((ResourceRef)this.Caption);
+            ctxt.WriteElementData(this.Caption);
             ctxt.WriteElementData(this.Visible);
 
             // Width and height are written as words, and LoadFromImage reads them back in this
@@ -175,7 +175,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             // same 4 bytes.
             ctxt.WriteElementData((ushort)0xFFFF);      // unused default
             ctxt.WriteElementData((ushort)0xFFFF);      // unused visible
-            ctxt.WriteElementData((ResourceRef)this.Picture);
+            ctxt.WriteElementData(this.Picture);
 
             ctxt.PatchElementSize(bytesWritten);
         }

@@ -156,9 +156,9 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
             // end, inner first, so the child channels count inside both.
             ushort nBytesWritten = ctxt.WriteElementHeader(0, ParamDesc.PageFunctionPredefined);
 
-            ctxt.WriteElementData((ResourceRef)this.Caption);
+            ctxt.WriteElementData(this.Caption);
             ctxt.WriteElementData(this.Visible);
-            ctxt.WriteElementData((ResourceRef)this.PageID);
+            ctxt.WriteElementData(this.PageID);
 
             // The field order here must match LoadFromImage exactly, because the reader takes the
             // fields in sequence.
@@ -166,14 +166,14 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 
             ctxt.WriteElementData(false);                // unused password inheritance
             ctxt.WriteElementData(this.PasswordProtection);
-            ctxt.WriteElementData((ResourceRef)this.PasswordUser);
+            ctxt.WriteElementData(this.PasswordUser);
      
      
             // Header for General
             ushort nBytesWrittenGeneral = ctxt.WriteElementHeader(0, ParamDesc.PresenceSimulationGeneral);
             // The caption is written a second time inside the general record. On load, this second
             // copy is the one that is kept.
-            ctxt.WriteElementData((ResourceRef)this.Caption);
+            ctxt.WriteElementData(this.Caption);
 
             ctxt.WriteElementData((byte)this.RecordingSpan);
             ctxt.WriteElementData((byte)this.RecordingMode);

@@ -185,7 +185,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 
             ushort nBytesWritten = ctxt.WriteElementHeader(0, ParamDesc.PresenceSimulationChannel);
 
-            ctxt.WriteElementData((ResourceRef)this.Caption);
+            ctxt.WriteElementData(this.Caption);
             
             ctxt.WriteElementData((byte)this.DataType);
 

@@ -2087,23 +2087,23 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			// element. Both sizes are patched at the end, the inner one first.
 			ushort usElementStartOffset = ctxt.WriteElementHeader( 0, ParamDesc.PageFunctionPredefined );
 
-			ctxt.WriteElementData( ( ResourceRef ) Caption );
+			ctxt.WriteElementData( Caption );
 			ctxt.WriteElementData( Visible );
-			ctxt.WriteElementData( ( ResourceRef ) PageID );
+			ctxt.WriteElementData( PageID );
 			// 0xffff is written where a function page reference would go; LoadFromImage reads it
 			// back and discards it.
 			ctxt.WriteElementData( (ushort) 0xffff ); //	no function page references
 			// The reader skips this flag as well, so its value has no effect when loading.
 			ctxt.WriteElementData( false );
 			ctxt.WriteElementData( PasswordProtection );
-			ctxt.WriteElementData( ( ResourceRef ) PasswordUser );
+			ctxt.WriteElementData( PasswordUser );
 
 			// The inner header offset is kept so its size can be patched once all thermostat data
 			// and the object table are written.
 			ushort usHeaderStartOffset = ctxt.WriteElementHeader( 0, ParamDesc.Thermostat );
 			// The caption is written again inside the thermostat element; LoadFromImage reads both
 			// copies and keeps the second.
-			ctxt.WriteElementData( ( ResourceRef ) Caption );
+			ctxt.WriteElementData( Caption );
 			ctxt.WriteElementData( ( byte ) ShowRoomTemperature );
 			ctxt.WriteElementData( ( byte ) HeatCoolModeDisplay );
 
