@@ -10,7 +10,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
   /// </summary>
   public partial class GeneralSettings : Element
   {
-    #region Spieltitlespalten
+    #region System information column titles
     /// <summary>
     /// Every caption below follows one pattern. The getter replaces a null or empty text with a
     /// localized default. The setter raises PropertyChanged only when the value really differs.
@@ -293,7 +293,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
     }
     #endregion Wochentage
 
-    #region Spielliste
+    #region Timer list captions
     /// <summary>
     /// The list headings start at 2110. Gaps such as 2115 to 2119 and 2121 to 2124 leave room for
     /// more headings without renumbering.
@@ -743,7 +743,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
         }
       }
     }
-    #endregion Spielliste
+    #endregion Timer list captions
     #endregion Uhr
 
     #region Präsenzsimulation
