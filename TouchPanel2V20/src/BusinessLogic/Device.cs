@@ -1749,12 +1749,12 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			{
 				string strFileName;
 				string strFullFileName;
+				string strRootPrefix = Path.GetFullPath(strDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 				foreach (ZipEntry clEntry in clZipFile)
 				{
 					strFileName = clEntry.Name.Replace("/", "\\");
 					strFullFileName = Path.GetFullPath(Path.Combine(strDirectory, strFileName));
-					if (!strFullFileName.StartsWith(Path.GetFullPath(strDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar,
-						StringComparison.OrdinalIgnoreCase))
+					if (!strFullFileName.StartsWith(strRootPrefix, StringComparison.OrdinalIgnoreCase))
 						continue;
 					if (clEntry.IsDirectory)
 					{
