@@ -80,6 +80,7 @@ namespace TouchPanel2V20.Tests
             clObject.ReadEnabled = true;
             clObject.UpdateEnabled = false;
             clObject.TransmissionPriority = TransmissionPriority.High;
+            Single<CommunicationObject>(clButton.CommunicationObjects, clLock => clLock.Internal).TransmissionPriority = TransmissionPriority.System;
             clObject.AddGroupAddress(clDevice.FindExternalGroupAddress(0x0003));
             clObject.AddGroupAddress(clDevice.FindExternalGroupAddress(0x0001), true);
             clDevice.Persistence.SaveDeviceData(clDevice);

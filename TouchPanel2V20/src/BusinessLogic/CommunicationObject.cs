@@ -908,8 +908,15 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			m_boWriteEnabled = clInfo.GetBoolean("WriteEnabled");
 			m_boTransmissionEnabled = clInfo.GetBoolean("TransmissionEnabled");
 			m_boUpdateEnabled = clInfo.GetBoolean("UpdateEnabled");
-			// Priority is not stored in the stream and always loads as Low.
+			// Data saved before the priority was stored has none; it then loads as Low.
 			m_enTransmissionPriority = TransmissionPriority.Low;
+			try
+			{
+				m_enTransmissionPriority = (TransmissionPriority)clInfo.GetByte("TransmissionPriority");
+			}
+			catch (SerializationException)
+			{
+			}
 
 			DeserializationContext clDeserializationContext = clContext.Context as DeserializationContext;
 			// Files older than serialize version 2 carry no default flags. The defaults then stay
@@ -979,6 +986,7 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 			clInfo.AddValue("WriteEnabled", m_boWriteEnabled);
 			clInfo.AddValue("TransmissionEnabled", m_boTransmissionEnabled);
 			clInfo.AddValue("UpdateEnabled", m_boUpdateEnabled);
+			clInfo.AddValue("TransmissionPriority", (byte)m_enTransmissionPriority);
 			clInfo.AddValue("DefaultReadEnabled", m_boDefaultReadEnabled);
 			clInfo.AddValue("DefaultWriteEnabled", m_boDefaultWriteEnabled);
 			clInfo.AddValue("DefaultTransmissionEnabled", m_boDefaultTransmissionEnabled);
