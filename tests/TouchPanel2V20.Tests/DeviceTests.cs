@@ -85,6 +85,28 @@ namespace TouchPanel2V20.Tests
             Assert.Equal(0u, clClean.Errors);
         }
 
+        /// <summary>
+        /// A subpage goes only while each page that it links is linked from outside it too, wherever
+        /// the outside link stands in the tree; a button goes while another one links its page.
+        /// </summary>
+        [Fact]
+        public void ASubpageIsDeletedOnlyWhileAButtonOutsideItLinksItsPages()
+        {
+            Device clDevice = BuildDevice();
+            NavigationButton clOutside = NavigationButtonOf(clDevice);
+            NavigationPage clMain = clDevice.Root.MainNavigationPage;
+            NavigationPage clSubpage = new NavigationPage();
+            clMain.AddChild(clSubpage, 0);
+            NavigationButton clInside = new NavigationButton();
+            clSubpage.AddChild(clInside);
+            clInside.PageID = clOutside.PageID;
+
+            Assert.True(clMain.CanDeleteChild(clSubpage));
+            Assert.True(clMain.CanDeleteChild(clOutside));
+            clMain.DeleteChild(clOutside);
+            Assert.False(clMain.CanDeleteChild(clSubpage));
+        }
+
         [Fact]
         public void ImageFolderIsWrittenAndLoadsBackTheSameElementsAndTexts()
         {

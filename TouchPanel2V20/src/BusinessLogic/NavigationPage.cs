@@ -170,11 +170,8 @@ namespace Ixlavik.TouchPanel2V20.BusinessLogic
 							if (clTemp == null)
 							{
 								boOtherRef = true;
+								break;
 							}
-							
-							// Only the first NavigationButton in the usage list decides; the loop
-							// stops there even when that button lies inside the deleted page.
-							break;
 						}
 					}
 
