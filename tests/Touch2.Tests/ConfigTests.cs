@@ -40,7 +40,7 @@ namespace Touch2.Tests
             return clDevice;
         }
 
-        internal static void WriteImage(string strDirectory, byte bManufacturer)
+        internal static void WriteImage(string strDirectory, byte bManufacturer, Action<BL.FunctionPage> dlgAdd = null)
         {
             BL.Device clDevice = NewDevice(bManufacturer);
             clDevice.Root.GeneralSettings.Orientation = BL.Orientation.Three;
@@ -55,6 +55,7 @@ namespace Touch2.Tests
             clButton.SubFunction = BL.ButtonFunction.SwitchToggle;
             clButton.Caption = clDevice.TextResourceManager.FindOrAddTextResource("Ceiling light");
             clPage.AddChild(new BL.ValueView());
+            dlgAdd?.Invoke(clPage);
             clDevice.CreateImage(strDirectory, false, false);
         }
 

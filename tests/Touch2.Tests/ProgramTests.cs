@@ -57,6 +57,7 @@ namespace Touch2.Tests
                     return;
                 m_aclAnswered.Add(clForm);
             }
+
             GUIControls.GUIGenericButton[] aclButtons = clForm.Controls.OfType<GUIControls.GUIGenericButton>().ToArray();
             if (aclButtons.Length == 0)
                 clForm.Close();
@@ -70,10 +71,10 @@ namespace Touch2.Tests
             return s_clProgram.GetField(strName, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
         }
 
-        private static string WriteImage(byte bManufacturer)
+        private static string WriteImage(byte bManufacturer, Action<BL.FunctionPage> dlgAdd = null)
         {
             string strImage = Directory.CreateDirectory(m_cstrPanel + "/Eib/EtsPlugIn").FullName;
-            ConfigTests.WriteImage(strImage, bManufacturer);
+            ConfigTests.WriteImage(strImage, bManufacturer, dlgAdd);
             return strImage;
         }
 
@@ -180,12 +181,12 @@ namespace Touch2.Tests
         /// <summary>
         /// A touch as the panel's touch screen gives it: down, up and the click, on the page's thread.
         /// </summary>
-        private static void Touch(Control clControl)
+        private static void Touch(Control clControl, params string[] astrHandlers)
         {
             IAsyncResult clTouch = clControl.BeginInvoke(new MethodInvoker(delegate
             {
                 MouseEventArgs clArgs = new MouseEventArgs(MouseButtons.Left, 1, clControl.Width / 2, clControl.Height / 2, 0);
-                foreach (string strHandler in new[] { "OnMouseDown", "OnMouseUp", "OnClick" })
+                foreach (string strHandler in (astrHandlers.Length > 0) ? astrHandlers : new[] { "OnMouseDown", "OnMouseUp", "OnClick" })
                     typeof(Control).GetMethod(strHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(clControl, new object[] { strHandler == "OnClick" ? EventArgs.Empty : clArgs });
             }));
             Assert.True(clTouch.AsyncWaitHandle.WaitOne(30000), "The touch is still being handled");
@@ -280,6 +281,36 @@ namespace Touch2.Tests
                 else
                     File.Delete(strStick + "/run.bat");
             }
+        }
+
+        /// <summary>
+        /// A shortcut with the function Browser, held down, opens its caption and link for editing
+        /// (answered OK, unchanged); a touch does not.
+        /// </summary>
+        [Fact]
+        public void AHeldBrowserShortcutOpensItsCaptionAndLinkForEditing()
+        {
+            ApplySettings(WriteImage(0x1E, delegate(BL.FunctionPage clPage)
+            {
+                BL.NavigationButton clShortcut = new BL.NavigationButton();
+                clPage.Children[typeof(BL.ShortcutBar)].AddChild(clShortcut);
+                clShortcut.MainFunction = BL.ButtonMainFunction.Browser;
+                clShortcut.Caption = clPage.Root.Device.TextResourceManager.FindOrAddTextResource("Weather");
+                clShortcut.BrowserLink = clPage.Root.Device.TextResourceManager.FindOrAddTextResource("http://localhost/");
+            }));
+            Form clStartPage = Start();
+            global::GUI.GUIShortcutButton clBrowser = global::GUI.GUI.clGUIPages.Values.SelectMany(p => p.Controls.OfType<global::GUI.GUIShortcutButton>())
+                .Single(b => ((TButton)b.Tag).enFunction == ButtonFunction.Browser);
+            Touch(clStartPage.Controls.OfType<global::GUI.GUIShortcutButton>().Single(b => ((TButton)b.Tag).wDestinationPageID == ((Page)clBrowser.Parent.Tag).wPageID));
+
+            Touch(clBrowser);
+            Thread.Sleep(2000);
+            Assert.DoesNotContain(m_aclAnswered, clForm => clForm is global::GUI.DialogEditURL);
+            Touch(clBrowser, "OnMouseDown");
+            for (int i = 0; (i < 100) && !m_aclAnswered.Any(clForm => clForm is global::GUI.DialogEditURL); i++)
+                Thread.Sleep(100);
+            Touch(clBrowser, "OnMouseUp");
+            Assert.Contains(m_aclAnswered, clForm => clForm is global::GUI.DialogEditURL);
         }
 
         [Fact]

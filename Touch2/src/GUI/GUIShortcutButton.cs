@@ -274,6 +274,8 @@ namespace GUI
 
             m_boPushed = true;
             Draw(clPaintEvent, true);
+            // A push held for a second is a long push (LongButtonPush); the release stops it.
+            m_clTimerButtonPressDuration = new System.Threading.Timer(new System.Threading.TimerCallback(LongButtonPush), null, 1000, System.Threading.Timeout.Infinite);
 
             // Invisible buttons still draw as pushed and raise PushedEvent, but they perform no
             // function.
@@ -358,6 +360,11 @@ namespace GUI
                 new PaintEventArgs(CreateGraphics(), ClientRectangle);
             Configuration.TButton clButton =
                 (Configuration.TButton)Tag;
+            if (m_clTimerButtonPressDuration != null)
+            {
+                m_clTimerButtonPressDuration.Dispose();
+                m_clTimerButtonPressDuration = null;
+            }
             m_boPushed = false;
             Draw(clPaintEvent, true);
         }
