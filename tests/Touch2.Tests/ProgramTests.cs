@@ -21,7 +21,8 @@ namespace Touch2.Tests
     /// configurator into the panel's folder (\Application Data\Eib\EtsPlugIn, which MONO_IOMAP=all
     /// maps to /Application Data/Eib/EtsPlugIn), with the stand-ins of the bus coupler and Windows CE.
     /// Each message box on the way is answered once it is shown: the system's is closed, the
-    /// panel's is touched on its m_enAnswer button, or else on its first.
+    /// panel's is touched on its m_enAnswer button, or else on its first (a password prompt's OK,
+    /// with no password).
     /// </summary>
     public class ProgramTests : IDisposable
     {
@@ -42,7 +43,7 @@ namespace Touch2.Tests
             {
                 foreach (Form clForm in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (((clForm.GetType().DeclaringType == typeof(MessageBox)) || (clForm is global::GUI.Touch2MessageBox)) &&
+                    if (((clForm.GetType().DeclaringType == typeof(MessageBox)) || (clForm is global::GUI.BaseDialog)) &&
                         clForm.IsHandleCreated)
                         clForm.BeginInvoke(new MethodInvoker(delegate { Answer(clForm); }));
                 }
@@ -311,6 +312,35 @@ namespace Touch2.Tests
                 Thread.Sleep(100);
             Touch(clBrowser, "OnMouseUp");
             Assert.Contains(m_aclAnswered, clForm => clForm is global::GUI.DialogEditURL);
+        }
+
+        /// <summary>
+        /// A touch held five seconds on the stand-by screen asks for the start page's password
+        /// and then starts the touch calibration, which asks for its own; the release asks no more.
+        /// </summary>
+        [Fact]
+        public void AHeldTouchOnTheStandByScreenAsksForThePasswordOnce()
+        {
+            ApplySettings(WriteImage(0x1E, delegate(BL.FunctionPage clPage)
+            {
+                clPage.Root.MainNavigationPage.PasswordProtection = true;
+                clPage.Root.GeneralSettings.PasswordProtectionCalibration = true;
+            }));
+            Form clStartPage = Start();
+            clStartPage.Invoke((MethodInvoker)Delegate.CreateDelegate(typeof(MethodInvoker), s_clProgram.GetMethod("InvokeStandByTimeout", BindingFlags.Static | BindingFlags.NonPublic)));
+            Form clStandBy = (Form)Field("clFrmStandBy");
+            int sdwPrompts = 0;
+            Func<int> dlgPrompts = () => m_aclAnswered.Count(clForm => clForm.GetType() == typeof(global::GUI.BaseDialog)) - sdwPrompts;
+            sdwPrompts = dlgPrompts();
+
+            Touch(clStandBy, "OnMouseDown");
+            for (int i = 0; (i < 150) && (dlgPrompts() < 2); i++)
+                Thread.Sleep(100);
+            Thread.Sleep(500);
+            Assert.Equal(2, dlgPrompts());
+            Touch(clStandBy, "OnMouseUp");
+            Thread.Sleep(1000);
+            Assert.Equal(2, dlgPrompts());
         }
 
         [Fact]

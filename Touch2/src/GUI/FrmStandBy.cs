@@ -145,9 +145,6 @@ namespace GUI
 
         private void m_DiaShow_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            // The flag is cleared first, so the check below always passes and every mouse-up calls
-            // Quit; the long-touch path quits through its own route.
-            m_boLongTouch = false;
             // Disposing the timer on release means a touch shorter than five seconds never fires
             // the long-touch handler.
             if (m_clMeasureScreenTouchDuration != null)
@@ -156,10 +153,12 @@ namespace GUI
                 m_clMeasureScreenTouchDuration = null;
             }
 
+            // After a long touch, which has quit through its own route, the release does not quit.
             if (!m_boLongTouch)
             {
                 Quit();
             }
+            m_boLongTouch = false;
         }
 
         private void IntervalElapsedInvoke()
