@@ -58,7 +58,6 @@ namespace Touch2.Tests
                     return;
                 m_aclAnswered.Add(clForm);
             }
-
             GUIControls.GUIGenericButton[] aclButtons = clForm.Controls.OfType<GUIControls.GUIGenericButton>().ToArray();
             if (aclButtons.Length == 0)
                 clForm.Close();
@@ -329,18 +328,17 @@ namespace Touch2.Tests
             Form clStartPage = Start();
             clStartPage.Invoke((MethodInvoker)Delegate.CreateDelegate(typeof(MethodInvoker), s_clProgram.GetMethod("InvokeStandByTimeout", BindingFlags.Static | BindingFlags.NonPublic)));
             Form clStandBy = (Form)Field("clFrmStandBy");
-            int sdwPrompts = 0;
-            Func<int> dlgPrompts = () => m_aclAnswered.Count(clForm => clForm.GetType() == typeof(global::GUI.BaseDialog)) - sdwPrompts;
-            sdwPrompts = dlgPrompts();
+            Func<int> dlgPrompts = () => m_aclAnswered.Count(clForm => clForm.GetType() == typeof(global::GUI.BaseDialog));
+            int sdwPrompts = dlgPrompts() + 2;
 
             Touch(clStandBy, "OnMouseDown");
-            for (int i = 0; (i < 150) && (dlgPrompts() < 2); i++)
+            for (int i = 0; (i < 150) && (dlgPrompts() < sdwPrompts); i++)
                 Thread.Sleep(100);
             Thread.Sleep(500);
-            Assert.Equal(2, dlgPrompts());
+            Assert.Equal(sdwPrompts, dlgPrompts());
             Touch(clStandBy, "OnMouseUp");
             Thread.Sleep(1000);
-            Assert.Equal(2, dlgPrompts());
+            Assert.Equal(sdwPrompts, dlgPrompts());
         }
 
         [Fact]
